@@ -1,5 +1,4 @@
 using UnityEngine;
-using NBase64;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using System;

@@ -54,7 +54,7 @@ public class CardManager : MonoBehaviour {
         card.SetInfo(startPos, topPos[_cardList.Count], new Vector3(0.34f, 0.34f, 1f), new Vector3(0.34f, 0.34f, 1f), CARD_MOVE_TYPE.CURVE, 1.0f, 0.5f);
 
         // Card type 0 plays the coin sound, any other the jewel sound.
-        SfxAudio.I.Play( (int)card.GetCardType() == 0 ? SFX_PLAY_TYPE.CARD_COIN : SFX_PLAY_TYPE.CARD_JEWEL);
+        SfxAudio.I.Play( (int)card.GetCardType() == 0 ? SFX_TYPE.CARD_COIN : SFX_TYPE.CARD_JEWEL);
         _cardList.Add(card);
     }
 
@@ -129,7 +129,7 @@ public class CardManager : MonoBehaviour {
     {
         if (_isShowReward)
         {
-            SfxAudio.I.Play(SFX_PLAY_TYPE.CARD_SHOW);      
+            SfxAudio.I.Play(SFX_TYPE.CARD_SHOW);      
 
             // 다 움직였을 때
             if (index == totalReward - 1)
@@ -183,7 +183,7 @@ public class CardManager : MonoBehaviour {
         }
         else
         {
-            SfxAudio.I.Play(SFX_PLAY_TYPE.CARD_UP);
+            SfxAudio.I.Play(SFX_TYPE.CARD_UP);
             if (GameSetting.I.isGameClear == true)
             {
                 if(isMovingCard() == false)

@@ -17,7 +17,7 @@ public class Cheese : MonoBehaviour
   private Vector3 _targetPos;
 
   private int _pointIndex = 0;
-  private DIRECTION_TYPE _directionType = DIRECTION_TYPE.FORWARD;
+  private DIRECTION_TYPE _directionType = DIRECTION_TYPE.FOWARD;
 
   public void Show()
   {
@@ -27,7 +27,7 @@ public class Cheese : MonoBehaviour
     // Always set to REVERSE, so the FORWARD branch below is never taken.
     _directionType = DIRECTION_TYPE.REVERSE;
 
-    if (_directionType == DIRECTION_TYPE.FORWARD)
+    if (_directionType == DIRECTION_TYPE.FOWARD)
       GetComponent<tk2dSprite>().scale = new Vector3(-1, 1, 1);
     else
       GetComponent<tk2dSprite>().scale = new Vector3(1, 1, 1);

@@ -254,7 +254,7 @@ public enum ATTRIBUTE_TYPE // 속성 값
     WATER,
     ELECTRIC,
     PLANT,
-    COUNT
+    COUNT, PHYSICAL = COUNT // PHYSICAL: the _attributeInfo row whose bonus the hero screen shows
 }
 /// <summary>
 /// default(CARD_TYPE) is CARD_BASIC, not CARD_NONE.

@@ -44,7 +44,7 @@ public class DamageText : MonoBehaviour
             _imageString._width = 2;
             damageStr = "-" + damage;
         }
-        else if(type == DAMAGE_TYPE.CRITICAL)
+        else if(type == DAMAGE_TYPE.INCREASE)
         {
             _imageString._scale = 2f;
             _imageString._width = 4;
@@ -52,7 +52,7 @@ public class DamageText : MonoBehaviour
         }
         else
         {
-            // Any type other than normal, decrease or critical is drawn as a heal with a plus
+            // Any type other than normal, decrease or increase is drawn as a heal with a plus
             // sign.
             _imageString._imageName = "heal_";
             _imageString._scale = 1.2f;

@@ -58,7 +58,7 @@ public class GameInfo {
 		if( _instance != null )
 			return;
 		var asset = (TextAsset)Resources.Load("GameData/GameInfo");
-		Create(O2Util.Decrypt("YOUR_DATA_KEY", asset.text, 0));
+		Create(O2Util.Decrypt("GAMEDATA", asset.text, 0));
 	}
 	
 	public static void Create(string text) {
@@ -335,9 +335,9 @@ public class GameInfo {
 	//========================================================================= 보상/랜덤관련 함수
 	//필드에서 사용하는 카드희귀도 얻기
 	public CARD_TYPE GetCardType() {
-		// Gold cards can only appear once the tutorial is complete.
+		// Gold cards never appear during the first game tutorial.
 		int rand = UnityEngine.Random.Range(0, 100);
-		if( _baseValueInfo.goldCardProb.Get() > rand && UserInfo.I._tutorialState != TUTORIAL_STATE.INCOMPLETE )
+		if( _baseValueInfo.goldCardProb.Get() > rand && UserInfo.I._tutorialState != TUTORIAL_STATE.GAME )
 			return CARD_TYPE.CARD_GOLD;
 		
 		return CARD_TYPE.CARD_BASIC;

@@ -61,7 +61,7 @@ public class GameSetting {
 						if(state) {
 							NGameCenterManager.Instance.CloudLoadGameData(data => {
 								if(!string.IsNullOrEmpty(data) && !data.Equals("fail")) {
-									cloudData = O2Util.Decrypt("YOUR_DATA_KEY", data, 0);
+									cloudData = O2Util.Decrypt("GAMEDATA", data, 0);
 									// The cloud save holds user data and time data separated by
 									// '|'; any other shape is ignored.
 									var split = cloudData.Split('|');

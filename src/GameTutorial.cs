@@ -52,7 +52,7 @@ public class GameTutorial : MonoBehaviour
 
     public bool Check()
     {
-        if(UserInfo.I._tutorialState == TUTORIAL_STATE.START || GameSetting.I.isReTutorial)
+        if(UserInfo.I._tutorialState == TUTORIAL_STATE.GAME || GameSetting.I.isReTutorial)
         {
             return true;
         }

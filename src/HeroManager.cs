@@ -102,6 +102,8 @@ public class HeroManager : MonoBehaviour
 
     void Update()
     {
+        if (_isInitialize == false)
+            return;
         CheckTouch();
         CheckSkillButton();
     }
@@ -214,7 +216,7 @@ public class HeroManager : MonoBehaviour
                     {
                         _heroIcons[heroIndex].SetSelect();
                         _hero[heroIndex].Init((int)lineIndex);
-                        SfxAudio.I.Play(SFX_PLAY_TYPE.BATTLE_BATTLE_SELECT_CHIZI);
+                        SfxAudio.I.Play(SFX_TYPE.BATTLE_BATTLE_SELECT_CHIZI);
                         GameTutorial.I.Action();
                     }
                 }

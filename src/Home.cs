@@ -116,7 +116,7 @@ public class Home : MonoBehaviour, PREFAB, HomeDelegate
 
 			_bottom.SetBottom(index);
 			_curSceneIndex = index;
-			SfxAudio.I.Play(AUDIO_LIST.UI_SCROLL);
+			SfxAudio.I.Play(SFX_TYPE.UI_SCROLL);
 		}
 
 		// Reaching panel 1 or 3 advances the home tutorial.
@@ -126,7 +126,7 @@ public class Home : MonoBehaviour, PREFAB, HomeDelegate
 
 	void OnCharge(int index)
 	{
-		SfxAudio.I.Play(AUDIO_LIST.UI_CLICK);
+		SfxAudio.I.Play(SFX_TYPE.UI_CLICK);
 
 		if (index == 0)
 			OnViewScene(SCENE_TYPE.BATTLE, 1);
@@ -266,7 +266,7 @@ public class Home : MonoBehaviour, PREFAB, HomeDelegate
 		// Swiping is locked while the quit prompt is shown; cancelling unlocks it.
 		ScrollDisable();
 		GameObject temp = PopupManager.I.LoadPopup();
-		temp.GetComponent<Popup>().Init(TextInfo.I.GetText(TEXT.QUIT_MSG_1), TextInfo.I.GetText(TEXT.QUIT_MSG_2), TEXT.POPUP_CHARGE_CONFIRM, TEXT.RESULT_OK, OnQuit, OnQuitCancel);
+		temp.GetComponent<Popup>().Init(TextInfo.I.GetText(TEXT.QUIT_MSG_1), TextInfo.I.GetText(TEXT.QUIT_MSG_2), TEXT.POPUP_CHARGE_CONFIRM, TEXT.RESULT_OK, OnQuit, OnQuitCancel, 100);
 	}
 
 	void OnQuitCancel()

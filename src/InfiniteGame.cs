@@ -126,7 +126,7 @@ public class InfiniteGame : MonoBehaviour, PREFAB, GateMgrDelegate, HeroMgrDeleg
 
     public void OnHeroStandBy()
     {
-        _msgText.View((int)GAME_TEXT.HERO_MOVE, null);
+        _msgText.View((int)TEXT.HERO_MOVE, null);
     }
 
     public bool CheckSkill(int index)
@@ -177,7 +177,7 @@ public class InfiniteGame : MonoBehaviour, PREFAB, GateMgrDelegate, HeroMgrDeleg
         CameraZoom.I.SetDefault();
 
         GameSetting.I.isGameOver = true;
-        _msgText.View((int)GAME_TEXT.MISSION_COMPLETE, ViewWinAni);
+        _msgText.View((int)TEXT.MISSION_COMPLETE, ViewWinAni);
     }   
 
     void ViewWinAni()
@@ -292,7 +292,7 @@ public class InfiniteGame : MonoBehaviour, PREFAB, GateMgrDelegate, HeroMgrDeleg
 
     void OnNextGame(int index)
     {
-        SfxAudio.I.Play((int)UI_TYPE.OK_CANCEL);
+        SfxAudio.I.Play((int)SFX_TYPE.OK_CANCEL);
         CITY_TYPE cityType = GameInfo.I._cityInfo[UserInfo.I._bestStage.Get()].cityType;
 
         // Fresh-start cost grows with level: at level index 4 with a rate of 100 it is 500 gold.
@@ -300,7 +300,7 @@ public class InfiniteGame : MonoBehaviour, PREFAB, GateMgrDelegate, HeroMgrDeleg
 
         if (index == 1 && !UserInfo.I.CheckMoney(gold, MONEY_TYPE.GOLD))
         {
-            ToastManager.I.ViewToast(string.Format(TextInfo.I.GetText((int)GAME_TEXT.CHECK_CURRENCY), TextInfo.I.GetText((int)TEXT.GOLD)),
+            ToastManager.I.ViewToast(string.Format(TextInfo.I.GetText((int)TEXT.CHECK_CURRENCY), TextInfo.I.GetText((int)TEXT.GOLD)),
                                      new Vector3(0, 0, -50), 1);
             return;
         }
@@ -344,7 +344,7 @@ public class InfiniteGame : MonoBehaviour, PREFAB, GateMgrDelegate, HeroMgrDeleg
 
     void OnRetry()
     {
-        SfxAudio.I.Play((int)UI_TYPE.OK_CANCEL);
+        SfxAudio.I.Play((int)SFX_TYPE.OK_CANCEL);
         CITY_TYPE cityType = GameInfo.I._cityInfo[UserInfo.I._bestStage.Get()].cityType;
 
         // Retrying costs three times the fresh-start price for the same level.
@@ -352,7 +352,7 @@ public class InfiniteGame : MonoBehaviour, PREFAB, GateMgrDelegate, HeroMgrDeleg
 
         if (!UserInfo.I.CheckMoney(gold, MONEY_TYPE.GOLD))
         {
-            ToastManager.I.ViewToast(string.Format(TextInfo.I.GetText((int)GAME_TEXT.CHECK_CURRENCY), TextInfo.I.GetText((int)TEXT.GOLD)),
+            ToastManager.I.ViewToast(string.Format(TextInfo.I.GetText((int)TEXT.CHECK_CURRENCY), TextInfo.I.GetText((int)TEXT.GOLD)),
                                      new Vector3(0, 0, -50), 1);
             return;
         }
@@ -392,7 +392,7 @@ public class InfiniteGame : MonoBehaviour, PREFAB, GateMgrDelegate, HeroMgrDeleg
         Release();
         DeleteInfiniteInfo();
 
-        SfxAudio.I.Play((int)UI_TYPE.OK_CANCEL);
+        SfxAudio.I.Play((int)SFX_TYPE.OK_CANCEL);
         PopupManager.I.Clear();
         SceneManager.LoadScene("Home");
     }
@@ -404,7 +404,7 @@ public class InfiniteGame : MonoBehaviour, PREFAB, GateMgrDelegate, HeroMgrDeleg
             return;
         }
 
-        SfxAudio.I.Play((int)UI_TYPE.POPUP);
+        SfxAudio.I.Play((int)SFX_TYPE.POPUP);
 
         Pause();
         _pausePopup.SetInfo(PausePopupClose);
@@ -412,7 +412,7 @@ public class InfiniteGame : MonoBehaviour, PREFAB, GateMgrDelegate, HeroMgrDeleg
 
     void PausePopupClose()
     {
-        SfxAudio.I.Play((int)UI_TYPE.CLOSE);
+        SfxAudio.I.Play((int)SFX_TYPE.CLOSE);
         Resume();
     }
 

@@ -86,7 +86,7 @@ public class InfiniteWinResult : BasePopup
         yield return new WaitForSeconds(_titleAnimation.clip.length);
 
         _rubyBox.SetActive(true);
-        TextManager.I.AddTextCallback(_rubyNumText[0], prevRuby, curRuby, 0.1f);
+        TextManager.I.AddTextCallback(_rubyNumText[0], prevRuby, curRuby, 0.1f, null);
         SfxAudio.I.Play(25);
         yield return new WaitForSeconds(0.1f);
 
@@ -95,7 +95,7 @@ public class InfiniteWinResult : BasePopup
         yield return new WaitForSeconds(_arrowAnimation.clip.length);
         // The second count-up starts only after the arrow clip finishes, so the next-level reward
         // appears after the current one.
-        TextManager.I.AddTextCallback(_rubyNumText[1], curRuby, nextRuby, 0.1f);
+        TextManager.I.AddTextCallback(_rubyNumText[1], curRuby, nextRuby, 0.1f, null);
         SfxAudio.I.Play(25);
 
         _buttonAnimation[0].gameObject.SetActive(true);

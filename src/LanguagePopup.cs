@@ -18,7 +18,7 @@ public class LanguagePopup : BasePopup
 
 		TextManager.I.SetText (_titleText, (int)TEXT.SETTING_LANGUAGE);
 
-		for( int i = 0; i < (int)LANGUAGE.MAX; ++i )
+		for( int i = 0; i < (int)LANGUAGE.COUNT; ++i )
 		{
 			LanguageButton button;
 			// Buttons are created only on the first SetInfo and reused afterwards, so reopening
@@ -46,12 +46,12 @@ public class LanguagePopup : BasePopup
 
 		// Picking the current language only shows a toast, with no restart.
 		if( UserInfo.I._language == language ){
-			SfxAudio.I.Play(SOUND_SFX.COMMON_CLICK1);
+			SfxAudio.I.Play(SFX_TYPE.COMMON_CLICK1);
 			ToastManager.I.ViewToast(TextInfo.I.GetText((int)TEXT.SETTING_LANGUAGE4), new Vector3(0f, 0f, -50f), 1f);
 			return;
 		}
 
-		SfxAudio.I.Play(SOUND_SFX.COMMON_CLICK3);
+		SfxAudio.I.Play(SFX_TYPE.COMMON_CLICK3);
 
 		// The choice waits here until the confirm popup calls OnChangeLanguage.
 		_selectLanguage = language;
@@ -60,7 +60,7 @@ public class LanguagePopup : BasePopup
 		// Language names are looked up as LANGUAGE_KR plus the index, so name texts must follow
 		// the LANGUAGE enum order.
 		string text = string.Format(TextInfo.I.GetText((int)TEXT.SETTING_LANGUAGE2), TextInfo.I.GetText((int)TEXT.LANGUAGE_KR + index));
-		go.GetComponent<Popup>().Init(TextInfo.I.GetText((int)TEXT.SETTING_LANGUAGE3), text, (int)DEPTH.POPUP2, (int)TEXT.OK, new DelegateHandler(OnChangeLanguage), null, 50f);
+		go.GetComponent<Popup>().Init(TextInfo.I.GetText((int)TEXT.SETTING_LANGUAGE3), text, 320, (int)TEXT.OK, new DelegateHandler(OnChangeLanguage), null, 50f);
 	}
 
 	// ----------------------------------------------------------------------
@@ -81,7 +81,7 @@ public class LanguagePopup : BasePopup
 	// ----------------------------------------------------------------------
 	protected override void OnClose()
 	{
-		SfxAudio.I.Play(SOUND_SFX.COMMON_CLICK4);
+		SfxAudio.I.Play(SFX_TYPE.COMMON_CLICK4);
 		base.OnClose ();
 	}
 

@@ -122,7 +122,7 @@ public class LevelUpPopup : BasePopup
 
 		_lightAnimation.gameObject.SetActive(true);
 		_lightAnimation.Play();
-		SfxAudio.I.Play(AUDIO_LIST.EFFECT_LEVEL_UP_LIGHT);
+		SfxAudio.I.Play(SFX_TYPE.EFFECT_LEVEL_UP_LIGHT);
 
 		yield return new WaitForSeconds(_rostrumAnimation.clip.length * 0.2f);
 		_gageAnimation.gameObject.SetActive(true);
@@ -131,7 +131,7 @@ public class LevelUpPopup : BasePopup
 		yield return new WaitForSeconds(_gageAnimation.clip.length);
 		_titleAnimation.gameObject.SetActive(true);
 		_titleAnimation.Play();
-		SfxAudio.I.Play(AUDIO_LIST.EFFECT_LEVEL_UP_SUCCESS);
+		SfxAudio.I.Play(SFX_TYPE.EFFECT_LEVEL_UP_SUCCESS);
 		// A non-zero start time arms GageReduce in Update; zero means idle.
 		_startTime = Time.time;
 		_gageSprite.SetSprite("gage_lv");
@@ -167,8 +167,8 @@ public class LevelUpPopup : BasePopup
 
 	void OnLevelAniEnd()
 	{
-		SfxAudio.I.Play(AUDIO_LIST.EFFECT_POWER_UP);
-		SfxAudio.I.Play(AUDIO_LIST.EFFECT_HERO_SKILL_UP);
+		SfxAudio.I.Play(SFX_TYPE.EFFECT_POWER_UP);
+		SfxAudio.I.Play(SFX_TYPE.EFFECT_HERO_SKILL_UP);
 		_upgradeEffect.gameObject.SetActive(true);
 		// _level is now the new zero-based level, so +1 shows the new displayed level in green.
 		_heroRostrum.SetLevelText(TextInfo.I.GetText(TEXT.COMMON_LEVEL) + "." + (_level + 1).ToString(), new Color(0.5803f, 1f, 0.1137f, 1f));
@@ -185,7 +185,7 @@ public class LevelUpPopup : BasePopup
 		float nextBasevalue = GameInfo.I.GetBaseAbility(OBJECT_TYPE.HERO, _heroIndex, _level, ABILITY_TYPE.HEALTH);
 		int nextHp = (int)(nextBasevalue + nextBasevalue * additionRate / 100f);
 		TextManager.I.AddTextCallback(_hpValueText, _hp, nextHp, 0.5f, OnHealthEnd);
-		SfxAudio.I.Play(AUDIO_LIST.SFX_COUNT_EFFECT);
+		SfxAudio.I.Play(SFX_TYPE.SFX_COUNT_EFFECT);
 	}
 
 	void OnHealthEnd()
@@ -202,7 +202,7 @@ public class LevelUpPopup : BasePopup
 		float nextBasevalue = GameInfo.I.GetBaseAbility(OBJECT_TYPE.HERO, _heroIndex, _level, ABILITY_TYPE.DAMAGE);
 		int nextDamage = (int)(nextBasevalue + nextBasevalue * additionRate / 100f);
 		TextManager.I.AddTextCallback(_damageValueText, _damage, nextDamage, 0.5f, OnDamageEnd);
-		SfxAudio.I.Play(AUDIO_LIST.SFX_COUNT_EFFECT);
+		SfxAudio.I.Play(SFX_TYPE.SFX_COUNT_EFFECT);
 	}
 
 	void OnDamageEnd()

@@ -348,7 +348,7 @@ public class MainGame : MonoBehaviour, PREFAB, GateMgrDelegate, HeroMgrDelegate
     {
         // Back is ignored during the first tutorial and a repeated tutorial, and while a skill is
         // being aimed.
-        if (UserInfo.I._tutorialState == GAME_TUTORIAL_TYPE.NONE || GameSetting.I.isReTutorial) return;
+        if (UserInfo.I._tutorialState == TUTORIAL_STATE.GAME || GameSetting.I.isReTutorial) return;
         if (_skillDirection.IsActive()) return;
         OnPausePopup();
     }

@@ -170,18 +170,18 @@ public class BaseMissile : MonoBehaviour
     }
 
     /// <summary>
-    /// Splash damage around the target; which tags are hit depends on whether a defense or a land
-    /// mine fired. Any other user type damages nothing.
+    /// Splash damage around the target; which tags are hit depends on whether a hero-side or a chiz
+    /// user fired. Any other user type damages nothing.
     /// </summary>
     protected void RangeAttack()
     {
         List<Base> targets = new List<Base>();
 
-        if(_user.GetValue(BASE_VALUE_TYPE.OBJECT_TYPE) == (int)OBJECT_TYPE.DEFENSE)
+        if(_user.GetValue(BASE_VALUE_TYPE.OBJECT_TYPE) == (int)OBJECT_TYPE.HERO)
         {
             TargetManager.I.AddTargetInRange(targets, "Gate,Villain", _target.transform.position, _range);
         }
-        else if(_user.GetValue(BASE_VALUE_TYPE.OBJECT_TYPE) == (int)OBJECT_TYPE.LAND_MINE)
+        else if(_user.GetValue(BASE_VALUE_TYPE.OBJECT_TYPE) == (int)OBJECT_TYPE.CHIZ)
         {
             TargetManager.I.AddTargetInRange(targets, "Tower,LandMark,Log,Hero", _target.transform.position, _range);
         }
@@ -243,7 +243,7 @@ public class BaseMissile : MonoBehaviour
         {
             if (CheckTarget() == false && CheckUser() == false)
             {
-                SfxAudio.I.Play((int)SFX.HIT);
+                SfxAudio.I.Play((int)SFX_TYPE.HIT);
                 // A range of zero means a single-target hit; otherwise everything in range takes
                 // the damage.
                 if (_range == 0)
@@ -271,10 +271,10 @@ public class Missile : BaseMissile
 
         OBJECT_TYPE objType = (OBJECT_TYPE)user.GetValue(BASE_VALUE_TYPE.OBJECT_TYPE);
 
-        if(objType == OBJECT_TYPE.CASTLE)
+        if(objType == OBJECT_TYPE.LANDMARK)
         {
             float dir = 1;
-            // Bend direction depends on the target's quadrant relative to the castle point (0,
+            // Bend direction depends on the target's quadrant relative to the landmark point (0,
             // 67), so the arc curves away on each side.
             if(target.transform.position.x > 0)
             {
@@ -298,7 +298,7 @@ public class Missile : BaseMissile
                     dir = -1;
                 }
             }
-            // Castle shots always start their arc from the fixed point (0, 67), not the castle's
+            // Landmark shots always start their arc from the fixed point (0, 67), not the landmark's
             // transform.
             _missileMove = new SlerpMove(new Vector3(0, 67, -1), target.transform.position, dir);
         }
@@ -308,10 +308,10 @@ public class Missile : BaseMissile
         }
         transform.position = ((Base)_user).transform.position;
 
-        if (objType == OBJECT_TYPE.CASTLE)
+        if (objType == OBJECT_TYPE.LANDMARK)
         {
             CityInfo cityInfo = GameInfo.I._cityInfo[UserInfo.I._stage.Get()];
-            // The castle missile sprite is chosen by the current city type, other units by their
+            // The landmark missile sprite is chosen by the current city type, other units by their
             // own name, each with "_missile" appended.
             GetComponent<tk2dSpriteAnimator>().Play(cityInfo.cityType.ToString().ToLower() + "_missile");
         }

@@ -164,7 +164,7 @@ public class NGameCenterManager : MonoBehaviour {
 
     public void CloudSaveGameData()
     {
-        string _data = O2Util.Encrypt("<CLOUD_SAVE_ENCRYPT_KEY>", UserInfo.GetJson() + "|" + TimeInfo.GetJson());
+        string _data = O2Util.Encrypt("GAMEDATA", UserInfo.GetJson() + "|" + TimeInfo.GetJson());
         if (IsInit() && IsLogin()) {
             AndroidProxy.Call("saveSnapshot", _data);
         }

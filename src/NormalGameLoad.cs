@@ -38,7 +38,7 @@ public class NormalGameLoad : MonoBehaviour
         string targetText = null;
         string rangeText = (GameInfo.I._chizInfo[index].damageRange.Get() == 0f) ? TextInfo.I.GetText(113) : TextInfo.I.GetText(114);
         TARGET_TYPE targetType = GameInfo.I._chizInfo[index].targetType;
-        if (targetType == TARGET_TYPE.HERO)
+        if (targetType == TARGET_TYPE.ALL)
             targetText = TextInfo.I.GetText(217) + "+" + TextInfo.I.GetText(402);
         else if (targetType == TARGET_TYPE.BUILDING)
             targetText = TextInfo.I.GetText(217);

@@ -209,7 +209,7 @@ public class PackageOpenPopup : BasePopup
         _lightAnimation.gameObject.SetActive(true);
         _lightAnimation.Play("Light");
 
-        SfxAudio.I.Play(AUDIO_SFX.REWARD);
+        SfxAudio.I.Play(SFX_TYPE.REWARD);
 
         // "LightRotation" takes over once the first tenth of the "Light" clip has played.
         yield return new WaitForSeconds(_lightAnimation.clip.length * 0.1f);

@@ -87,7 +87,7 @@ public class PointManager : MonoBehaviour
 
     public Vector3 GetCheesePos(DIRECTION_TYPE type, int pointIndex)
     {
-        if(type == DIRECTION_TYPE.UP)
+        if(type == DIRECTION_TYPE.FOWARD)
         {
             return _cheesePointList[pointIndex];
         }

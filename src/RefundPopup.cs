@@ -33,7 +33,7 @@ public class RefundPopup : BasePopup
 
         ItemInfo itemInfo = UserInfo.I._itemList[index];
         GRADE_TYPE grade = itemInfo.gradeType;
-        if(grade == GRADE_TYPE.LEGEND)
+        if(grade == GRADE_TYPE.S)
         {
             _weaponSprite.SetSprite("item_" + itemInfo.index.Get() + "_s");
             _effectObj.SetActive(true);

@@ -141,7 +141,7 @@ public class ResultPopup : BasePopup
 			GetComponent<tk2dSlicedSprite>().color = new Color(28 / 255.0f, 94 / 255.0f, 176 / 255.0f, 255 / 255.0f);
 			
 			// 튜토리얼 제외
-			if (UserInfo.I._tutorialState != TUTORIAL_STATE.START)
+			if (UserInfo.I._tutorialState != TUTORIAL_STATE.GAME)
 			{
 				UserInfo.I.SetRecord(1, RECORD_TYPE.WIN_COUNT);
 
@@ -182,7 +182,7 @@ public class ResultPopup : BasePopup
 		// 스테이지 클리어
 		if (UserInfo.I._stage.Get() == 0 || UserInfo.I._stage.Get() > UserInfo.I._bestStage.Get())
 		{
-			if (UserInfo.I._tutorialState != TUTORIAL_STATE.START)
+			if (UserInfo.I._tutorialState != TUTORIAL_STATE.GAME)
 			{
 				// On a win the stage has already advanced, so "+1" names the next stage, not the
 				// one cleared.
@@ -404,7 +404,7 @@ public class ResultPopup : BasePopup
 		_perfectBox.GetComponent<Animation>().Stop();
 		_goldValueText.color = Color.white;
 
-		if (UserInfo.I._tutorialState == TUTORIAL_STATE.START)
+		if (UserInfo.I._tutorialState == TUTORIAL_STATE.GAME)
 		{
 			UserInfo.I._tutorialState = TUTORIAL_STATE.HOME;
 			UserInfo.Save();

@@ -142,7 +142,7 @@ public class RewardCard : MonoBehaviour
 	{
 		transform.position = startPos;
 
-		if (cardMoveType == CARD_MOVE_TYPE.STRIGHT)
+		if (cardMoveType == CARD_MOVE_TYPE.STRAIGHT)
 		{
 			_cardMove = new StrightMove(startPos, endPos, startScale, endScale);
 		}

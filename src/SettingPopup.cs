@@ -25,7 +25,7 @@ public class SettingPopup : BasePopup
 		TextManager.I.SetText (_titleText, (int)TEXT.UI_SETTING0);
 		TextManager.I.SetText (_versionText, GameInfo.I._baseValueInfo.version.Get());
 
-		for( int i = 0; i < (int)SETTING_TYPE.MAX; ++i )
+		for( int i = 0; i < (int)SETTING_TYPE.COUNT; ++i )
 		{
 			SettingButton button;
 			if (i >= _buttonList.Count) {
@@ -47,7 +47,7 @@ public class SettingPopup : BasePopup
 
 	//	-----------------------------------------------------------------------
 	void OnSetting(int index ) {
-		SfxAudio.I.Play(SOUND_SFX.COMMON_CLICK1);
+		SfxAudio.I.Play(SFX_TYPE.COMMON_CLICK1);
 
 		SETTING_TYPE type = (SETTING_TYPE)index;
 		switch (type) {
@@ -75,7 +75,7 @@ public class SettingPopup : BasePopup
 				GameObject go = PopupManager.I.LoadPopup();
 				go.GetComponent<Popup>().Init(TextInfo.I.GetText ((int)TEXT.DELETE_SAVED_DATA), 
 					TextInfo.I.GetText ((int)TEXT.DELETE_SAVED_DATA2),  
-					(int)DEPTH.POPUP2, (int)TEXT.DELETE, new DelegateHandler(OnDataDelete), null );
+					320, (int)TEXT.DELETE, new DelegateHandler(OnDataDelete), null, 100 );
 			}
 			break;
 
@@ -83,8 +83,8 @@ public class SettingPopup : BasePopup
 			{
 				GameObject go = PopupManager.I.LoadPopup();
 				go.GetComponent<Popup>().Init( TextInfo.I.GetText( (int)TEXT.SETTING_TUTORIAL ), 
-					TextInfo.I.GetText( (int)TEXT.SETTING_TUTORIAL2 ), (int)DEPTH.POPUP2, (int)TEXT.OK, 
-					new DelegateHandler(OnPlayTutorial), null );				
+					TextInfo.I.GetText( (int)TEXT.SETTING_TUTORIAL2 ), 320, (int)TEXT.OK, 
+					new DelegateHandler(OnPlayTutorial), null, 100 );				
 			}
 			break;
 

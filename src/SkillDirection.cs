@@ -32,7 +32,7 @@ public class SkillDirection : MonoBehaviour
         _heroAnimator.Play(((HERO_TYPE)index).ToString().ToLower() + "_skill");
         // The skill name string is found by offsetting SKILL_NAME_0 by the hero index, so those
         // entries must stay in hero order.
-        _imageString.SetValue(TextInfo.I.GetText(STRING_INDEX.SKILL_NAME_0 + index).ToLower());
+        _imageString.SetValue(TextInfo.I.GetText(TEXT.SKILL_NAME_0 + index).ToLower());
         _circelAnimation.Stop();
         _circelAnimation.Play();
 

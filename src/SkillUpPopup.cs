@@ -101,7 +101,7 @@ public class SkillUpPopup : BasePopup
 
 		_lightAnimation.gameObject.SetActive(true);
 		_lightAnimation.Play();
-		SfxAudio.I.Play(AUDIO_LIST.EFFECT_LEVEL_UP_LIGHT);
+		SfxAudio.I.Play(SFX_TYPE.EFFECT_LEVEL_UP_LIGHT);
 
 		yield return new WaitForSeconds(_rostrumAnimation.clip.length * 0.2f);
 
@@ -112,7 +112,7 @@ public class SkillUpPopup : BasePopup
 
 		_titleAnimation.gameObject.SetActive(true);
 		_titleAnimation.Play();
-		SfxAudio.I.Play(AUDIO_LIST.EFFECT_LEVEL_UP_SUCCESS);
+		SfxAudio.I.Play(SFX_TYPE.EFFECT_LEVEL_UP_SUCCESS);
 
 		// Arms GageReduce; the medal gauge then drains over one second.
 		_startTime = Time.time;
@@ -167,12 +167,12 @@ public class SkillUpPopup : BasePopup
 		_nameAnimation.Play();
 		yield return new WaitForSeconds(_nameAnimation.clip.length);
 
-		SfxAudio.I.Play(AUDIO_LIST.EFFECT_POWER_UP);
+		SfxAudio.I.Play(SFX_TYPE.EFFECT_POWER_UP);
 		_upAbilityText.gameObject.SetActive(true);
 		_upAbilityText.GetComponent<Animation>().Play();
 		yield return new WaitForSeconds(0.1f);
 
-		SfxAudio.I.Play(AUDIO_LIST.EFFECT_HERO_SKILL_UP);
+		SfxAudio.I.Play(SFX_TYPE.EFFECT_HERO_SKILL_UP);
 		_upgradeEffect.SetActive(true);
 		yield return new WaitForSeconds(0.5f);
 

@@ -38,7 +38,7 @@ public class TutorialHeroReward : BasePopup
 		_rostrumAnimation.transform.localScale = new Vector3(0.0f, 0.0f, 1.0f);
 		_heroRostrum.SetInfo(index);
 
-		TextManager.I.SetText(_buttonText, (int)TEXT_TYPE.TOUCH);
+		TextManager.I.SetText(_buttonText, (int)TEXT.TOUCH);
 		TextManager.I.SetText(_titleText, 522);
 		TextManager.I.SetText(_heroNameText, 1001 + index);
 

@@ -30,7 +30,7 @@ public class TutorialPotionReward : BasePopup
 
 		_potionAnimation.transform.localScale = new Vector3(0.0f, 0.0f, 1.0f);
 
-		TextManager.I.SetText(_buttonText, (int)TEXT_TYPE.TOUCH);
+		TextManager.I.SetText(_buttonText, (int)TEXT.TOUCH);
 		TextManager.I.SetText(_titleText, 523);
 		// Text 524 is a format with the currency name (904) as {0} and the amount as {1}.
 		TextManager.I.SetText(_nameText, string.Format(TextInfo.I.GetText(524), TextInfo.I.GetText(904), GameInfo.I._baseValueInfo.tutorialPotion.Get()));

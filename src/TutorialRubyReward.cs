@@ -30,7 +30,7 @@ public class TutorialRubyReward : BasePopup
 
 		_rubyAnimation.transform.localScale = new Vector3(0.0f, 0.0f, 1.0f);
 
-		TextManager.I.SetText(_buttonText, (int)TEXT_TYPE.TOUCH);
+		TextManager.I.SetText(_buttonText, (int)TEXT.TOUCH);
 		TextManager.I.SetText(_titleText, 525);
 		// The same 524 format as the potion popup: {0} is the currency name and {1} is the amount.
 		TextManager.I.SetText(_nameText, string.Format(TextInfo.I.GetText(524), TextInfo.I.GetText(905), GameInfo.I._baseValueInfo.tutorialRuby.Get()));

@@ -129,7 +129,7 @@ public class WarehouseScene : BaseScene
                 _boxList.Add(box);
             }
 
-            box.SetInfo(i, i < itemCount ? BOX_TYPE.WEAPON : BOX_TYPE.NONE);
+            box.SetInfo(i, i < itemCount ? BOX_TYPE.EXIST : BOX_TYPE.NONE);
         }
 
         // Each box is 160 units tall and four fit without scrolling; for 6 boxes the length is 160

@@ -57,7 +57,7 @@ public class WeaponBox : MonoBehaviour
             ItemInfo info = UserInfo.I._itemList[_index];
 
             GRADE_TYPE grade = info.gradeType;
-            if(grade == GRADE_TYPE.LEGEND)
+            if(grade == GRADE_TYPE.S)
             {
                 _weaponSprite.SetSprite("item_" + info.index.Get() + "_s");
                 _effectObj.SetActive(true);

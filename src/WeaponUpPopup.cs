@@ -60,7 +60,7 @@ public class WeaponUpPopup : BasePopup
         ItemInfo info = UserInfo.I.GetItemInfo(weaponIndex);
 
         GRADE_TYPE grade = info.gradeType;
-        if (grade == GRADE_TYPE.LEGEND)
+        if (grade == GRADE_TYPE.S)
         {
             _iconSprite.SetSprite("item_" + info.index.Get() + "_s");
             _effectObj.SetActive(true);

@@ -1,0 +1,9 @@
+public class BaseInfo
+{
+	public EncodeInt index;
+	public EncodeInt attribute;
+	public EncodeInt size;
+	public EncodeString name;
+	public EncodeInt hp;
+	public EncodeInt hpRate;
+}

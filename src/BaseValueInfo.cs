@@ -1,0 +1,36 @@
+public class BaseValueInfo
+{
+	public EncodeString version;
+	public EncodeString adDelayTime;
+	public EncodeString buffValue;
+	public EncodeString sizeHeight;
+	public EncodeString teamPoint;
+	public EncodeString infiniteRubyRate;
+	public EncodeString infiniteRecoveryPriceRate;
+	public EncodeInt adViewCount;
+	public EncodeFloat attackRange;
+	public EncodeInt attributeProb;
+	public EncodeInt baseMaxTP;
+	public EncodeInt bossChip;
+	public EncodeInt buffPrice;
+	public EncodeInt cheeseProb;
+	public EncodeInt chizGoldProb;
+	public EncodeInt exchangeableStage;
+	public EncodeInt freePotion;
+	public EncodeInt freeRuby;
+	public EncodeFloat gameTime;
+	public EncodeInt goldCardProb;
+	public EncodeFloat infiniteGateLevelRate;
+	public EncodeFloat manaCharge;
+	public EncodeInt maxMana;
+	public EncodeFloat moveSpeed;
+	public EncodeInt refundOrderPrice;
+	public EncodeInt refundLevelPrice;
+	public EncodeInt rewardNeedGate;
+	public EncodeInt stageSkipCost;
+	public EncodeFloat timeGold;
+	public EncodeInt tutorialCardGold;
+	public EncodeInt tutorialHero;
+	public EncodeInt tutorialPotion;
+	public EncodeInt tutorialRuby;
+}

@@ -1,0 +1,6 @@
+using System.Collections.Generic;
+
+public class ChizStageInfo
+{
+	public List<int> chizIndex;
+}

@@ -1,0 +1,6 @@
+public class GameCenterInfo
+{
+	public string id;
+	public int type;
+	public int condition;
+}

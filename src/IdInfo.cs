@@ -1,0 +1,4 @@
+public class IdInfo
+{
+	public string id;
+}

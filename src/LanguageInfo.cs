@@ -1,0 +1,6 @@
+public class LanguageInfo
+{
+	public int fontIndex;
+	public float posX;
+	public float posY;
+}

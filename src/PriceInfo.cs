@@ -1,0 +1,5 @@
+public class PriceInfo
+{
+	public EncodeInt needMoney;
+	public MONEY_TYPE moneyType;
+}

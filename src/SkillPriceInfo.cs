@@ -1,0 +1,6 @@
+public class SkillPriceInfo
+{
+	public EncodeInt needMedal;
+	public EncodeInt needMoney;
+	public MONEY_TYPE moneyType;
+}

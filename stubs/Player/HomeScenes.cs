@@ -1,0 +1,239 @@
+// Part of the Unity player's stand-in: the builders of the scenes Splash, Load, Title and Home
+// (what each scene holds: ../shared/WIRING.md sections 1-4). The rest comes from placeholders.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using static Build;
+
+public static class HomeScenes
+{
+	public static void BuildSplash()
+	{
+		MainCamera();
+		New<Splash>("Splash", (Transform)null);
+	}
+
+	// Load's _obj: the persistent managers, each on its own child (the Java answers go to its name).
+	public static void BuildLoad()
+	{
+		MainCamera();
+		Lengths(typeof(TextManager), "fonts", 2);
+		Lengths(typeof(Popup), "_buttonText", 2, "_buttonSprite", 2);
+		var obj = Obj("Managers");
+		var popup = New<Popup>("Popup", obj, 0f, 0f, -100f);
+		Box(popup.gameObject, 720f, 1280f, 1f);
+		Button(popup._buttonSprite[0], popup.gameObject, "OnCancel", 0, 180f, 80f);
+		Button(popup._buttonSprite[1], popup.gameObject, "OnOk", 0, 180f, 80f).transform.localPosition = new Vector3(99f, -150f, -1f);
+		New<PopupManager>("PopupManager", obj, 0f, 0f, 0f, "_popupPrefab", popup.gameObject);
+		foreach (var t in new[] { typeof(TextManager), typeof(SfxAudio), typeof(BgmAudio), typeof(ToastManager), typeof(InputManager),
+			typeof(AniManager), typeof(TimeManager), typeof(NAnalyticsManager), typeof(UnityAdManager), typeof(NVungleManager),
+			typeof(NBillingManager), typeof(NGameCenterManager), typeof(NSystemManager) })
+			Add(Obj(t.Name, obj), t);
+		Finish(obj);
+		New<Load>("Load", (Transform)null, 0f, 0f, 0f, "_obj", obj);
+	}
+
+	public static void BuildTitle()
+	{
+		MainCamera();
+		Lengths(typeof(Title), "_animator", 3);
+		var title = New<Title>("Title", (Transform)null);
+		Off(title._touchAnimation);
+		Box(Obj("TitleTouch", title, 0f, 0f, 100f), 720f, 1280f);
+		var clips = HeroClips("move");
+		foreach (var a in title._animator)
+			a.Library = clips;
+	}
+
+	// The clips "<hero>_<motion>" of every hero.
+	static tk2dSpriteAnimation HeroClips(params string[] motions)
+	{
+		var names = new List<string>();
+		foreach (var h in Enum.GetNames(typeof(HERO_TYPE)))
+			foreach (var m in motions)
+				names.Add(h.ToLower() + "_" + m);
+		return Library(names);
+	}
+
+	static readonly string[] BattleButtons = { "OnSally", "OnSkipPopup", "OnGateReward", "OnExtendPopup", "OnExchangePopup",
+		"OnLandMarkUpgradePopup", "OnChargeTicket", "OnSettingPopup", "OnAchivement", "OnRanking", "OnInfinitePopup" };
+
+	// Two-button popups: cancel (ClosePopup, to the popup) and the action (to its panel, found up the tree).
+	static readonly object[] PopupActions = {
+		typeof(GachaConfirmPopup), "OnBuyWeapon", typeof(StageSkipPopup), "OnSkip", typeof(TicketChargePopup), "OnTicketShop",
+		typeof(TeamPointExtendPopup), "OnExtend", typeof(TeamPointExchangePopup), "OnExchange", typeof(InfinitePopup), "OnInfiniteGame",
+		typeof(BuffPopup), "GoGame" };
+
+	// Templates that the code instantiates, and the component each copy is asked for.
+	static readonly object[] Templates = {
+		typeof(WarehouseScene), "_weaponBoxPrefab", typeof(WeaponBox), typeof(Collection), "_heroSetPrefab", typeof(HeroSet),
+		typeof(PatrolScene), "_patrolBoxPrefab", typeof(PatrolBox), typeof(PotionPopup), "_potionBoxPrefab", typeof(PotionBox),
+		typeof(RubyShop), "_rubyBoxPrefab", typeof(RubyBox), typeof(GoldShop), "_goldBoxPrefab", typeof(GoldBox),
+		typeof(TicketShop), "_ticketBoxPrefab", typeof(TicketBox), typeof(PackageShop), "_packageBoxPrefab", typeof(PackageBox),
+		typeof(SettingPopup), "_buttonPrefab", typeof(SettingButton), typeof(LanguagePopup), "_buttonPrefab", typeof(LanguageButton) };
+
+	// Buttons whose message the scene sets (the code sets only the index): class, button field (null: the
+	// object's own button), message ("a|b": one for each element of a button array). Sent up the tree.
+	static readonly object[] Messages = {
+		typeof(HeroBox), null, "OnSelect", typeof(HeroSet), "_setButton", "OnSetPopup",
+		typeof(WeaponBox), "_button", "OnWeaponUpgradePopup|OnRefundPopup", typeof(RefundPopup), "_button", "OnRefund",
+		typeof(WeaponUpgradePopup), "_button", "OnUpgrade", typeof(SkillUpgradePopup), "_button", "OnSkillUp",
+		typeof(RecoveryPopup), "_buttons", "OnRecoveryAd|OnRecoveryGold", typeof(PatrolBox), null, "OnSelect",
+		typeof(PatrolBackPopup), "_button", "OnBack", typeof(PotionBox), null, "OnBuy", typeof(PotionBuyPopup), "_button", "OnBuyPotioin",
+		typeof(ShopHeroBox), null, "OnHeroPopup", typeof(HeroChangePopup), "_button", "OnAdRefresh|OnRubyRefresh",
+		typeof(RubyBox), null, "OnRubyPopup", typeof(GoldBox), null, "OnGoldPopup", typeof(TicketBox), null, "OnTicketPopup",
+		typeof(PackageBox), null, "OnPackagePopup", typeof(GoldBuyPopup), "_button", "OnBuyGold", typeof(RubyBuyPopup), "_button", "OnBuyRuby",
+		typeof(TicketBuyPopup), "_button", "OnBuyTicket", typeof(PackageBuyPopup), "_button", "OnBuyPackage",
+		typeof(HeroBuyPopup), "_button", "OnBuyHero", typeof(SettingButton), null, "OnSetting", typeof(LanguageButton), null, "OnLanuage" };
+
+	public static void BuildHome()
+	{
+		MainCamera();
+		HomeLengths();
+		var root = Obj("Home");
+		var parent = Obj("SceneParent", root);
+		var types = new[] { typeof(WarehouseScene), typeof(HeroScene), typeof(BattleScene), typeof(PatrolScene), typeof(ShopScene) };
+		var scenes = new BaseScene[types.Length];
+		for (int i = 0; i < types.Length; i++)
+			scenes[i] = (BaseScene)Add(Obj(types[i].Name, parent, (i - 2) * 720f), types[i]);
+		var warehouse = (WarehouseScene)scenes[0];
+		var hero = (HeroScene)scenes[1];
+		var battle = (BattleScene)scenes[2];
+		var patrol = (PatrolScene)scenes[3];
+		var shop = (ShopScene)scenes[4];
+
+		var bottom = New<Bottom>("Bottom", root, 0f, -571f, -10f);
+		var home = Add<Home>(root, "_scene", scenes, "_sceneParent", parent, "_bottom", bottom, "_scrollAreas", new[] {
+			warehouse._scrollArea, hero._collection._scrollArea, patrol._scrollArea, shop._shopList.GetComponent<tk2dUIScrollableArea>() });
+		for (int i = 0; i < 5; i++)
+			Button(bottom._buttonSprite[i], home.gameObject, "ViewScene", i, 123f, 141f);
+		Off(bottom, "_noticeSprite");
+		for (int i = 0; i < 3; i++)
+			Button(Obj("Charge" + i, root, -160f + 230f * i, 590f, -10f), home.gameObject, "OnCharge", i, 60f, 60f);
+
+		var tutorial = Obj("HomeTutorial", root, 0f, 0f, -60f);
+		var steps = new GameObject[(int)HOME_TUTORIAL_TYPE.COUNT];
+		for (int i = 0; i < steps.Length; i++)
+			steps[i] = Off(Obj(((HOME_TUTORIAL_TYPE)i).ToString(), tutorial));
+		New<TutorialHeroReward>("TutorialHeroReward", steps[(int)HOME_TUTORIAL_TYPE.HERO_GET]);
+		New<TutorialPotionReward>("TutorialPotionReward", steps[(int)HOME_TUTORIAL_TYPE.POTION_GET]);
+		New<TutorialRubyReward>("TutorialRubyReward", steps[(int)HOME_TUTORIAL_TYPE.RUBY_GET]);
+		Add<HomeTutorial>(tutorial, "_homeScene", home, "_tutorialObjs", steps, "_patrolListObj", patrol._patrolBoxPrefab.transform.parent.gameObject);
+
+		foreach (var t in All<ChangeAbleText>(root))
+		{
+			t._viewDelay = 1f;
+			t._moneyType = new[] { t == patrol._changeAbleText ? MONEY_TYPE.POTION : MONEY_TYPE.TICKET, MONEY_TYPE.GOLD, MONEY_TYPE.RUBY };
+		}
+
+		// Hero panel: a tap on "ScrollableArea" behind the boxes cancels selection and equip mode.
+		Box(Obj("ScrollableArea", hero, 0f, 0f, 50f), 720f, 1000f);
+
+		// Battle panel.
+		Off(battle, "_noticeObj");
+		for (int i = 0; i < BattleButtons.Length; i++)
+			Button(Obj(BattleButtons[i].Substring(2), battle, -240f + 240f * (i % 3), 300f - 120f * (i / 3), -5f), null, BattleButtons[i], 0, 200f, 100f);
+		for (int i = 0; i < 2; i++)
+			Button(Obj(i == 0 ? "StagePrev" : "StageNext", battle, i == 0 ? -300f : 300f, -200f, -5f), null, "OnStageChange", i);
+		for (int i = 0; i < 2; i++)
+			Button(battle._landMarkUpgradePopup._buttonSprite[i], null, "OnLandMarkUpgrade", i);
+		Button(Obj("GoBuffGame", battle._buffPopup, 100f, -150f, -1f), null, "GoBuffGame", 0, 180f, 80f);
+		for (int i = 0; i < PopupActions.Length; i += 2)
+		{
+			var p = (Component)FindObjectIn(root, (Type)PopupActions[i]);
+			Button(Obj("Cancel", p, -100f, -150f, -1f), null, "ClosePopup", 0, 180f, 80f);
+			Button(Obj("Ok", p, 100f, -150f, -1f), null, (string)PopupActions[i + 1], 0, 180f, 80f);
+		}
+
+		// Warehouse, patrol and shop panels.
+		Button(warehouse._gachaButtonSprite, null, "OnGachaConfirmPopup", 0, 200f, 100f);
+		Button(patrol._adButtonSprite, null, "OnFreePotion", 0, 200f, 100f);
+		Button(Obj("PotionButton", patrol, 200f, 450f, -5f), null, "OnPotionPopup");
+		for (int i = 0; i < 2; i++)
+			Button(Obj("Patrol" + i, patrol._patrolPopup, -100f + 200f * i, -150f, -1f), null, "OnPatrol", i, 180f, 80f);
+		for (int i = 0; i < shop._heroShop._shopHeroBox.Length; i++)
+			Button(shop._heroShop._shopHeroBox[i]._buttonSprite, null, "OnHeroChangePopup", i);
+		Button(shop._rubyShop._adButtonSprite, null, "OnFreeRuby");
+		for (int i = 0; i < Templates.Length; i += 3)
+			foreach (var c in All<Component>(root))
+				if (((Type)Templates[i]).IsInstanceOfType(c))
+					((GameObject)Get<object>(c, (string)Templates[i + 1])).GetComponent((Type)Templates[i + 2]);
+		for (int i = 0; i < Messages.Length; i += 3)
+			foreach (var c in All<Component>(root))
+				if (((Type)Messages[i]).IsInstanceOfType(c))
+				{
+					var names = ((string)Messages[i + 2]).Split('|');
+					object b = Messages[i + 1] == null ? c : Get<object>(c, (string)Messages[i + 1]);
+					var buttons = b as Array ?? new[] { b };
+					for (int k = 0; k < buttons.Length; k++)
+						Button((Component)buttons.GetValue(k), null, names[k]);
+				}
+
+		// Sprite clips: every hero rostrum (also those the code finds on icon sprites), reward cards, the patrol return popup.
+		shop._heroBuyPopup._iconSprite.GetComponent<HeroRostrum>();
+		foreach (var box in shop._heroShop._shopHeroBox)
+			box._iconSprite.GetComponent<HeroRostrum>();
+		var rostrum = HeroClips("idle", "appear", "move");
+		foreach (var r in All<HeroRostrum>(root))
+			r._heroSprite.GetComponent<tk2dSpriteAnimator>().Library = rostrum;
+		var cards = Library(new[] { "card_basic_rotation", "card_gold_rotation" });
+		foreach (var c in All<RewardCard>(root))
+			c.GetComponent<tk2dSpriteAnimator>().Library = cards;
+		patrol._patrolBackPopup._heroAnimator.Library = HeroClips("move");
+		Finish(root);
+	}
+
+	static Component FindObjectIn(GameObject root, Type type)
+	{
+		foreach (var c in All<Component>(root))
+			if (type.IsInstanceOfType(c))
+				return c;
+		return null;
+	}
+
+	// Array lengths of the Home scene's classes (WIRING 4).
+	static void HomeLengths()
+	{
+		Lengths(typeof(Bottom), "_buttonSprite", 5, "_noticeSprite", 5);
+		Lengths(typeof(ChangeAbleText), "_text", 3, "_animation", 3);
+		Lengths(typeof(HomeTutorial), "_text", 10);
+		Lengths(typeof(WeaponBox), "_button", 2, "_abilityText", 2, "_buttonText", 2, "_costText", 2, "_moneyObj", 2);
+		Lengths(typeof(GachaConfirmPopup), "_buttonText", 2);
+		Lengths(typeof(RefundPopup), "_buttonText", 2);
+		Lengths(typeof(WeaponUpgradePopup), "_levelText", 2, "_abilityText", 4, "_buttonText", 2);
+		Lengths(typeof(WeaponUpPopup), "_abilityText", 2, "_upAbilityText", 2);
+		Lengths(typeof(GachaPopup), "_ballAnimation", 3, "_abilityText", 2);
+		Lengths(typeof(Deck), "_titleObj", 2, "_heroBox", 3);
+		Lengths(typeof(HeroSet), "_heroBox", 3, "_achievementSprite", 3, "_setOnAnimation", 3);
+		Lengths(typeof(HeroBox), "_buttons", 2);
+		Lengths(typeof(HeroInfoPopup), "_buttons", 3, "_ability", 6);
+		Lengths(typeof(SkillUpgradePopup), "_levelText", 2, "_abilityText", 2, "_buttonText", 2);
+		Lengths(typeof(RecoveryPopup), "_buttonText", 3, "_buttons", 2);
+		Lengths(typeof(HeroSetPopup), "_gageSprite", 3, "_heroRostrum", 3, "_heroNameText", 3, "_rostrumAnimation", 3, "_upgradeEffect", 3);
+		Lengths(typeof(BattleScene), "_noticeObj", 3);
+		Lengths(typeof(InfinitePopup), "_buttonText", 2);
+		Lengths(typeof(BuffPopup), "_buffText", 3, "_buffValueText", 3, "_buttonText", 2);
+		Lengths(typeof(SkipResultPopup), "_rewardCard", 4);
+		Lengths(typeof(StageSkipPopup), "_buttonText", 2);
+		Lengths(typeof(GateRewardPopup), "_rewardCard", 3);
+		Lengths(typeof(LandMarkUpgradePopup), "_levelText", 2, "_valueText", 2, "_upValueText", 2, "_priceText", 2,
+			"_buttonText", 3, "_goldObj", 2, "_buttonSprite", 2);
+		Lengths(typeof(TicketChargePopup), "_buttonText", 2);
+		Lengths(typeof(TeamPointExtendPopup), "_stateText", 2, "_valueText", 2, "_buttonText", 2);
+		Lengths(typeof(TeamPointExchangePopup), "_buttonText", 2);
+		Lengths(typeof(PatrolScene), "_buttonText", 2);
+		Lengths(typeof(PatrolPopup), "_nameText", 2, "_boxText", 2, "_buttonText", 2, "_numText", 2);
+		Lengths(typeof(PatrolBackPopup), "_buttonText", 2);
+		Lengths(typeof(PotionBuyPopup), "_buttonText", 2);
+		Lengths(typeof(PatrolRewardPopup), "_rewardCard", 3);
+		Lengths(typeof(ShopScene), "_openAnimation", 2);
+		Lengths(typeof(HeroShop), "_shopHeroBox", 2);
+		Lengths(typeof(GoldBuyPopup), "_buttonText", 2);
+		Lengths(typeof(RubyBuyPopup), "_buttonText", 2);
+		Lengths(typeof(TicketBuyPopup), "_buttonText", 2);
+		Lengths(typeof(PackageBuyPopup), "_contentsText", 4, "_contentsNumText", 4, "_buttonText", 2);
+		Lengths(typeof(HeroBuyPopup), "_buttonText", 2);
+		Lengths(typeof(HeroChangePopup), "_buttonText", 3, "_button", 2);
+		Lengths(typeof(PackageOpenPopup), "_rewardCard", 8);
+	}
+}
