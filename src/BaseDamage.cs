@@ -84,7 +84,7 @@ public class BaseDamage : DamageBehavior
     {
         // The attribute modifier only applies with attributeProb percent chance; otherwise the
         // rate is 1.
-        if (Random.Range(0, 100) > GameInfo.I._baseValueInfo.attributeProb.Get())
+        if (Random.Range(0, 100) >= GameInfo.I._baseValueInfo.attributeProb.Get())
             return 1;
 
         int baseAttribute = _value.GetValue(BASE_VALUE_TYPE.ATTRIBUTE);

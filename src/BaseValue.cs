@@ -59,7 +59,7 @@ public class BaseValue : ValueController
     _size = baseInfo.size.Get();
 
     //인피니티 미션
-    if (GameSetting.I.infiniteInfo != null && objType == OBJECT_TYPE.HERO)
+    if (GameSetting.I.infiniteInfo != null && objType == OBJECT_TYPE.HERO && index >= 0)
     {
       // Infinite mission keeps hero health between stages by list index; max health is unchanged.
       _health = GameSetting.I.infiniteInfo.heroHealth[index];

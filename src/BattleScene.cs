@@ -72,6 +72,7 @@ public class BattleScene : BaseScene
     float _stageGageTime;
     float _gateGageTime;
     float _gateViewTime;
+    int _shownStage = -1;
 
 
     void Start()
@@ -251,27 +252,28 @@ public class BattleScene : BaseScene
 
 
         // The tutorial moves from RECOVERY to EXCHANGE on reaching stage index 9, which is the
-        // tenth stage, and the save that follows keeps this change.
+        // tenth stage, and saves this change once.
         if(stage == 9 && UserInfo.I._tutorialState == TUTORIAL_STATE.RECOVERY)
         {
             GameObject obj = PopupManager.I.LoadPopup();
             obj.GetComponent<Popup>().Init(TextInfo.I.GetText(53), TextInfo.I.GetText(55), 127, -1, null, null, 100);
             UserInfo.I._tutorialState = TUTORIAL_STATE.EXCHANGE;
+            UserInfo.Save();
         }
 
         if(stage >= 9 && UserInfo.I._tutorialState == TUTORIAL_STATE.EXCHANGE)
         {
             _noticeObj[0].SetActive(true);
-            UserInfo.Save();
         }
 
         // This runs on every SetStage call, including each animation frame, so the final-stage
-        // popup can be loaded more than once while the animation runs.
-        if (stage >= GameInfo.I._cityInfo.Count - 1)
+        // popup opens only when the stage shown changes to it.
+        if (stage >= GameInfo.I._cityInfo.Count - 1 && stage != _shownStage)
         {
             GameObject obj = PopupManager.I.LoadPopup();
             obj.GetComponent<Popup>().Init(TextInfo.I.GetText(59), TextInfo.I.GetText(58), 127, -1, null, null, 100);
         }
+        _shownStage = stage;
     }
 
 
@@ -993,6 +995,7 @@ public class BattleScene : BaseScene
 
         NAnalyticsManager.Instance.Event("Cash", "Buff");
         UserInfo.I.SetMoney(-buffPrice, MONEY_TYPE.RUBY);
+        UserInfo.Save();
         GameSetting.I.isBuff = true;
         GameSetting.I.isGameLose = false;
         UserInfo.I.NewHeroCancel();

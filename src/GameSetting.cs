@@ -12,7 +12,7 @@ public class InfiniteInfo
 }
 
 public class GameSetting {
-	public EncodeInt infiniteLevel = new EncodeInt();
+	public EncodeInt infiniteLevel = new EncodeInt(-1);
 
 	static GameSetting _instance = null;
 	public bool isGamePause;
@@ -84,7 +84,7 @@ public class GameSetting {
 				// Runs right after the cloud check is started, not after it finishes, so the user
 				// id is already set by the time the cloud data arrives.
 				UserInfo.I._userId = id;
-				UserInfo.I._userId = name;
+				UserInfo.I._userName = name;
 			});
 		}			
 	}

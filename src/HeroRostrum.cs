@@ -76,11 +76,7 @@ public class HeroRostrum : MonoBehaviour
 		{
             if(_isNewView)
             {
-                if(heroInfo.newState == NEW_STATE_TYPE.NEW || heroInfo.newState == NEW_STATE_TYPE.VIEW)
-                {
-                    this.transform.FindChild("NewSprite").gameObject.SetActive(true);
-                }
-                
+                this.transform.FindChild("NewSprite").gameObject.SetActive(heroInfo.newState == NEW_STATE_TYPE.NEW || heroInfo.newState == NEW_STATE_TYPE.VIEW);
             }
 
 
@@ -126,6 +122,8 @@ public class HeroRostrum : MonoBehaviour
 		else
 		{
 			_heroSprite.gameObject.SetActive(true);
+			if(_isNewView)
+				transform.FindChild("NewSprite").gameObject.SetActive(false);
 			if(_isGhostView)
 			{
 				transform.FindChild("Injury").gameObject.SetActive(false);

@@ -134,11 +134,12 @@ public class HomeTutorial : MonoBehaviour
 
 	/// <summary>
 	/// Hides the current step's object, advances the enum by one, saves, then shows the next
-	/// object; the enum value must stay a valid index into _tutorialObjs.
+	/// object; RUBY_GET, the last step, is ended by Action instead, so the enum stays a valid index
+	/// into _tutorialObjs.
 	/// </summary>
 	public void Next()
 	{
-		if(Check() == false)
+		if(Check() == false || UserInfo.I._homeTutorialType == HOME_TUTORIAL_TYPE.RUBY_GET)
 			return;
 		
 		SetObject(false);

@@ -14,7 +14,7 @@ public class MSpeedByHalfMove : MoveBehavior
     {
         if (GetDistance() < 5)
         {
-            _curPoint++;
+            if (_curPoint < PointManager.I.GetUnitPointCount()) _curPoint++;
             if (_curPoint >= PointManager.I.GetUnitPointCount())
                 return;
             _targetPos = PointManager.I.GetUnitPos((OBJECT_TYPE)_value.GetValue(BASE_VALUE_TYPE.OBJECT_TYPE)

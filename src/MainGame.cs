@@ -304,7 +304,7 @@ public class MainGame : MonoBehaviour, PREFAB, GateMgrDelegate, HeroMgrDelegate
         float playTime = GameTimeMgr.I.time - _gameStartTime;
         float timeValue = GameInfo.I._baseValueInfo.gameTime.Get() - playTime;        
         // Gates cleared equals the stage's gate count minus the lanes still active.
-        _resultPopup.Init(GameInfo.I.GetStageGateCount(UserInfo.I._stage.Get() + 1) - _gateManager.GetLineCount(), timeValue, isNoneDmg, OnMain);
+        _resultPopup.Init(GameInfo.I.GetStageGateCount(GameTutorial.I.Check() ? _stage : _stage + 1) - _gateManager.GetLineCount(), timeValue, isNoneDmg, OnMain);
     }
 
     public void Release()

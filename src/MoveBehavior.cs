@@ -87,11 +87,11 @@ public abstract class MoveBehavior
 
     protected virtual void SetPos()
     {
-        // A waypoint counts as reached within 5 units; past the last one _curPoint keeps rising
-        // and the unit stays on its last target.
+        // A waypoint counts as reached within 5 units; past the last one _curPoint stays at the
+        // point count and the unit stays on its last target.
         if (GetDistance() < 5)
         {
-            _curPoint++;
+            if (_curPoint < PointManager.I.GetUnitPointCount()) _curPoint++;
             if (_curPoint >= PointManager.I.GetUnitPointCount())
                 return;
             _targetPos = PointManager.I.GetUnitPos((OBJECT_TYPE)_value.GetValue(BASE_VALUE_TYPE.OBJECT_TYPE)
@@ -122,6 +122,6 @@ public abstract class MoveBehavior
 
     public virtual int GetCurPoint()
     {
-        return _curPoint;
+        return Mathf.Min(_curPoint, PointManager.I.GetUnitPointCount() - 1);
     }
 }

@@ -54,7 +54,7 @@ public class PatrolBackPopup : BasePopup
 		
 		HeroInfo heroInfo = UserInfo.I.GetHeroInfo(_heroIndex);
 		TimePriceInfo timePriceInfo = GameInfo.I._patrolInfo[(int)heroInfo.patrolCity];
-		float time = timePriceInfo.time.Get() - (TimeInfo.I._playTime - _patrolTime);
+		float time = timePriceInfo.time.Get() * (1.0f + GameInfo.I.GetWeaponAbility(ABILITY_TARGET_TYPE.PATROL_TIME) / 100.0f) - (TimeInfo.I._playTime - _patrolTime);
 
 		if(time < 0.0f)
 		{

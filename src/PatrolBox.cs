@@ -43,6 +43,7 @@ public class PatrolBox : MonoBehaviour
 			case PATROL_STATE.STANDBY:
 				_gageObj.SetActive(false);
 
+				_buttonSprite.gameObject.SetActive(true);
 				_buttonSprite.SetSprite("btn_2_yellow");
 				// The button message name selects the handler: in standby it opens the patrol
 				// popup.
@@ -54,6 +55,7 @@ public class PatrolBox : MonoBehaviour
 				_gageObj.SetActive(true);
 				_gageSprite.SetSprite("gage_lv");
 				_heroRostrum.SetLevelText(TextInfo.I.GetText(318), Color.white);
+				_buttonSprite.gameObject.SetActive(false);
 				break;
 
 			case PATROL_STATE.COMPLETE:
@@ -64,6 +66,7 @@ public class PatrolBox : MonoBehaviour
 				_gageSprite.ClipRect = new Rect(0.0f, 0.0f, 1.0f, 1.0f);
 
 				TextManager.I.SetText(_gageText, GameSetting.I.GetTimeText(0, true));
+				_buttonSprite.gameObject.SetActive(true);
 				_buttonSprite.SetSprite("btn_2_green");
 				// When complete, the same button calls OnReturn to collect the reward.
 				_buttonSprite.GetComponent<tk2dButton>().messageName = "OnReturn";

@@ -93,9 +93,10 @@ public class PatrolRewardPopup : BasePopup
 
 	protected override void OnClose()
 	{
-		// Next runs before base.OnClose, which advances the tutorial's PATROL_RETURN step; outside
-		// the tutorial, Check makes it do nothing.
-		HomeTutorial.I.Next();
+		// Next runs before base.OnClose and advances only the tutorial's PATROL_RETURN step;
+		// outside the tutorial, Check makes it do nothing.
+		if(UserInfo.I._homeTutorialType == HOME_TUTORIAL_TYPE.PATROL_RETURN)
+			HomeTutorial.I.Next();
 		base.OnClose();
 	}
 

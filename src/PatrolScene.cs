@@ -446,7 +446,7 @@ public class PatrolScene : BaseScene
         TimePriceInfo patrolInfo = GameInfo.I._patrolInfo[(int)heroInfo.patrolCity];
         // Time left on the patrol, clamped at zero below, from the play clock and the stored start
         // time.
-        float leftTime = patrolInfo.time.Get() - (TimeInfo.I._playTime - heroInfo.patrolTime.Get());
+        float leftTime = patrolInfo.time.Get() * (1 + GameInfo.I.GetWeaponAbility(ABILITY_TARGET_TYPE.PATROL_TIME) / 100) - (TimeInfo.I._playTime - heroInfo.patrolTime.Get());
 
         if (leftTime < 0)
         {

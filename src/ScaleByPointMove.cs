@@ -21,7 +21,7 @@ public class ScaleByPointMove : MoveBehavior
     {
         if (GetDistance() < 5)
         {
-            _curPoint++;
+            if (_curPoint < PointManager.I.GetUnitPointCount()) _curPoint++;
             _view.SetScale(0.6f + _curPoint / 5f);
             if (_curPoint >= PointManager.I.GetUnitPointCount())
                 return;

@@ -124,6 +124,7 @@ public class SettingPopup : BasePopup
 	void OnPlayTutorial()
 	{
 		GameSetting.I.isReTutorial = true;
+		GameSetting.I.infiniteLevel.Set(-1);
 
 		PopupManager.I.Clear();
 

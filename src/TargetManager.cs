@@ -82,8 +82,8 @@ public class TargetManager
     public void AddTargetInRange(List<Base> targetList, string names, Vector3 pos, float range, int line) {
         Collider[] all = Physics.OverlapSphere(pos, range);
         // The names are split on commas without trimming, and matching is a case-sensitive
-        // substring test on the collider's name. An empty entry matches every name.
-        var namelist = names.Split(',');
+        // substring test on the collider's name. Empty entries are dropped.
+        var namelist = names.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
         for (int i = 0; i < all.Length; i++) {
             var l = all.Length - 1 - i;
             for (int j = 0; j < namelist.Length; j++) {

@@ -150,6 +150,7 @@ public class Title : MonoBehaviour, PREFAB
                 
                 SfxAudio.I.Play(0);
                 PopupManager.I.Clear();
+                GameSetting.I.infiniteLevel.Set(-1);
 
                 // A player still in the game tutorial goes straight to the Game scene.
                 if (UserInfo.I._tutorialState == TUTORIAL_STATE.GAME)

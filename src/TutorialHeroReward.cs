@@ -27,8 +27,8 @@ public class TutorialHeroReward : BasePopup
 		// No close callback; closing continues the tutorial through OnClose instead.
 		SetInfo(null);
 
-		// The hero is granted and saved as soon as the popup opens, before the player closes it.
-		UserInfo.I.AddNewHero(index).newState = NEW_STATE_TYPE.VIEW;
+		// The hero is granted (unless already owned) and saved as soon as the popup opens, before the player closes it.
+		(UserInfo.I.GetHeroInfo(index) ?? UserInfo.I.AddNewHero(index)).newState = NEW_STATE_TYPE.VIEW;
 
 		_titleAnimation.gameObject.SetActive(false);
 		_lightAnimation.gameObject.SetActive(false);

@@ -115,10 +115,11 @@ public class WarehouseScene : BaseScene
         {
             WeaponBox box = null;
             // Boxes are reused and only added when needed; surplus boxes from a longer list are
-            // not hidden here.
+            // hidden below.
             if(_boxList.Count > i)
             {
                 box = _boxList[i];
+                box.gameObject.SetActive(true);
             }
             else
             {
@@ -131,6 +132,8 @@ public class WarehouseScene : BaseScene
 
             box.SetInfo(i, i < itemCount ? BOX_TYPE.EXIST : BOX_TYPE.NONE);
         }
+        for (int i = boxCount; i < _boxList.Count; i++)
+            _boxList[i].gameObject.SetActive(false);
 
         // Each box is 160 units tall and four fit without scrolling; for 6 boxes the length is 160
         // * 2 + 40 = 360.

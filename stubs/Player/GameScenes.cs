@@ -107,13 +107,17 @@ public static class GameScenes
 			return reward;
 		}).ToArray());
 
+		// The parts the result reveals start hidden.
+		var resultPopup = Add<ResultPopup>(result, "_buttonObj", ok);
+		Off(resultPopup, "_perfectBox", "_loseMsgText", "_iconAnimation", "_boxAnimation");
+
 		var cheese = Off(Obj("Cheese", root));
 		Add<tk2dSprite>(cheese);
 		Add<tk2dSpriteAnimator>(cheese).Library = Library(new[] { "cheese" });
 		Length(Add<Animation>(cheese), 0.3f);
 		Box(cheese, 60f, 60f);
 		sets.AddRange(new object[] {
-			"_pausePopup", pause, "_resultPopup", Add<ResultPopup>(result, "_buttonObj", ok), "_cardManager", cards,
+			"_pausePopup", pause, "_resultPopup", resultPopup, "_cardManager", cards,
 			"_cheeseManager", New<CheeseManager>("CheeseManager", root, 0f, 0f, 0f, "_cheese", Add<Cheese>(cheese)) });
 		Off(Add<MainGame>(root, sets.ToArray()), "_buffObj");
 	}

@@ -38,6 +38,8 @@ public static class HomeScenes
 		MainCamera();
 		Lengths(typeof(Title), "_animator", 3);
 		var title = New<Title>("Title", (Transform)null);
+		title._logoAnimation.clip = new AnimationClip { name = "Logo", length = 0.5f };
+		title._touchAnimation.clip = new AnimationClip { name = "Touch", length = 1f, wrapMode = WrapMode.Loop };
 		Off(title._touchAnimation);
 		Box(Obj("TitleTouch", title, 0f, 0f, 100f), 720f, 1280f);
 		var clips = HeroClips("move");
@@ -111,6 +113,9 @@ public static class HomeScenes
 		for (int i = 0; i < 3; i++)
 			Button(Obj("Charge" + i, root, -160f + 230f * i, 590f, -10f), home.gameObject, "OnCharge", i, 60f, 60f);
 
+		// The patrol boxes' scroll content (moved by PatrolScene.OnSelect and the home tutorial), holding the template.
+		patrol._patrolBoxPrefab.transform.parent = Obj("PatrolList", patrol).transform;
+
 		var tutorial = Obj("HomeTutorial", root, 0f, 0f, -60f);
 		var steps = new GameObject[(int)HOME_TUTORIAL_TYPE.COUNT];
 		for (int i = 0; i < steps.Length; i++)
@@ -118,7 +123,11 @@ public static class HomeScenes
 		New<TutorialHeroReward>("TutorialHeroReward", steps[(int)HOME_TUTORIAL_TYPE.HERO_GET]);
 		New<TutorialPotionReward>("TutorialPotionReward", steps[(int)HOME_TUTORIAL_TYPE.POTION_GET]);
 		New<TutorialRubyReward>("TutorialRubyReward", steps[(int)HOME_TUTORIAL_TYPE.RUBY_GET]);
-		Add<HomeTutorial>(tutorial, "_homeScene", home, "_tutorialObjs", steps, "_patrolListObj", patrol._patrolBoxPrefab.transform.parent.gameObject);
+		// Each step's text (512 + step) on the step's object.
+		var texts = Array.ConvertAll(steps, s => New<TextMesh>("Text", s));
+		foreach (var t in texts)
+			Add<Renderer>(t.gameObject);
+		Add<HomeTutorial>(tutorial, "_homeScene", home, "_tutorialObjs", steps, "_text", texts, "_patrolListObj", patrol._patrolBoxPrefab.transform.parent.gameObject);
 
 		foreach (var t in All<ChangeAbleText>(root))
 		{
@@ -128,6 +137,11 @@ public static class HomeScenes
 
 		// Hero panel: a tap on "ScrollableArea" behind the boxes cancels selection and equip mode.
 		Box(Obj("ScrollableArea", hero, 0f, 0f, 50f), 720f, 1000f);
+		// The info popup's stage line belongs to the location line (both only for heroes not owned).
+		hero._infoPopup._stageText.transform.parent = hero._infoPopup._locationText.transform;
+		// The deck's two titles: the team title, and the swap prompt shown in equip mode.
+		hero._deck._titleText.transform.parent = hero._deck._titleObj[0].transform;
+		hero._deck._changeHeroText.transform.parent = Off(hero._deck._titleObj[1]).transform;
 
 		// Battle panel.
 		Off(battle, "_noticeObj");
@@ -136,8 +150,14 @@ public static class HomeScenes
 		for (int i = 0; i < 2; i++)
 			Button(Obj(i == 0 ? "StagePrev" : "StageNext", battle, i == 0 ? -300f : 300f, -200f, -5f), null, "OnStageChange", i);
 		for (int i = 0; i < 2; i++)
-			Button(battle._landMarkUpgradePopup._buttonSprite[i], null, "OnLandMarkUpgrade", i);
-		Button(Obj("GoBuffGame", battle._buffPopup, 100f, -150f, -1f), null, "GoBuffGame", 0, 180f, 80f);
+			Button(battle._landMarkUpgradePopup._buttonSprite[i], null, "OnLandMarkUpgrade", i, 180f, 80f).transform.localPosition = new Vector3(-100f + 200f * i, -150f, -1f);
+		Button(Obj("Cancel", battle._landMarkUpgradePopup, 0f, -250f, -1f), null, "ClosePopup", 0, 180f, 80f);
+		Button(Obj("GoBuffGame", battle._buffPopup, 0f, -250f, -1f), null, "GoBuffGame", 0, 180f, 80f);
+		// The result popups' OK (shown at their end) closes them; the popups that open over another lie nearer.
+		foreach (var p in new BasePopup[] { battle._skipResultPopup, battle._gateRewardPopup, battle._exchangeResultPopup, battle._landMarkLevelUpPopup })
+			Button(Get<GameObject>(p, "_buttonObj"), p.gameObject, "ClosePopup", 0, 180f, 80f).transform.localPosition = new Vector3(0f, -250f, -1f);
+		foreach (var p in new BasePopup[] { battle._ticketChargePopup, battle._skipResultPopup, battle._landMarkLevelUpPopup })
+			p.transform.localPosition = new Vector3(0f, 0f, -20f);
 		for (int i = 0; i < PopupActions.Length; i += 2)
 		{
 			var p = (Component)FindObjectIn(root, (Type)PopupActions[i]);
@@ -154,6 +174,27 @@ public static class HomeScenes
 		for (int i = 0; i < shop._heroShop._shopHeroBox.Length; i++)
 			Button(shop._heroShop._shopHeroBox[i]._buttonSprite, null, "OnHeroChangePopup", i);
 		Button(shop._rubyShop._adButtonSprite, null, "OnFreeRuby");
+		// Shop popups in front of the list: a cancel and the action buttons (the re-roll popup's: ad, rubies) on the buy
+		// and re-roll popups; the reveals' OK (shown at their end) closes them, its text on it; the level-up reveal's stat
+		// rows under their objects.
+		var shopPopups = new Component[] { shop._heroBuyPopup, shop._goldBuyPopup, shop._rubyBuyPopup, shop._ticketBuyPopup,
+			shop._packageBuyPopup, shop._heroChangePopup, shop._shopLevelUpPopup, shop._packageOpenPopup };
+		foreach (var p in shopPopups)
+			p.transform.localPosition = new Vector3(0f, 0f, -50f);
+		for (int i = 0; i < 6; i++)
+		{
+			Button(Obj("Cancel", shopPopups[i], -100f, -250f, -1f), null, "ClosePopup", 0, 180f, 80f);
+			var action = Get<object>(shopPopups[i], "_button");
+			var buttons = action as Array ?? new[] { action };
+			for (int k = 0; k < buttons.Length; k++)
+				((Component)buttons.GetValue(k)).transform.localPosition = new Vector3(100f, -250f - 100f * k, -1f);
+		}
+		foreach (var p in new BasePopup[] { shop._shopLevelUpPopup, shop._packageOpenPopup })
+			Get<Component>(p, "_buttonText").transform.parent = Button(Get<GameObject>(p, "_buttonObj"), p.gameObject, "ClosePopup", 0, 180f, 80f).transform;
+		var levelUp = shop._shopLevelUpPopup;
+		levelUp._buttonObj.transform.localPosition = new Vector3(0f, -250f, -1f);
+		levelUp._hpText.transform.parent = levelUp._hpValueText.transform.parent = levelUp._hpObj.transform;
+		levelUp._damageText.transform.parent = levelUp._damageValueText.transform.parent = levelUp._damageObj.transform;
 		for (int i = 0; i < Templates.Length; i += 3)
 			foreach (var c in All<Component>(root))
 				if (((Type)Templates[i]).IsInstanceOfType(c))
@@ -168,14 +209,42 @@ public static class HomeScenes
 					for (int k = 0; k < buttons.Length; k++)
 						Button((Component)buttons.GetValue(k), null, names[k]);
 				}
+		// A weapon row's parts under its weapon object, the empty-slot text under its empty object (WeaponBox shows one
+		// of the two); the reveal popups' OK (shown at their end) closes them.
+		var weaponBox = warehouse._weaponBoxPrefab.GetComponent<WeaponBox>();
+		foreach (var part in All<Transform>(weaponBox.gameObject))
+			if (part.parent == weaponBox.transform && part.gameObject != weaponBox._noneObj && part.gameObject != weaponBox._weaponObj)
+				part.parent = (part == weaponBox._noneText.transform ? weaponBox._noneObj : weaponBox._weaponObj).transform;
+		Button(warehouse._gachaPopup._buttonObj, null, "ClosePopup", 0, 180f, 80f);
+		Button(warehouse._weaponUpPopup._buttonObj, null, "ClosePopup", 0, 180f, 80f);
+
+		// Patrol panel: a box's button (below the hero) carries its text, its gauge the bar and time; the popups lie
+		// in front, a cancel on each, the action to its right (the reward popup: its OK, shown at its end); the
+		// free-potion button top left.
+		var patrolBox = patrol._patrolBoxPrefab.GetComponent<PatrolBox>();
+		patrolBox._buttonSprite.transform.localPosition = new Vector3(0f, -110f, -1f);
+		patrolBox._buttonText.transform.parent = Button(patrolBox._buttonSprite, null, "OnPatrolPopup", 0, 180f, 60f).transform;
+		patrolBox._gageSprite.transform.parent = patrolBox._gageText.transform.parent = patrolBox._gageObj.transform;
+		foreach (var p in new Component[] { patrol._patrolPopup, patrol._patrolBackPopup, patrol._potionPopup, patrol._potionPopup._potionBuyPopup })
+			Button(Obj("Cancel", p, -100f, -250f, -1f), null, "ClosePopup", 0, 180f, 80f);
+		foreach (var p in new Component[] { patrol._patrolPopup, patrol._patrolBackPopup, patrol._potionPopup, patrol._potionPopup._potionBuyPopup, patrol._patrolRewardPopup })
+			p.transform.localPosition = new Vector3(0f, 0f, -20f);
+		patrol._patrolBackPopup._button.transform.localPosition = patrol._potionPopup._potionBuyPopup._button.transform.localPosition = new Vector3(100f, -250f, -1f);
+		patrol._adButtonSprite.transform.localPosition = new Vector3(-200f, 450f, -5f);
+		Button(patrol._patrolRewardPopup._buttonObj, null, "ClosePopup", 0, 180f, 80f).transform.localPosition = new Vector3(0f, -250f, -1f);
 
 		// Sprite clips: every hero rostrum (also those the code finds on icon sprites), reward cards, the patrol return popup.
 		shop._heroBuyPopup._iconSprite.GetComponent<HeroRostrum>();
 		foreach (var box in shop._heroShop._shopHeroBox)
-			box._iconSprite.GetComponent<HeroRostrum>();
+			box._iconSprite.GetComponent<HeroRostrum>()._isNewView = true; // offer boxes mark a NEW hero (GAPS 7.17)
 		var rostrum = HeroClips("idle", "appear", "move");
 		foreach (var r in All<HeroRostrum>(root))
 			r._heroSprite.GetComponent<tk2dSpriteAnimator>().Library = rostrum;
+		// Hero boxes (deck and collection rows) show the card gauge, medal hint, injury countdown, NEW
+		// mark, the equipped platform and unowned heroes as silhouettes.
+		foreach (var b in All<HeroBox>(root))
+			b._heroRostrum._isGageView = b._heroRostrum._isMedalView = b._heroRostrum._isGhostView = b._heroRostrum._isNewView
+				= b._heroRostrum._isSetRostrum = b._heroRostrum._isUngotView = true;
 		var cards = Library(new[] { "card_basic_rotation", "card_gold_rotation" });
 		foreach (var c in All<RewardCard>(root))
 			c.GetComponent<tk2dSpriteAnimator>().Library = cards;

@@ -58,6 +58,11 @@ public static class Program
 			{
 				Console.WriteLine("bad number in: " + line.Trim());
 			}
+			if (Application.QuitCalled)
+			{
+				Console.WriteLine("application quit");
+				break;
+			}
 		}
 		return 0;
 	}
@@ -135,24 +140,28 @@ public static class Program
 				if (mi.Name == method && (ps.Length == 0 || ps.Length == 1 && (ps[0].ParameterType.IsPrimitive || ps[0].ParameterType.IsEnum)) && (m == null || ps.Length == 1))
 					m = mi;
 			}
-		if (m == null)
-			c.gameObject.SendMessage(method, index);
-		else
+		// Sent after the frame's Update pass, as a tk2d button sends it.
+		Engine.Frame(() =>
 		{
-			var ps = m.GetParameters();
-			try
+			if (m == null)
+				c.gameObject.SendMessage(method, index);
+			else
 			{
-				m.Invoke(c, ps.Length == 0 ? null : new object[] { ps[0].ParameterType.IsEnum ? Enum.ToObject(ps[0].ParameterType, index) : Convert.ChangeType(index, ps[0].ParameterType, CultureInfo.InvariantCulture) });
+				var ps = m.GetParameters();
+				try
+				{
+					m.Invoke(c, ps.Length == 0 ? null : new object[] { ps[0].ParameterType.IsEnum ? Enum.ToObject(ps[0].ParameterType, index) : Convert.ChangeType(index, ps[0].ParameterType, CultureInfo.InvariantCulture) });
+				}
+				catch (TargetInvocationException e)
+				{
+					Debug.LogError(e.InnerException.ToString());
+				}
 			}
-			catch (TargetInvocationException e)
-			{
-				Debug.LogError(e.InnerException.ToString());
-			}
-		}
-		Engine.Frame();
+		});
 	}
 
-	// The scene's name, the open popups (PopupManager's list) and every active text.
+	// The scene's name, the open popups (PopupManager's list), the game services screens shown, the addresses
+	// opened, the analytics hits and every active text.
 	static void Show()
 	{
 		Console.WriteLine("scene: " + SceneManager.GetActiveScene().name);
@@ -163,8 +172,46 @@ public static class Program
 			foreach (object p in list)
 				Console.WriteLine("popup: " + (p is Component pc ? ObjPath(pc.transform) + " (" + p.GetType().Name + ")" : p.GetType().Name));
 		}
+		foreach (string ui in Plugins.GoogleGamesManager.ShownUI)
+			Console.WriteLine("game services screen shown: " + ui);
+		foreach (string url in Application.OpenedUrls)
+			Console.WriteLine("url opened: " + url);
+		var ga = UnityEngine.Object.FindObjectOfType<GoogleAnalyticsV3>();
+		if (ga != null)
+			foreach (string hit in ga.Hits)
+				Console.WriteLine("analytics: " + hit);
 		foreach (GameObject root in Engine.Roots.ToArray())
 			ShowTexts(root.transform);
+		if (UnityEngine.Object.FindObjectOfType<HeroManager>() != null)
+			ShowField();
+	}
+
+	// In a battle: each unit on the field (object, name, lane, health, place, sprite scale if not 1, states),
+	// the skill objects out, and a skill cut-in's pause and camera.
+	static void ShowField()
+	{
+		foreach (Base b in UnityEngine.Object.FindObjectsOfType<Base>())
+		{
+			var sb = new StringBuilder("unit: " + b.name + " " + b.GetName() + " lane " + b.GetValue(BASE_VALUE_TYPE.LINE) + " hp "
+				+ b.GetValue(BASE_VALUE_TYPE.HEALTH) + "/" + b.GetValue(BASE_VALUE_TYPE.MAX_HEALTH) + " at " + Pos(b.transform.localPosition));
+			var sprite = b.GetComponent<tk2dSprite>();
+			if (sprite != null && Math.Abs(Math.Abs(sprite.scale.y) - 1f) > 0.001f)
+				sb.Append(" scale " + Math.Abs(sprite.scale.y).ToString("0.##", CultureInfo.InvariantCulture));
+			for (STATE_TYPE s = 0; s < STATE_TYPE.COUNT; s++)
+				if (b.CheckState(s))
+					sb.Append(" " + s);
+			Console.WriteLine(sb);
+		}
+		foreach (MonoBehaviour m in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>())
+			if (m is Poison || m is Trap || m is Anchor || m is SnowBall || m is Rocket || m is ImmediateSkill || m is Syringe)
+				Console.WriteLine("skill object: " + m.GetType().Name + " on " + m.name + " at " + Pos(m.transform.localPosition));
+		if (GameSetting.I.isGamePause)
+			Console.WriteLine("game paused; camera at " + Pos(Camera.main.transform.localPosition));
+	}
+
+	static string Pos(Vector3 p)
+	{
+		return string.Format(CultureInfo.InvariantCulture, "({0:0}, {1:0})", p.x, p.y);
 	}
 
 	static void ShowTexts(Transform t)

@@ -34,7 +34,9 @@ namespace UnityEngine
 			for (int i = 0; i < frames; i++) Frame();
 		}
 
-		public static void Frame()
+		// `message`, when given, runs after the Update pass, where a tk2d button's message arrives (the
+		// player's press, a test's button message).
+		public static void Frame(Action message = null)
 		{
 			Input.BeginFrame();
 			WakeAll();
@@ -42,6 +44,7 @@ namespace UnityEngine
 				if (Live(c) && !c._started) { c._started = true; Call(c, "Start"); }
 			Physics.CheckCollisions();
 			foreach (Component c in _components.ToArray()) if (c._started && Live(c)) Call(c, "Update");
+			message?.Invoke();
 			foreach (Coroutine co in _coroutines.ToArray())
 			{
 				if (co._done) continue;

@@ -10,12 +10,18 @@ public class tk2dButton : MonoBehaviour
 	public GameObject targetObject;
 	public string messageName = "";
 	public int messageIndex;
-	bool _down;
+	bool _down, _released;
 
 	void Update()
 	{
 		if (Input.GetMouseButtonDown(0)) _down = Hit();
-		else if (Input.GetMouseButtonUp(0) && _down && Hit()) { _down = false; Press(); }
+		else if (Input.GetMouseButtonUp(0) && _down && Hit()) { _down = false; _released = true; }
+	}
+
+	// tk2d sends from its press coroutine, after every Update of the frame.
+	void LateUpdate()
+	{
+		if (_released) { _released = false; Press(); }
 	}
 
 	bool Hit()

@@ -23,6 +23,17 @@ public static class TestGame
 		Program.RegisterScenes();
 	}
 
+	// A new run of the program on the same save folder (its files kept).
+	public static void Restart()
+	{
+		var files = new System.Collections.Generic.Dictionary<string, byte[]>();
+		foreach (string file in Directory.GetFiles(Folder))
+			files[file] = File.ReadAllBytes(file);
+		Reset();
+		foreach (var f in files)
+			File.WriteAllBytes(f.Key, f.Value);
+	}
+
 	// Loads a scene and runs its first frame.
 	public static void Open(string scene)
 	{

@@ -1,0 +1,194 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Issue 14: the heroes' skills (J36) and the chiz's own behaviours in a fight (J37), in the Game scene.
+public class SkillJobTests
+{
+	const int MAY = 0, BOOMBOX = 1, ROBERT = 2, DRGOBLIN = 9;
+
+	// Stage 4 set up as BattleScene.GoGame does (from Title, a save past the tutorials) with three heroes
+	// equipped; when lanes are given, lane k's gate sends lanes[k] in turn (1 s apart, then 30 s; no entry:
+	// the lane is closed). The attribute rates are off (attributeProb 0) and, when quiet, the landmark does
+	// not shoot, so the numbers are the rules' own. Runs until the hero icons are in.
+	static MainGame Stage(int[] heroes, bool quiet, params int[][] lanes)
+	{
+		TestGame.Reset();
+		TestGame.Open("Load");
+		Engine.Run(0.1f);
+		UserInfo.I._tutorialState = TUTORIAL_STATE.OVER;
+		for (int i = 0; i < 3; i++)
+		{
+			if (UserInfo.I.GetHeroInfo(heroes[i]) == null)
+				UserInfo.I.AddNewHero(heroes[i]);
+			UserInfo.I._equipedHero[i].Set(heroes[i]);
+		}
+		UserInfo.I._stage.Set(3);
+		GameSetting.I.infiniteLevel.Set(-1);
+		GameSetting.I.infiniteStage = -1;
+		GameInfo.I._baseValueInfo.attributeProb.Set(0);
+		if (quiet)
+			GameInfo.I._landmarkInfo.attackSpeed.Set(0f);
+		if (lanes.Length > 0)
+		{
+			var row = GameInfo.I._chizGenInfo[4];
+			for (int k = 0; k < 4; k++)
+			{
+				var pattern = k < lanes.Length ? lanes[k].ToList() : new List<int> { -1 };
+				typeof(ChizGenInfo).GetField("gatePattern" + k).SetValue(row, pattern);
+				typeof(ChizGenInfo).GetField("gateDelay" + k).SetValue(row, pattern.Select((c, i) => i == pattern.Count - 1 ? 30f : 1f).ToList());
+			}
+		}
+		TestGame.Open("Game");
+		Engine.Run(3f);
+		return Object.FindObjectOfType<MainGame>();
+	}
+
+	// Drags hero icon i onto lane k's drop zone (screen points; HeroManager.CheckTouch), then lets it appear.
+	static void Place(int i, int lane)
+	{
+		var from = new Vector3(140 + 220 * i, 88, 0);
+		var to = new Vector3(lane < 2 ? 180 : 540, lane == 0 || lane == 3 ? 993 : 438, 0);
+		Input.SetMouse(from, true);
+		Engine.Frame();
+		for (int f = 1; f <= 8; f++)
+		{
+			Input.SetMouse(Vector3.Lerp(from, to, f / 8f), true);
+			Engine.Frame();
+		}
+		Input.SetMouse(to, false);
+		Engine.Frame();
+		Engine.Run(0.6f);
+	}
+
+	// A tap on hero i's skill button (tk2dButton to HeroManager.OnSkill(i)).
+	static void Cast(MainGame game, int i)
+	{
+		Engine.Frame(() => game._heroManager._heroIcons[i]._skillButton.Press());
+	}
+
+	static Chiz[] Chiz(CHIZ_TYPE type, int lane)
+	{
+		return Object.FindObjectsOfType<Chiz>().Where(c => c.GetValue(BASE_VALUE_TYPE.OBJECT_INDEX) == (int)type && c.GetValue(BASE_VALUE_TYPE.LINE) == lane).ToArray();
+	}
+
+	static int Hp(Base b) { return b.GetValue(BASE_VALUE_TYPE.HEALTH); }
+
+	static void NoErrors()
+	{
+		Assert.True(Debug.Errors.Count == 0, string.Join("\n", Debug.Errors.Distinct().Take(3)));
+	}
+
+	[Fact]
+	public void J36_TheSkillButtonPlaysTheCutInWithTheFieldPausedThenRobertsTowerStands()
+	{
+		var game = Stage(new[] { MAY, BOOMBOX, ROBERT }, true);
+		Place(2, 0);
+		var robert = game._heroManager._hero[2];
+		var club = Object.FindObjectsOfType<Chiz>().First();
+
+		Cast(game, 2);
+		Vector3 clubAt = club.transform.localPosition, robertAt = robert.transform.localPosition;
+		Assert.True(GameSetting.I.isGamePause);
+		Assert.True(game._skillDirection.IsActive());
+		Assert.Equal("robert_skill", game._skillDirection._heroAnimator.CurrentClip.name);
+		Assert.Equal(50, game._heroManager._manaManager.GetMana());
+		Engine.Run(0.3f);
+		Assert.Equal(new Vector3(robertAt.x * 0.3f, robertAt.y * 0.3f, -500f), Camera.main.transform.localPosition);
+		Assert.Equal(clubAt, club.transform.localPosition);
+		Assert.Empty(Object.FindObjectsOfType<Tower>());
+
+		// At the end of the 0.5 s clip: play on, the cut-in gone, a tower at Robert's place with half his health.
+		Engine.Run(0.3f);
+		Assert.False(GameSetting.I.isGamePause);
+		Assert.False(game._skillDirection.IsActive());
+		var tower = Assert.Single(Object.FindObjectsOfType<Tower>());
+		Assert.Equal(0, tower.GetValue(BASE_VALUE_TYPE.LINE));
+		Assert.Equal(150, tower.GetValue(BASE_VALUE_TYPE.MAX_HEALTH));
+		Assert.Equal(robertAt.x, tower.transform.localPosition.x, 3);
+		Engine.Run(0.3f);
+		Assert.Equal(new Vector3(0f, 0f, -500f), Camera.main.transform.localPosition);
+		NoErrors();
+	}
+
+	[Fact]
+	public void ASkillNeedsItsHeroOnALaneAndTheManaItCosts()
+	{
+		var game = Stage(new[] { MAY, BOOMBOX, ROBERT }, true);
+		Engine.Frame(() => game._heroManager.gameObject.SendMessage("OnSkill", 1));
+		Assert.True(game._msgText.gameObject.activeSelf);
+		Assert.Equal(TextInfo.I.GetText(943), game._msgText.GetComponent<UnityEngine.UI.Text>().text);
+		Assert.False(GameSetting.I.isGamePause);
+		Assert.Equal(100, game._heroManager._manaManager.GetMana());
+
+		// Two kisses (40 each) leave 20: Kiss (40) and Tower (50) can't be tapped, Rocket (50) not either.
+		Place(0, 0);
+		Cast(game, 0);
+		Engine.Run(0.6f);
+		Cast(game, 0);
+		Engine.Run(0.6f);
+		int mana = game._heroManager._manaManager.GetMana();
+		Assert.InRange(mana, 20, 39);
+		Assert.All(game._heroManager._heroIcons, icon => Assert.False(icon._skillButton.enabled));
+		Cast(game, 0);
+		Assert.False(GameSetting.I.isGamePause);
+		Assert.Equal(mana, game._heroManager._manaManager.GetMana());
+		NoErrors();
+	}
+
+	[Fact]
+	public void KissTakesAFifthOfTheHealthOfEachChizOnItsLaneWhenItsEffectEnds()
+	{
+		var game = Stage(new[] { MAY, BOOMBOX, ROBERT }, true, new[] { 0 }, new[] { 0 });
+		Place(0, 0);
+		Cast(game, 0);
+		Engine.Run(0.6f);
+		var target = Chiz(CHIZ_TYPE.CLUBCHIZ, 0).Single();
+		var other = Chiz(CHIZ_TYPE.CLUBCHIZ, 1).Single();
+		Assert.NotNull(target.GetComponent<Kiss>());
+		Assert.Equal(52, Hp(target));
+
+		Engine.Run(0.5f);
+		Assert.Equal(52 - 10, Hp(target));
+		Assert.Null(target.GetComponent<Kiss>());
+		Assert.Equal(52, Hp(other));
+		NoErrors();
+	}
+
+	[Fact]
+	public void ShieldGuardsTheHeroesNearTheCasterForThreeHitsOrFiveSeconds()
+	{
+		// Medics never leave their gate, so nothing hits the heroes on its own.
+		var game = Stage(new[] { DRGOBLIN, MAY, BOOMBOX }, true, new[] { (int)CHIZ_TYPE.MEDICCHIZ }, new[] { (int)CHIZ_TYPE.MEDICCHIZ });
+		Place(0, 0);
+		Place(1, 0);
+		Place(2, 1);
+		Hero goblin = game._heroManager._hero[0], may = game._heroManager._hero[1], boombox = game._heroManager._hero[2];
+		Cast(game, 0);
+		Engine.Run(0.6f);
+		Assert.True(goblin.CheckState(STATE_TYPE.SHIELD));
+		Assert.True(may.CheckState(STATE_TYPE.SHIELD));
+		Assert.False(boombox.CheckState(STATE_TYPE.SHIELD));
+		for (int q = 0; q < 10; q++) { Engine.Run(0.5f); var st = may.GetState(STATE_TYPE.SHIELD); System.Console.WriteLine(GameTimeMgr.I.time + " " + (st == null ? "none" : st._startTime + " " + st._duration + " " + st._count) + " hp " + Hp(may) + " pos " + may.transform.localPosition); }
+		Engine.Run(4.9f);
+		Assert.True(may.CheckState(STATE_TYPE.SHIELD));
+		Engine.Run(0.2f);
+		Assert.False(may.CheckState(STATE_TYPE.SHIELD));
+
+		// Each hit on a shielded hero is taken off a count of 3 and half of it goes back to the attacker.
+		Cast(game, 0);
+		Engine.Run(0.6f);
+		var medic = Chiz(CHIZ_TYPE.MEDICCHIZ, 0).Single();
+		int mayHp = Hp(may), medicHp = Hp(medic);
+		for (int i = 0; i < 3; i++)
+			may.PerformDamage(10, -1, medic, ATTACK_TYPE.NORMAL);
+		Assert.Equal(mayHp, Hp(may));
+		Assert.Equal(medicHp - 15, Hp(medic));
+		Engine.Frame();
+		Assert.False(may.CheckState(STATE_TYPE.SHIELD));
+		may.PerformDamage(10, -1, medic, ATTACK_TYPE.NORMAL);
+		Assert.Equal(mayHp - 10, Hp(may));
+		NoErrors();
+	}
+}

@@ -1,0 +1,282 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+using Object = UnityEngine.Object;
+
+// Issue 13: a stage played from Home (J33-J41) in the Game scene the player builds, with the real
+// managers and data. Screen points: hero icon i at (140 + 220 i, 88); lane drop zones 0 top left,
+// 1 bottom left, 2 bottom right, 3 top right; the pause button top right; the pause popup's quit
+// and resume buttons; the result's OK button.
+public class StageJobTests
+{
+	static readonly Vector3[] LaneZone = { new Vector3(180, 993, 0), new Vector3(180, 438, 0), new Vector3(540, 438, 0), new Vector3(540, 993, 0) };
+	static readonly Vector3 PauseButton = new Vector3(670, 1230, 0), QuitButton = new Vector3(260, 490, 0), ResumeButton = new Vector3(460, 490, 0), OkButton = new Vector3(360, 190, 0);
+
+	// Home with a save past the tutorials, at a stage (0-based).
+	static void Home(int stage)
+	{
+		TestGame.Reset();
+		TestGame.Open("Load");
+		Engine.Run(0.1f);
+		UserInfo.I._tutorialState = TUTORIAL_STATE.OVER;
+		UserInfo.I._stage.Set(stage);
+		UserInfo.Save();
+		TestGame.Open("Home");
+		Engine.Run(1f);
+	}
+
+	// What a button wired to the handler sends, after the frame's Update pass.
+	static void Send(Component c, string message)
+	{
+		Engine.Frame(() => c.gameObject.SendMessage(message, 0));
+	}
+
+	// Home, "Go", the loading screen, then the stage until its clock runs (gates up, icons in).
+	static MainGame Stage(int stage = 0, Action setup = null)
+	{
+		Home(stage);
+		setup?.Invoke();
+		Send(Object.FindObjectOfType<BattleScene>(), "OnSally");
+		Engine.Run(3.5f);
+		Assert.Equal("Game", SceneManager.GetActiveScene().name);
+		Engine.Run(3f);
+		return Object.FindObjectOfType<MainGame>();
+	}
+
+	static void Drag(Vector3 from, Vector3 to)
+	{
+		Input.SetMouse(from, true);
+		Engine.Frame();
+		for (int i = 1; i <= 8; i++)
+		{
+			Input.SetMouse(Vector3.Lerp(from, to, i / 8f), true);
+			Engine.Frame();
+		}
+		Input.SetMouse(to, false);
+		Engine.Frame();
+	}
+
+	static void Tap(Vector3 at) { Drag(at, at); }
+
+	static void Place(int hero, int lane) { Drag(new Vector3(140 + 220 * hero, 88, 0), LaneZone[lane]); }
+
+	static Hero Hero(int slot) { return Object.FindObjectOfType<HeroManager>()._hero[slot]; }
+
+	// Runs frames until the condition holds (false after `seconds`).
+	static bool RunUntil(Func<bool> done, float seconds)
+	{
+		for (int i = 0; i < seconds * 60 && !done(); i++)
+			Engine.Frame();
+		return done();
+	}
+
+	static ResultPopup Result(float seconds)
+	{
+		var result = Object.FindObjectOfType<MainGame>()._resultPopup;
+		Assert.True(RunUntil(() => result._buttonObj.activeInHierarchy, seconds), "no result");
+		return result;
+	}
+
+	static int Money(MONEY_TYPE type) { return UserInfo.I._money[(int)type].Get(); }
+
+	static string Text(int index) { return TextInfo.I.GetText(index); }
+
+	static string SavedJson() { return O2Util.Decrypt("CHANGEME", File.ReadAllText(Path.Combine(TestGame.Folder, "UserInfo.txt"))).TrimEnd('\0'); }
+
+	static void NoErrors() { Assert.True(Debug.Errors.Count == 0, string.Join("\n", Debug.Errors.Distinct().Take(2))); }
+
+	[Fact]
+	public void J33_GoShowsAnEnemyOfTheStageThenLoadsTheGameAfterThreeSeconds()
+	{
+		Home(0);
+		Send(Object.FindObjectOfType<BattleScene>(), "OnSally");
+		Engine.Frame();
+
+		Assert.Equal("GameLoad", SceneManager.GetActiveScene().name);
+		var load = Object.FindObjectOfType<NormalGameLoad>();
+		Assert.Contains(load._chizNameText.text, GameInfo.I._chizStageInfo[0].chizIndex.Select(i => Text(1701 + i)));
+		Engine.Run(2.9f);
+		Assert.Equal("GameLoad", SceneManager.GetActiveScene().name);
+		Engine.Run(0.2f);
+		Assert.Equal("Game", SceneManager.GetActiveScene().name);
+		NoErrors();
+	}
+
+	[Fact]
+	public void J34_TheStageOpensItsLanesGatesAndHeroesAndStartsTheClock()
+	{
+		var main = Stage(0);
+
+		Assert.Equal("STAGE 1", main._stageText.text);
+		// Stage 1 uses lanes 0 and 1: their gates are up, lanes 2 and 3 are hidden.
+		var gates = main._gateManager._gates;
+		Assert.Equal(new[] { true, true, false, false }, gates.Select(g => g.gameObject.activeInHierarchy));
+		Assert.Equal(2, main._gateManager.GetLineCount());
+		Assert.Equal(UserInfo.I._equipedHero.Select(h => h.Get()), Enumerable.Range(0, 3).Select(i => Hero(i).GetValue(BASE_VALUE_TYPE.OBJECT_INDEX)));
+		string clock = main._timeText.text;
+		Engine.Run(2f);
+		Assert.NotEqual(clock, main._timeText.text);
+		Assert.NotEmpty(Object.FindObjectsOfType<Chiz>());
+		NoErrors();
+	}
+
+	[Fact]
+	public void J35_AHeroIconDraggedOntoAnOpenLanePutsTheHeroThere()
+	{
+		Stage(0);
+
+		Place(0, 0);
+		Assert.True(Hero(0).gameObject.activeInHierarchy);
+		Assert.Equal(0, Hero(0).GetValue(BASE_VALUE_TYPE.LINE));
+		// Lane 2 is closed on stage 1 and a drop on the field's middle row is no lane: no hero goes.
+		Place(1, 2);
+		Drag(new Vector3(580, 88, 0), new Vector3(360, 150, 0));
+		Assert.False(Hero(1).gameObject.activeInHierarchy);
+		Assert.False(Hero(2).gameObject.activeInHierarchy);
+		NoErrors();
+	}
+
+	[Fact]
+	public void J37_AHeroThatDiesShowsDeadIsInjuredAndSaved()
+	{
+		var main = Stage(14);
+		for (int i = 0; i < 3; i++)
+			Place(i, i);
+
+		Assert.True(RunUntil(() => main._heroManager._hero.Any(h => h.GetValue(BASE_VALUE_TYPE.HEALTH) == 0), 30));
+		int slot = Enumerable.Range(0, 3).First(i => Hero(i).GetValue(BASE_VALUE_TYPE.HEALTH) == 0);
+		Assert.False(main._heroManager._heroIcons[slot].GetComponent<BoxCollider>().enabled);
+		Assert.Contains(main._talkBox._msgText.text, Enumerable.Range(0, 3).Select(i => Text(912 + 24 + i)));
+		Assert.NotEmpty(UserInfo.I.GetHeroInfo(UserInfo.I._equipedHero[slot].Get()).injuryTime);
+		Assert.Equal(UserInfo.GetJson(), SavedJson());
+		NoErrors();
+	}
+
+	[Fact]
+	public void J38_EachTapOnTheWalkingCheeseDropsCoinsThatFlyToTheCounter()
+	{
+		var main = Stage(0, () => GameInfo.I._baseValueInfo.cheeseProb.Set(100));
+		var cheese = main._cheeseManager._cheese;
+		Assert.True(RunUntil(() => cheese.gameObject.activeInHierarchy, 45));
+		Engine.Run(1f);
+		int coins = GoldManager.I.GetGold();
+
+		Tap(cheese.transform.position + new Vector3(360, 640, 0));
+		Assert.InRange(GoldManager.I.GetGold(), coins + 1, coins + 3);
+		Assert.True(RunUntil(() => Object.FindObjectOfType<GoldManager>()._goldText.text == GoldManager.I.GetGold().ToString(), 5));
+		NoErrors();
+	}
+
+	[Fact]
+	public void J37_J39_HeroesClearBothLanesAndTheWinGrantsCardsGoldGatesPointsAndTheNextStage()
+	{
+		var main = Stage(0);
+		int gold = Money(MONEY_TYPE.GOLD);
+		Place(0, 0);
+		Place(1, 1);
+
+		// The first lane cleared: a lane talk line (two lanes: 3 - 1 left).
+		Assert.True(RunUntil(() => main._gateManager.GetLineCount() == 1, 60));
+		Assert.Contains(main._talkBox._msgText.text, Enumerable.Range(0, 3).Select(i => Text(912 + 15 + 2 * 3 + i)));
+		var result = Result(60);
+
+		Assert.True(GameSetting.I.isGameClear);
+		Assert.Equal(Text(901), result._titleText.text);
+		int cardGold = main._cardManager._rewardCards.Where(c => c._nameText.text == Text(903)).Sum(c => int.Parse(c._rewardText.text.Substring(1)));
+		int resultGold = int.Parse(result._goldValueText.text.Substring(1));
+		Assert.True(resultGold >= GoldManager.I.GetGold());
+		Assert.Equal(gold + cardGold + resultGold, Money(MONEY_TYPE.GOLD));
+		Assert.Equal(2, Money(MONEY_TYPE.GATE));
+		Assert.Equal(GameInfo.I.GetTeamPoint(2), Money(MONEY_TYPE.TEAM_POINT));
+		Assert.Equal(1, UserInfo.I._stage.Get());
+		Assert.Equal(UserInfo.GetJson(), SavedJson());
+
+		Tap(OkButton);
+		Engine.Frame();
+		Assert.Equal("Home", SceneManager.GetActiveScene().name);
+		NoErrors();
+	}
+
+	[Fact]
+	public void J39_TheClockRunningOutWinsTheStageWithNoGatesRemoved()
+	{
+		var main = Stage(0);
+		var result = Result(95);
+
+		Assert.True(GameSetting.I.isGameClear);
+		Assert.Equal("00:00", main._timeText.text);
+		Assert.Equal(0, Money(MONEY_TYPE.GATE));
+		Assert.Equal(GameInfo.I.GetTeamPoint(0), Money(MONEY_TYPE.TEAM_POINT));
+		Assert.Equal(1, UserInfo.I._stage.Get());
+		NoErrors();
+	}
+
+	[Fact]
+	public void J40_TheLandmarkFallingLosesThePaysOnlyTheCoinsAndKeepsTheStage()
+	{
+		var main = Stage(9);
+		int gold = Money(MONEY_TYPE.GOLD);
+		var result = Result(120);
+
+		Assert.False(GameSetting.I.isGameClear);
+		Assert.True(GameSetting.I.isGameLose);
+		Assert.Equal(0, main._landMark.GetValue(BASE_VALUE_TYPE.HEALTH));
+		Assert.Equal(Text(909), result._loseMsgText.text);
+		Assert.Equal(gold + GoldManager.I.GetGold(), Money(MONEY_TYPE.GOLD));
+		Assert.Equal(0, Money(MONEY_TYPE.TEAM_POINT));
+		Assert.Equal(9, UserInfo.I._stage.Get());
+
+		Tap(OkButton);
+		Engine.Frame();
+		Assert.Equal("Home", SceneManager.GetActiveScene().name);
+		NoErrors();
+	}
+
+	[Fact]
+	public void J41_PauseStopsTheGameTheBackKeyToo_ResumeGoesOn()
+	{
+		var main = Stage(0);
+		Place(0, 0);
+
+		Tap(PauseButton);
+		Assert.True(GameSetting.I.isGamePause);
+		Assert.True(main._pausePopup.gameObject.activeInHierarchy);
+		float time = GameTimeMgr.I.time;
+		Vector3 at = Hero(0).transform.position;
+		Engine.Run(2f);
+		Assert.Equal(time, GameTimeMgr.I.time);
+		Assert.Equal(at, Hero(0).transform.position);
+
+		Tap(ResumeButton);
+		Assert.False(GameSetting.I.isGamePause);
+		Assert.False(main._pausePopup.gameObject.activeInHierarchy);
+		Engine.Run(1f);
+		Assert.True(GameTimeMgr.I.time > time);
+
+		Input.PressKey(KeyCode.Escape);
+		Engine.Frame();
+		Assert.True(GameSetting.I.isGamePause);
+		Input.PressKey(KeyCode.Escape);
+		Engine.Frame();
+		Assert.False(GameSetting.I.isGamePause);
+		NoErrors();
+	}
+
+	[Fact]
+	public void J41_QuittingFromThePauseWithMissilesInFlightGoesHome()
+	{
+		Stage(0);
+		Place(2, 0);
+		Assert.True(RunUntil(() => Object.FindObjectsOfType<Missile>().Any(m => m.GetTarget() is Chiz), 30));
+
+		Tap(PauseButton);
+		Tap(QuitButton);
+
+		Assert.Equal("Home", SceneManager.GetActiveScene().name);
+		Assert.Equal(0, UserInfo.I._stage.Get());
+		NoErrors();
+	}
+}
