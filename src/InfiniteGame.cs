@@ -383,6 +383,7 @@ public class InfiniteGame : MonoBehaviour, PREFAB, GateMgrDelegate, HeroMgrDeleg
         // Giving up pays 20% of the level's full ruby reward, truncated toward zero.
         int getRuby = (int)(GameSetting.I.infiniteLevel.Get() * ruby * 0.2f);
         UserInfo.I.SetMoney(getRuby, MONEY_TYPE.RUBY, false);
+        UserInfo.Save();
 
         OnMain();
     }

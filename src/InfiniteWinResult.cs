@@ -70,6 +70,7 @@ public class InfiniteWinResult : BasePopup
         {
             UserInfo.I._bestInfiniteStage.Set(GameSetting.I.infiniteLevel.Get());
             UserInfo.I.SetRecord(GameSetting.I.infiniteLevel.Get(), RECORD_TYPE.INFINITE_STAGE);
+            UserInfo.Save();
         }
 
         StartCoroutine(PlayAnimation());

@@ -107,8 +107,12 @@ public static class GameScenes
 			return reward;
 		}).ToArray());
 
-		// The parts the result reveals start hidden.
-		var resultPopup = Add<ResultPopup>(result, "_buttonObj", ok);
+		// The parts the result reveals start hidden; the OK and perfect texts lie in their boxes.
+		var perfect = Obj("PerfectBox", result);
+		Length(Add<Animation>(perfect), 0.5f);
+		var perfectText = New<TextMesh>("PerfectText", perfect);
+		Add<Renderer>(perfectText.gameObject);
+		var resultPopup = Add<ResultPopup>(result, "_buttonObj", ok, "_buttonText", New<Text>("ButtonText", ok), "_perfectBox", perfect, "_perfectText", perfectText);
 		Off(resultPopup, "_perfectBox", "_loseMsgText", "_iconAnimation", "_boxAnimation");
 
 		var cheese = Off(Obj("Cheese", root));

@@ -153,11 +153,13 @@ public static class HomeScenes
 			Button(battle._landMarkUpgradePopup._buttonSprite[i], null, "OnLandMarkUpgrade", i, 180f, 80f).transform.localPosition = new Vector3(-100f + 200f * i, -150f, -1f);
 		Button(Obj("Cancel", battle._landMarkUpgradePopup, 0f, -250f, -1f), null, "ClosePopup", 0, 180f, 80f);
 		Button(Obj("GoBuffGame", battle._buffPopup, 0f, -250f, -1f), null, "GoBuffGame", 0, 180f, 80f);
-		// The result popups' OK (shown at their end) closes them; the popups that open over another lie nearer.
+		// The result popups' OK (shown at their end) closes them; the popups lie in front of the panel's buttons, those
+		// that open over another nearer still.
 		foreach (var p in new BasePopup[] { battle._skipResultPopup, battle._gateRewardPopup, battle._exchangeResultPopup, battle._landMarkLevelUpPopup })
 			Button(Get<GameObject>(p, "_buttonObj"), p.gameObject, "ClosePopup", 0, 180f, 80f).transform.localPosition = new Vector3(0f, -250f, -1f);
-		foreach (var p in new BasePopup[] { battle._ticketChargePopup, battle._skipResultPopup, battle._landMarkLevelUpPopup })
-			p.transform.localPosition = new Vector3(0f, 0f, -20f);
+		foreach (var f in typeof(BattleScene).GetFields())
+			if (f.GetValue(battle) is BasePopup p)
+				p.transform.localPosition = new Vector3(0f, 0f, p == battle._ticketChargePopup || p == battle._skipResultPopup || p == battle._landMarkLevelUpPopup ? -30f : -20f);
 		for (int i = 0; i < PopupActions.Length; i += 2)
 		{
 			var p = (Component)FindObjectIn(root, (Type)PopupActions[i]);

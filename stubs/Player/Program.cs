@@ -187,7 +187,7 @@ public static class Program
 	}
 
 	// In a battle: each unit on the field (object, name, lane, health, place, sprite scale if not 1, states),
-	// the skill objects out, and a skill cut-in's pause and camera.
+	// the skill objects and missiles out, and a skill cut-in's pause and camera.
 	static void ShowField()
 	{
 		foreach (Base b in UnityEngine.Object.FindObjectsOfType<Base>())
@@ -203,8 +203,8 @@ public static class Program
 			Console.WriteLine(sb);
 		}
 		foreach (MonoBehaviour m in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>())
-			if (m is Poison || m is Trap || m is Anchor || m is SnowBall || m is Rocket || m is ImmediateSkill || m is Syringe)
-				Console.WriteLine("skill object: " + m.GetType().Name + " on " + m.name + " at " + Pos(m.transform.localPosition));
+			if (m is Poison || m is Trap || m is Anchor || m is SnowBall || m is BaseMissile || m is ImmediateSkill || m is Syringe)
+				Console.WriteLine((m is Missile ? "missile" : "skill object: " + m.GetType().Name) + " on " + m.name + " at " + Pos(m.transform.localPosition));
 		if (GameSetting.I.isGamePause)
 			Console.WriteLine("game paused; camera at " + Pos(Camera.main.transform.localPosition));
 	}

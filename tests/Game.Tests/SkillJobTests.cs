@@ -10,9 +10,15 @@ public class SkillJobTests
 
 	// Stage 4 set up as BattleScene.GoGame does (from Title, a save past the tutorials) with three heroes
 	// equipped; when lanes are given, lane k's gate sends lanes[k] in turn (1 s apart, then 30 s; no entry:
-	// the lane is closed). The attribute rates are off (attributeProb 0) and, when quiet, the landmark does
-	// not shoot, so the numbers are the rules' own. Runs until the hero icons are in.
+	// the lane is closed), at the stage's chiz level (3) or the one given. The attribute rates are off
+	// (attributeProb 0) and, when quiet, the landmark does not shoot, so the numbers are the rules' own. Runs
+	// until the hero icons are in.
 	static MainGame Stage(int[] heroes, bool quiet, params int[][] lanes)
+	{
+		return Stage(heroes, quiet, 3, lanes);
+	}
+
+	static MainGame Stage(int[] heroes, bool quiet, int level, params int[][] lanes)
 	{
 		TestGame.Reset();
 		TestGame.Open("Load");
@@ -33,11 +39,16 @@ public class SkillJobTests
 		if (lanes.Length > 0)
 		{
 			var row = GameInfo.I._chizGenInfo[4];
+			row.chizIndex = lanes.SelectMany(l => l).Distinct().ToList();
+			row.chizLevel = row.chizIndex.Select(c => level).ToList();
 			for (int k = 0; k < 4; k++)
 			{
-				var pattern = k < lanes.Length ? lanes[k].ToList() : new List<int> { -1 };
-				typeof(ChizGenInfo).GetField("gatePattern" + k).SetValue(row, pattern);
-				typeof(ChizGenInfo).GetField("gateDelay" + k).SetValue(row, pattern.Select((c, i) => i == pattern.Count - 1 ? 30f : 1f).ToList());
+				List<int> pattern = GameInfo.I.GetStagePattern(4, k);
+				List<float> delay = GameInfo.I.GetStageDelay(4, k);
+				pattern.Clear();
+				pattern.AddRange(k < lanes.Length ? lanes[k] : new[] { -1 });
+				delay.Clear();
+				delay.AddRange(pattern.Select((c, i) => i == pattern.Count - 1 ? 30f : 1f));
 			}
 		}
 		TestGame.Open("Game");
@@ -74,6 +85,14 @@ public class SkillJobTests
 	}
 
 	static int Hp(Base b) { return b.GetValue(BASE_VALUE_TYPE.HEALTH); }
+
+	// Runs frames until the condition holds (at most the seconds given).
+	static void Until(System.Func<bool> done, float seconds)
+	{
+		for (int f = 0; f < seconds * 60 && !done(); f++)
+			Engine.Frame();
+		Assert.True(done());
+	}
 
 	static void NoErrors()
 	{
@@ -122,7 +141,7 @@ public class SkillJobTests
 		Assert.False(GameSetting.I.isGamePause);
 		Assert.Equal(100, game._heroManager._manaManager.GetMana());
 
-		// Two kisses (40 each) leave 20: Kiss (40) and Tower (50) can't be tapped, Rocket (50) not either.
+		// Two kisses (40 each) leave 20 and some seconds' charge (5 a second): no skill button can be tapped.
 		Place(0, 0);
 		Cast(game, 0);
 		Engine.Run(0.6f);
@@ -170,8 +189,8 @@ public class SkillJobTests
 		Assert.True(goblin.CheckState(STATE_TYPE.SHIELD));
 		Assert.True(may.CheckState(STATE_TYPE.SHIELD));
 		Assert.False(boombox.CheckState(STATE_TYPE.SHIELD));
-		for (int q = 0; q < 10; q++) { Engine.Run(0.5f); var st = may.GetState(STATE_TYPE.SHIELD); System.Console.WriteLine(GameTimeMgr.I.time + " " + (st == null ? "none" : st._startTime + " " + st._duration + " " + st._count) + " hp " + Hp(may) + " pos " + may.transform.localPosition); }
-		Engine.Run(4.9f);
+		// (the game clock stood still during the 0.5 s cut-in)
+		Engine.Run(4.8f);
 		Assert.True(may.CheckState(STATE_TYPE.SHIELD));
 		Engine.Run(0.2f);
 		Assert.False(may.CheckState(STATE_TYPE.SHIELD));
@@ -189,6 +208,84 @@ public class SkillJobTests
 		Assert.False(may.CheckState(STATE_TYPE.SHIELD));
 		may.PerformDamage(10, -1, medic, ATTACK_TYPE.NORMAL);
 		Assert.Equal(mayHp - 10, Hp(may));
+		NoErrors();
+	}
+
+	[Fact]
+	public void AMedicHealsTheOtherChizOfItsLaneByItsDamageOnceItsSyringeEnds()
+	{
+		var game = Stage(new[] { MAY, BOOMBOX, ROBERT }, true, new[] { (int)CHIZ_TYPE.MEDICCHIZ, 0 }, new[] { 0 });
+		Until(() => Chiz(CHIZ_TYPE.CLUBCHIZ, 0).Length == 1, 2f);
+		Chiz medic = Chiz(CHIZ_TYPE.MEDICCHIZ, 0).Single(), club = Chiz(CHIZ_TYPE.CLUBCHIZ, 0).Single(), other = Chiz(CHIZ_TYPE.CLUBCHIZ, 1).Single();
+		foreach (var c in new[] { medic, club, other })
+			c.SetDamage(30);
+
+		Until(() => club.GetComponent<Syringe>() != null, 2f);
+		Assert.Null(medic.GetComponent<Syringe>());
+		Assert.Null(other.GetComponent<Syringe>());
+		Until(() => club.GetComponent<Syringe>() == null, 1f);
+		Assert.Equal(10.4f, medic.GetValue(UNIT_VALUE_TYPE.DAMAGE), 3);
+		Assert.Equal(52 - 30 + 10, Hp(club));
+		Assert.Equal(52 - 30, Hp(medic));
+		Assert.Equal(52 - 30, Hp(other));
+		NoErrors();
+	}
+
+	[Fact]
+	public void ATeleportChizAppearsTwoPointsBeforeTheLandmarkAndFightsFromThere()
+	{
+		var game = Stage(new[] { MAY, BOOMBOX, ROBERT }, true, new[] { (int)CHIZ_TYPE.TELEPORTCHIZ }, new[] { 0 });
+		var teleport = Chiz(CHIZ_TYPE.TELEPORTCHIZ, 0).Single();
+		var club = Chiz(CHIZ_TYPE.CLUBCHIZ, 1).Single();
+		Assert.Equal(3, teleport.GetCurPoint());
+		Assert.Equal(1, club.GetCurPoint());
+		var point3 = PointManager.I.GetUnitPos(OBJECT_TYPE.CHIZ, 0, 3);
+		Assert.InRange((teleport.transform.localPosition - point3).magnitude, 0f, 15f);
+
+		Engine.Run(2f);
+		Assert.InRange((teleport.transform.localPosition - point3).magnitude, 0f, 15f);
+		Assert.Same(game._landMark, teleport.GetTarget());
+		Assert.True(Hp(game._landMark) < game._landMark.GetValue(BASE_VALUE_TYPE.MAX_HEALTH));
+		NoErrors();
+	}
+
+	[Fact]
+	public void ACannonsSplashHitsOnlyBuildingsAndABomberFallsWithItsStrike()
+	{
+		var game = Stage(new[] { ROBERT, MAY, BOOMBOX }, true, 10, new[] { (int)CHIZ_TYPE.CANNONCHIZ }, new[] { (int)CHIZ_TYPE.BOMBERCHIZ });
+		Place(0, 0);
+		var robert = game._heroManager._hero[0];
+		var cannon = Chiz(CHIZ_TYPE.CANNONCHIZ, 0).Single();
+		Until(() => robert.GetTarget() == cannon, 5f);
+
+		// The tower stands where Robert fights: the cannon strikes it, its 50-unit splash leaves Robert.
+		Cast(game, 0);
+		Engine.Run(0.6f);
+		var tower = Object.FindObjectsOfType<Tower>().Single();
+		Until(() => cannon.GetTarget() == tower, 1f);
+		Until(() => Hp(tower) < 150 - 10, 2f);
+		Assert.Equal(300, Hp(robert));
+
+		var bomber = Chiz(CHIZ_TYPE.BOMBERCHIZ, 1).Single();
+		Until(() => Hp(bomber) == 0, 6f);
+		Assert.Equal(game._landMark.GetValue(BASE_VALUE_TYPE.MAX_HEALTH) - 16, Hp(game._landMark));
+		NoErrors();
+	}
+
+	[Fact]
+	public void AGhostTakesOnlySkillDamageAndASaberOneAHit()
+	{
+		var game = Stage(new[] { BOOMBOX, MAY, ROBERT }, false, new[] { (int)CHIZ_TYPE.GHOSTCHIZ }, new[] { (int)CHIZ_TYPE.SABERCHIZ });
+		Place(0, 0);
+		Chiz ghost = Chiz(CHIZ_TYPE.GHOSTCHIZ, 0).Single(), saber = Chiz(CHIZ_TYPE.SABERCHIZ, 1).Single();
+		Engine.Run(2f);
+		Assert.Equal(52, Hp(ghost));
+		Assert.InRange(Hp(saber), 52 - 4, 52 - 1);
+
+		// Boombox's rockets are skill attacks.
+		Cast(game, 0);
+		Engine.Run(2f);
+		Assert.True(Hp(ghost) < 52);
 		NoErrors();
 	}
 }

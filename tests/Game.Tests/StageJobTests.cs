@@ -131,7 +131,7 @@ public class StageJobTests
 		Place(0, 0);
 		Assert.True(Hero(0).gameObject.activeInHierarchy);
 		Assert.Equal(0, Hero(0).GetValue(BASE_VALUE_TYPE.LINE));
-		// Lane 2 is closed on stage 1 and a drop on the field's middle row is no lane: no hero goes.
+		// Lane 2 is closed on stage 1, and a drop below the field (by the icons) is on no lane: no hero goes.
 		Place(1, 2);
 		Drag(new Vector3(580, 88, 0), new Vector3(360, 150, 0));
 		Assert.False(Hero(1).gameObject.activeInHierarchy);
@@ -146,11 +146,12 @@ public class StageJobTests
 		for (int i = 0; i < 3; i++)
 			Place(i, i);
 
-		Assert.True(RunUntil(() => main._heroManager._hero.Any(h => h.GetValue(BASE_VALUE_TYPE.HEALTH) == 0), 30));
-		int slot = Enumerable.Range(0, 3).First(i => Hero(i).GetValue(BASE_VALUE_TYPE.HEALTH) == 0);
+		Func<int, HeroInfo> info = i => UserInfo.I.GetHeroInfo(UserInfo.I._equipedHero[i].Get());
+		Assert.True(RunUntil(() => Enumerable.Range(0, 3).Any(i => info(i).injuryTime != ""), 30));
+		int slot = Enumerable.Range(0, 3).First(i => info(i).injuryTime != "");
+		Assert.Equal(0, Hero(slot).GetValue(BASE_VALUE_TYPE.HEALTH));
 		Assert.False(main._heroManager._heroIcons[slot].GetComponent<BoxCollider>().enabled);
 		Assert.Contains(main._talkBox._msgText.text, Enumerable.Range(0, 3).Select(i => Text(912 + 24 + i)));
-		Assert.NotEmpty(UserInfo.I.GetHeroInfo(UserInfo.I._equipedHero[slot].Get()).injuryTime);
 		Assert.Equal(UserInfo.GetJson(), SavedJson());
 		NoErrors();
 	}
@@ -188,6 +189,8 @@ public class StageJobTests
 		int cardGold = main._cardManager._rewardCards.Where(c => c._nameText.text == Text(903)).Sum(c => int.Parse(c._rewardText.text.Substring(1)));
 		int resultGold = int.Parse(result._goldValueText.text.Substring(1));
 		Assert.True(resultGold >= GoldManager.I.GetGold());
+		// Perfect (doubled gold) only when the landmark took no damage.
+		Assert.Equal(main._landMark.GetValue(BASE_VALUE_TYPE.HEALTH) == main._landMark.GetValue(BASE_VALUE_TYPE.MAX_HEALTH), result._perfectBox.activeSelf);
 		Assert.Equal(gold + cardGold + resultGold, Money(MONEY_TYPE.GOLD));
 		Assert.Equal(2, Money(MONEY_TYPE.GATE));
 		Assert.Equal(GameInfo.I.GetTeamPoint(2), Money(MONEY_TYPE.TEAM_POINT));
@@ -215,10 +218,12 @@ public class StageJobTests
 	}
 
 	[Fact]
-	public void J40_TheLandmarkFallingLosesThePaysOnlyTheCoinsAndKeepsTheStage()
+	public void J40_TheLandmarkFallingLosesPaysOnlyTheCoinsAndKeepsTheStage()
 	{
 		var main = Stage(9);
 		int gold = Money(MONEY_TYPE.GOLD);
+		// Once the landmark is hit, the talk lines are those of its hit steps (99, 75, 50, 25 %).
+		Assert.True(RunUntil(() => Enumerable.Range(915, 12).Select(Text).Contains(main._talkBox._msgText.text), 60));
 		var result = Result(120);
 
 		Assert.False(GameSetting.I.isGameClear);
@@ -232,6 +237,21 @@ public class StageJobTests
 		Tap(OkButton);
 		Engine.Frame();
 		Assert.Equal("Home", SceneManager.GetActiveScene().name);
+		NoErrors();
+	}
+
+	// A building attacker's splash asks for "Tower,LandMark," (BuildingAttack names no enemy):
+	// the empty name matches nothing, so chiz beside the landmark are not hit (GAPS 7.14).
+	[Fact]
+	public void ASplashOnBuildingsHitsOnlyTheLandmark()
+	{
+		var main = Stage(0);
+		Chiz near = null;
+		Assert.True(RunUntil(() => (near = Object.FindObjectsOfType<Chiz>().FirstOrDefault(c => (c.transform.position - main._landMark.transform.position).magnitude < 250)) != null, 30));
+
+		var hits = new System.Collections.Generic.List<Base>();
+		TargetManager.I.AddTargetInRange(hits, "Tower,LandMark,", main._landMark.transform.position, 300, near.GetValue(BASE_VALUE_TYPE.LINE));
+		Assert.Equal(new Base[] { main._landMark }, hits);
 		NoErrors();
 	}
 
