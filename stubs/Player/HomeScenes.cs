@@ -145,6 +145,9 @@ public static class HomeScenes
 
 		// Battle panel.
 		Off(battle, "_noticeObj");
+		// The language and makers popups open over the settings popup.
+		battle._settingPopup._languagePopup.transform.localPosition = new Vector3(0f, 0f, -10f);
+		battle._settingPopup._makerPopup.transform.localPosition = new Vector3(0f, 0f, -10f);
 		for (int i = 0; i < BattleButtons.Length; i++)
 			Button(Obj(BattleButtons[i].Substring(2), battle, -240f + 240f * (i % 3), 300f - 120f * (i / 3), -5f), null, BattleButtons[i], 0, 200f, 100f);
 		for (int i = 0; i < 2; i++)

@@ -292,17 +292,23 @@ public class StartupJobTests
 	{
 		Home();
 		UserInfo.I._money[(int)MONEY_TYPE.GOLD].Set(500);
+		GameSetting.I.infiniteLevel.Set(2); // as an endless run leaves it
 		Settings();
 		Setting((int)SETTING_TYPE.DATA_RESET);
 		Assert.Equal(Text(TEXT.DELETE_SAVED_DATA2), Popup._msgText.text);
 		Answer(true);
-		Engine.Run(0.5f);
-
-		Assert.Empty(Debug.Errors);
+		Engine.Run(1f);
 		Assert.Equal("Title", SceneManager.GetActiveScene().name);
-		Assert.Equal(TUTORIAL_STATE.GAME, UserInfo.I._tutorialState);
 		Assert.Equal(0, UserInfo.I._money[(int)MONEY_TYPE.GOLD].Get());
-		Assert.True(TimeInfo.I._playTime < 1f);
+		Assert.True(TimeInfo.I._playTime < 2f);
+		Tap(360, 640);
+		Engine.Run(0.2f);
+
+		// The first game of the new profile: the tutorial, under the normal game's rules.
+		Assert.Empty(Debug.Errors);
+		Assert.Equal("Game", SceneManager.GetActiveScene().name);
+		Assert.True(GameTutorial.I.Check());
+		Assert.Equal(-1, GameSetting.I.infiniteLevel.Get());
 	}
 
 	[Fact]
