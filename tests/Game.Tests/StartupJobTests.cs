@@ -61,7 +61,7 @@ public class StartupJobTests
 		Engine.Frame(button.Press);
 	}
 
-	// The button of a scene object (by name under the type's object) or of a setting (by index).
+	// The button of a scene object, by name under the type's object.
 	static void Press<T>(string name) where T : Component
 	{
 		Send(Object.FindObjectOfType<T>().transform.Find(name).GetComponent<tk2dButton>());
@@ -113,10 +113,9 @@ public class StartupJobTests
 	{
 		TestGame.Reset();
 		Title();
-		Assert.Equal(TUTORIAL_STATE.GAME, UserInfo.I._tutorialState);
-		Assert.Equal(new[] { 0, 1, 2 }, UserInfo.I._heroList.Select(h => h.index.Get()));
-		string json = O2Util.Decrypt("CHANGEME", File.ReadAllText(SaveFile));
-		Assert.Contains("\"_tutorialState\"", json);
+		var saved = MomoJson.ParseJSONObject<UserInfo>(MiniJSON.Json.Deserialize(O2Util.Decrypt("CHANGEME", File.ReadAllText(SaveFile))));
+		Assert.Equal(TUTORIAL_STATE.GAME, saved._tutorialState);
+		Assert.Equal(new[] { 0, 1, 2 }, saved._heroList.Select(h => h.index.Get()));
 
 		UserInfo.I._money[(int)MONEY_TYPE.RUBY].Set(77);
 		UserInfo.Save();
