@@ -1,12 +1,8 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
+using static TestGame;
 using Object = UnityEngine.Object;
 
 // The battle panel's jobs (JOBS J21-J30, issue 12): the Home scene as the player builds it, driven
@@ -18,49 +14,8 @@ public class BattlePanelJobTests
 	// Home on the battle panel; `setup` changes the fresh profile before it is saved and Home opens.
 	void Home(Action<UserInfo> setup = null)
 	{
-		TestGame.Reset();
-		SceneManager.LoadScene("Load");
-		Engine.Run(0.1f);
-		UserInfo.I._tutorialState = TUTORIAL_STATE.OVER;
-		setup?.Invoke(UserInfo.I);
-		UserInfo.Save();
-		TestGame.Open("Home");
+		TestGame.Home(setup, 0f);
 		_battle = Object.FindObjectOfType<BattleScene>();
-	}
-
-	// A tap on the button of that name under `root` (the builder's button objects), then a frame.
-	static void Press(Component root, string name)
-	{
-		Build.All<tk2dButton>(root.gameObject).Single(b => b.name == name && b.gameObject.activeInHierarchy).Press();
-		Engine.Frame();
-	}
-
-	void Press(string name) { Press(_battle, name); }
-
-	static List<object> Popups()
-	{
-		return ((IList)typeof(PopupManager).GetField("_popupList", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(PopupManager.I)).Cast<object>().ToList();
-	}
-
-	static string Toast()
-	{
-		return string.Join("|", Object.FindObjectsOfType<Toast>().Select(t => t._text.text));
-	}
-
-	static string Text(int index) { return TextInfo.I.GetText(index); }
-
-	static int Money(MONEY_TYPE type) { return UserInfo.I._money[(int)type].Get(); }
-
-	// The profile as the save file holds it.
-	static UserInfo Saved()
-	{
-		string text = File.ReadAllText(Path.Combine(TestGame.Folder, "UserInfo.txt"));
-		return MomoJson.ParseJSONObject<UserInfo>(MiniJSON.Json.Deserialize(O2Util.Decrypt("CHANGEME", text)));
-	}
-
-	static void NoErrors()
-	{
-		Assert.True(Debug.Errors.Count == 0, string.Join("\n", Debug.Errors.Distinct().Take(3)));
 	}
 
 	// J21: after a win (ResultPopup's SetStage) the panel rolls from the old stage to the new one
@@ -117,17 +72,17 @@ public class BattlePanelJobTests
 	public void StageArrowsStayWithinTheCitiesAndTheLastStagePopupOpensOnce()
 	{
 		Home(u => u._stage.Set(27));
-		Press("StageNext");
+		Press(_battle, "StageNext");
 		Assert.Equal(string.Format(Text(205), 29), _battle._stageText.text);
 		Assert.Empty(Popups());
-		Press("StageNext");
-		Press("StageNext");
+		Press(_battle, "StageNext");
+		Press(_battle, "StageNext");
 		Assert.Equal(29, UserInfo.I._stage.Get());
 		Assert.Equal(Text(59), Assert.IsType<Popup>(Assert.Single(Popups()))._titleText.text);
 		Assert.Equal(27, Saved()._stage.Get());
 
 		UserInfo.I._stage.Set(0);
-		Press("StagePrev");
+		Press(_battle, "StagePrev");
 		Assert.Equal(0, UserInfo.I._stage.Get());
 		NoErrors();
 
@@ -142,14 +97,14 @@ public class BattlePanelJobTests
 	public void SallyStartsTheStageThroughGameLoad()
 	{
 		Home();
-		Press("Sally");
-		Assert.Equal("GameLoad", SceneManager.GetActiveScene().name);
+		Press(_battle, "Sally");
+		Assert.Equal("GameLoad", Scene());
 		Assert.Equal(-1, GameSetting.I.infiniteLevel.Get());
 		Assert.False(GameSetting.I.isBuff);
 		Engine.Run(3.5f);
 
 		NoErrors();
-		Assert.Equal("Game", SceneManager.GetActiveScene().name);
+		Assert.Equal("Game", Scene());
 	}
 
 	// J23: an injured equipped hero stops the sally with a toast; full team points ask first, and OK
@@ -158,18 +113,18 @@ public class BattlePanelJobTests
 	public void SallyRefusesAnInjuredTeamAndAsksAtFullTeamPoints()
 	{
 		Home(u => u.GetHeroInfo(u._equipedHero[0].Get()).injuryTime = u.GetDateString());
-		Press("Sally");
-		Assert.Equal(Text(204), Toast());
-		Assert.Equal("Home", SceneManager.GetActiveScene().name);
+		Press(_battle, "Sally");
+		Assert.Equal(new[] { Text(204) }, Toasts());
+		Assert.Equal("Home", Scene());
 		NoErrors();
 
 		Home(u => u._money[(int)MONEY_TYPE.TEAM_POINT].Set(1000));
-		Press("Sally");
+		Press(_battle, "Sally");
 		var popup = Assert.IsType<Popup>(Assert.Single(Popups()));
 		Assert.Equal(Text(229), popup._titleText.text);
 		Press(popup, "_buttonSprite1");
 		NoErrors();
-		Assert.Equal("GameLoad", SceneManager.GetActiveScene().name);
+		Assert.Equal("GameLoad", Scene());
 	}
 
 	// J23 after a loss: the buff popup; its buff costs rubies, saved (GAPS 7.13), and the stage
@@ -178,12 +133,12 @@ public class BattlePanelJobTests
 	public void AfterALossTheBuffBoughtWithRubiesStartsABuffedStage()
 	{
 		Home(u => { GameSetting.I.isGameLose = true; u._money[(int)MONEY_TYPE.RUBY].Set(15); });
-		Press("Sally");
+		Press(_battle, "Sally");
 		Assert.Same(_battle._buffPopup, Assert.Single(Popups()));
 		Press(_battle._buffPopup, "GoBuffGame");
 
 		NoErrors();
-		Assert.Equal("GameLoad", SceneManager.GetActiveScene().name);
+		Assert.Equal("GameLoad", Scene());
 		Assert.True(GameSetting.I.isBuff);
 		Assert.False(GameSetting.I.isGameLose);
 		Assert.Equal(5, Saved()._money[(int)MONEY_TYPE.RUBY].Get());
@@ -194,7 +149,7 @@ public class BattlePanelJobTests
 	public void BuffWithTooFewRubiesLeadsToTheRubyShop()
 	{
 		Home(u => { GameSetting.I.isGameLose = true; u._money[(int)MONEY_TYPE.RUBY].Set(9); });
-		Press("Sally");
+		Press(_battle, "Sally");
 		Press(_battle._buffPopup, "GoBuffGame");
 		var popup = Assert.IsType<Popup>(Popups().Last());
 		Assert.Equal(string.Format(Text(324), Text(903)), popup._titleText.text);
@@ -221,7 +176,7 @@ public class BattlePanelJobTests
 	public void SkipGrantsTheStageRewardsAndAdvancesTheStage()
 	{
 		Home(u => { u._stage.Set(5); u._bestStage.Set(8); u._money[(int)MONEY_TYPE.TICKET].Set(1); });
-		Press("SkipPopup");
+		Press(_battle, "SkipPopup");
 		Assert.Equal(string.Format(Text(242), 7), _battle._stageSkipPopup._stageText.text);
 		int gates = GameInfo.I.GetStageGateCount(6);
 		Press(_battle._stageSkipPopup, "Ok");
@@ -248,12 +203,12 @@ public class BattlePanelJobTests
 	public void SkipRefusesBossFirstAndUnbeatenStagesAndAsksForTickets()
 	{
 		Home(u => { u._stage.Set(9); u._bestStage.Set(12); });
-		Press("SkipPopup");
+		Press(_battle, "SkipPopup");
 		foreach (var (stage, text) in new[] { (9, 45), (0, 240), (12, 240) })
 		{
 			UserInfo.I._stage.Set(stage);
 			Press(_battle._stageSkipPopup, "Ok");
-			Assert.Equal(Text(text), Toast());
+			Assert.Equal(new[] { Text(text) }, Toasts());
 			Engine.Run(1.1f);
 		}
 		UserInfo.I._stage.Set(5);
@@ -271,7 +226,7 @@ public class BattlePanelJobTests
 	public void ChargeTicketOpensTheTicketShop()
 	{
 		Home();
-		Press("ChargeTicket");
+		Press(_battle, "ChargeTicket");
 		AssertShop(1030f);
 	}
 
@@ -281,12 +236,12 @@ public class BattlePanelJobTests
 	public void GateRewardSpendsTheGatesForGoldCards()
 	{
 		Home(u => u._money[(int)MONEY_TYPE.GATE].Set(19));
-		Press("GateReward");
-		Assert.Equal(Text(238), Toast());
+		Press(_battle, "GateReward");
+		Assert.Equal(new[] { Text(238) }, Toasts());
 		Assert.Equal(19, Money(MONEY_TYPE.GATE));
 
 		UserInfo.I._money[(int)MONEY_TYPE.GATE].Set(20);
-		Press("GateReward");
+		Press(_battle, "GateReward");
 		var saved = Saved();
 		Assert.Equal(0, saved._money[(int)MONEY_TYPE.GATE].Get());
 		Assert.True(new[] { MONEY_TYPE.GOLD, MONEY_TYPE.RUBY, MONEY_TYPE.CHIP, MONEY_TYPE.TICKET }.Sum(m => saved._money[(int)m].Get()) > 0);
@@ -304,7 +259,7 @@ public class BattlePanelJobTests
 	public void ExtendRaisesTheTeamPointLevelForRubies()
 	{
 		Home(u => { u._money[(int)MONEY_TYPE.RUBY].Set(100); u._teamPointTime.Set(-350); });
-		Press("ExtendPopup");
+		Press(_battle, "ExtendPopup");
 		Press(_battle._tpExtendPopup, "Ok");
 
 		NoErrors();
@@ -321,7 +276,7 @@ public class BattlePanelJobTests
 	public void ExtendRefusedForShortRubiesAndAtTheLastLevel()
 	{
 		Home();
-		Press("ExtendPopup");
+		Press(_battle, "ExtendPopup");
 		Press(_battle._tpExtendPopup, "Ok");
 		var popup = Assert.IsType<Popup>(Popups().Last());
 		Assert.Equal(string.Format(Text(324), Text(905)), popup._titleText.text);
@@ -330,8 +285,8 @@ public class BattlePanelJobTests
 		Assert.Equal(0, UserInfo.I._teamPointLevel.Get());
 
 		Home(u => u._teamPointLevel.Set(GameInfo.I._teamPointInfo.Count));
-		Press("ExtendPopup");
-		Assert.Equal(Text(237), Toast());
+		Press(_battle, "ExtendPopup");
+		Assert.Equal(new[] { Text(237) }, Toasts());
 		Assert.Empty(Popups());
 		NoErrors();
 	}
@@ -342,7 +297,7 @@ public class BattlePanelJobTests
 	public void ExchangeTurnsTeamPointsIntoChipsAndGoldAtHalfTheStage()
 	{
 		Home(u => { u._stage.Set(10); u._money[(int)MONEY_TYPE.TEAM_POINT].Set(1000); });
-		Press("ExchangePopup");
+		Press(_battle, "ExchangePopup");
 		Assert.Equal("20", _battle._tpExchangePopup._chipNumText.text);
 		Press(_battle._tpExchangePopup, "Ok");
 
@@ -365,15 +320,15 @@ public class BattlePanelJobTests
 	public void ExchangeRefusedBeforeItsStageAndForNoChips()
 	{
 		Home(u => { u._stage.Set(3); u._money[(int)MONEY_TYPE.TEAM_POINT].Set(1000); });
-		Press("ExchangePopup");
+		Press(_battle, "ExchangePopup");
 		Press(_battle._tpExchangePopup, "Ok");
-		Assert.Equal(string.Format(Text(241), 5), Toast());
+		Assert.Equal(new[] { string.Format(Text(241), 5) }, Toasts());
 		Engine.Run(1.1f);
 
 		UserInfo.I._stage.Set(4);
 		UserInfo.I._money[(int)MONEY_TYPE.TEAM_POINT].Set(200);
 		Press(_battle._tpExchangePopup, "Ok");
-		Assert.Equal(Text(239), Toast());
+		Assert.Equal(new[] { Text(239) }, Toasts());
 		Assert.Equal(4, UserInfo.I._stage.Get());
 		Assert.Same(_battle._tpExchangePopup, Assert.Single(Popups()));
 		NoErrors();
@@ -385,7 +340,7 @@ public class BattlePanelJobTests
 	public void LandmarkUpgradeRaisesHealthForGold()
 	{
 		Home(u => u._money[(int)MONEY_TYPE.GOLD].Set(1000));
-		Press("LandMarkUpgradePopup");
+		Press(_battle, "LandMarkUpgradePopup");
 		Press(_battle._landMarkUpgradePopup, "_buttonSprite0");
 
 		var saved = Saved();
@@ -407,9 +362,9 @@ public class BattlePanelJobTests
 	{
 		int max = 0;
 		Home(u => { max = GameInfo.I._landMarkPriceInfo.Count; u._landMarkDmgLevel.Set(max); });
-		Press("LandMarkUpgradePopup");
+		Press(_battle, "LandMarkUpgradePopup");
 		Press(_battle._landMarkUpgradePopup, "_buttonSprite1");
-		Assert.Equal(string.Format(Text(141), Text(217) + " " + Text(19)), Toast());
+		Assert.Equal(new[] { string.Format(Text(141), Text(217) + " " + Text(19)) }, Toasts());
 		Press(_battle._landMarkUpgradePopup, "_buttonSprite0");
 		var popup = Assert.IsType<Popup>(Popups().Last());
 		Assert.Equal(string.Format(Text(324), Text(903)), popup._titleText.text);
@@ -418,8 +373,8 @@ public class BattlePanelJobTests
 		Assert.False(_battle._landMarkUpgradePopup.gameObject.activeSelf);
 
 		Home(u => { u._landMarkDmgLevel.Set(max); u._landMarkHpLevel.Set(max); });
-		Press("LandMarkUpgradePopup");
-		Assert.Equal(string.Format(Text(141), Text(217)), Toast());
+		Press(_battle, "LandMarkUpgradePopup");
+		Assert.Equal(new[] { string.Format(Text(141), Text(217)) }, Toasts());
 		Assert.Empty(Popups());
 		NoErrors();
 	}
@@ -429,12 +384,12 @@ public class BattlePanelJobTests
 	public void RankingAndAchievementsSignInThenShowTheirScreens()
 	{
 		Home();
-		Press("Ranking");
+		Press(_battle, "Ranking");
 		Engine.Frame();
 		Assert.True(NGameCenterManager.Instance.IsLogin());
 		Assert.Empty(Plugins.GoogleGamesManager.ShownUI);
-		Press("Ranking");
-		Press("Achivement");
+		Press(_battle, "Ranking");
+		Press(_battle, "Achivement");
 
 		NoErrors();
 		Assert.Equal(new[] { "leaderboards", "achievements" }, Plugins.GoogleGamesManager.ShownUI);

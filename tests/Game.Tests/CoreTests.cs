@@ -1,7 +1,6 @@
-using System.IO;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 public class CoreTests
 {
@@ -27,69 +26,32 @@ public class CoreTests
 			Engine.Frame();
 	}
 
+	// A popup opened twice has one entry: one back key closes it and runs its callback once, a second
+	// close runs nothing; with nothing open the back key goes to the scene.
 	[Fact]
-	public void EncodeIntListSurvivesSaveAndLoad()
-	{
-		TestGame.Reset();
-
-		GameInfo.Load();
-		UserInfo.I.Init();
-		UserInfo.I.SetMoney(120, MONEY_TYPE.GOLD, true);
-		UserInfo.I._equipedHero[0].Set(2);
-		UserInfo.Save();
-
-		// A new start: no instance in memory, so Load reads the file.
-		typeof(UserInfo).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-		Assert.True(UserInfo.CheckFile());
-		UserInfo.Load();
-
-		Assert.Equal(7, UserInfo.I._money.Count);
-		Assert.Equal(120, UserInfo.I._money[(int)MONEY_TYPE.GOLD].Get());
-		Assert.Equal(0, UserInfo.I._money[(int)MONEY_TYPE.RUBY].Get());
-		Assert.Equal(new[] { 2, 1, 2 }, UserInfo.I._equipedHero.ConvertAll(e => e.Get()).ToArray());
-	}
-
-	[Fact]
-	public void BackKeyClosesPopupAndCallsBackOnce()
-	{
-		Engine.Reset();
-		new GameObject("PopupManager").AddComponent<PopupManager>();
-		BasePopup popup = new GameObject("Popup").AddComponent<BasePopup>();
-		popup.gameObject.SetActive(false);
-		int closeCount = 0;
-
-		popup.SetInfo(() => closeCount++);
-		Engine.Frame();
-		Assert.True(popup.gameObject.activeInHierarchy);
-
-		Input.PressKey(KeyCode.Escape);
-		Engine.Frame();
-		Assert.False(popup.gameObject.activeInHierarchy);
-		Assert.Equal(1, closeCount);
-
-		popup.ClosePopup();
-		Assert.Equal(1, closeCount);
-	}
-
-	[Fact]
-	public void PopupOpenedTwiceNeedsOneBackKey()
+	public void BackKeyClosesAPopupOpenedTwiceAndCallsBackOnce()
 	{
 		Engine.Reset();
 		new GameObject("PopupManager").AddComponent<PopupManager>();
 		TestScene scene = new GameObject("Scene").AddComponent<TestScene>();
 		PopupManager.I.SetPrefab(scene);
 		BasePopup popup = new GameObject("Popup").AddComponent<BasePopup>();
-		popup.SetInfo();
-		popup.SetInfo();
+		popup.gameObject.SetActive(false);
+		int closeCount = 0;
 
-		Input.PressKey(KeyCode.Escape);
+		popup.SetInfo(() => closeCount++);
+		popup.SetInfo(() => closeCount++);
 		Engine.Frame();
+		Assert.True(popup.gameObject.activeInHierarchy);
+
+		Escape();
 		Assert.False(popup.gameObject.activeInHierarchy);
+		Assert.Equal(1, closeCount);
 		Assert.Equal(0, scene.escapeCount);
+		popup.ClosePopup();
+		Assert.Equal(1, closeCount);
 
-		// Nothing open any more: the back key goes to the scene.
-		Input.PressKey(KeyCode.Escape);
-		Engine.Frame();
+		Escape();
 		Assert.Equal(1, scene.escapeCount);
 	}
 

@@ -1,11 +1,9 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
+using static TestGame;
 using Object = UnityEngine.Object;
 
 // Issue 15: endless mode (J32, J42-J45) from the battle panel through GameLoad to InfiniteGame, in the
@@ -13,19 +11,15 @@ using Object = UnityEngine.Object;
 // stage 1 (lanes 0 and 1), which heroes 0 and 1 win.
 public class EndlessJobTests
 {
-	static readonly Vector3[] LaneZone = { new Vector3(180, 993, 0), new Vector3(180, 438, 0) };
-
 	// A save past the tutorials with a best stage, chips and gold.
 	static void Profile(int bestStage, int chip, int gold)
 	{
-		TestGame.Reset();
-		TestGame.Open("Load");
-		Engine.Run(0.1f);
-		UserInfo.I._tutorialState = TUTORIAL_STATE.OVER;
-		UserInfo.I._bestStage.Set(bestStage);
-		UserInfo.I._money[(int)MONEY_TYPE.CHIP].Set(chip);
-		UserInfo.I._money[(int)MONEY_TYPE.GOLD].Set(gold);
-		UserInfo.Save();
+		PastTutorial(u =>
+		{
+			u._bestStage.Set(bestStage);
+			u._money[(int)MONEY_TYPE.CHIP].Set(chip);
+			u._money[(int)MONEY_TYPE.GOLD].Set(gold);
+		});
 	}
 
 	static BattleScene Home(int bestStage, int chip)
@@ -56,36 +50,14 @@ public class EndlessJobTests
 	static void Press(Component button)
 	{
 		Assert.True(button.gameObject.activeInHierarchy, button.name + " hidden");
-		Engine.Frame(() => button.GetComponent<tk2dButton>().Press());
-	}
-
-	static Component Named(Component root, string name) { return Build.All<tk2dButton>(root.gameObject).Single(b => b.name == name); }
-
-	static void Drag(Vector3 from, Vector3 to)
-	{
-		Input.SetMouse(from, true);
-		Engine.Frame();
-		for (int i = 1; i <= 8; i++)
-		{
-			Input.SetMouse(Vector3.Lerp(from, to, i / 8f), true);
-			Engine.Frame();
-		}
-		Input.SetMouse(to, false);
-		Engine.Frame();
-	}
-
-	static bool RunUntil(Func<bool> done, float seconds)
-	{
-		for (int i = 0; i < seconds * 60 && !done(); i++)
-			Engine.Frame();
-		return done();
+		Send(button);
 	}
 
 	// Heroes 0 and 1 on the two lanes, until the win screen shows its last button.
 	static InfiniteWinResult Win(InfiniteGame game)
 	{
 		for (int i = 0; i < 2; i++)
-			Drag(new Vector3(140 + 220 * i, 88, 0), LaneZone[i]);
+			Place(i, i);
 		var win = game._resultPopup._winResult;
 		Assert.True(RunUntil(() => win._buttonAnimation[2].gameObject.activeInHierarchy, 120), "no win");
 		return win;
@@ -101,43 +73,25 @@ public class EndlessJobTests
 
 	static CITY_TYPE City() { return GameInfo.I._cityInfo[UserInfo.I._bestStage.Get()].cityType; }
 
-	static int Money(MONEY_TYPE type) { return UserInfo.I._money[(int)type].Get(); }
-
-	static string Text(int index) { return TextInfo.I.GetText(index); }
-
-	static string Toast() { return string.Join("|", Object.FindObjectsOfType<Toast>().Select(t => t._text.text)); }
-
-	static string Scene() { return SceneManager.GetActiveScene().name; }
-
-	// A hero of the team hurt a minute ago (in the save's date form).
+	// A hero of the team hurt a minute ago.
 	static void Injure(int slot)
 	{
-		DateTime t = DateTime.Now.AddMinutes(-1);
-		UserInfo.I.GetHeroInfo(UserInfo.I._equipedHero[slot].Get()).injuryTime = string.Join(",", t.Year, t.Month, t.Day, t.Hour, t.Minute, t.Second);
+		UserInfo.I.GetHeroInfo(UserInfo.I._equipedHero[slot].Get()).injuryTime = Ago(60);
 	}
 
 	static bool Injured() { return UserInfo.I.CheckEquipInjury(); }
-
-	// The profile as the save file holds it.
-	static UserInfo Saved()
-	{
-		string text = File.ReadAllText(Path.Combine(TestGame.Folder, "UserInfo.txt"));
-		return MomoJson.ParseJSONObject<UserInfo>(MiniJSON.Json.Deserialize(O2Util.Decrypt("CHANGEME", text)));
-	}
-
-	static void NoErrors() { Assert.True(Debug.Errors.Count == 0, string.Join("\n", Debug.Errors.Distinct().Take(2))); }
 
 	[Fact]
 	public void J32_TheBattlePanelStartsEndlessModeForItsPriceAtLevelOne()
 	{
 		var battle = Home(1, 25);
-		Press(Named(battle, "InfinitePopup"));
+		Press(Button(battle, "InfinitePopup"));
 		var popup = battle._infinitePopup;
 		PriceInfo price = GameInfo.I._infinitePriceInfo[(int)City()];
 		Assert.Equal(price.needMoney.Get().ToString(), popup._priceText.text);
 		Assert.Equal(MONEY_TYPE.CHIP, price.moneyType);
 
-		Press(Named(popup, "Ok"));
+		Press(Button(popup, "Ok"));
 		Assert.Equal("GameLoad", Scene());
 		Assert.Equal(25 - price.needMoney.Get(), Money(MONEY_TYPE.CHIP));
 		Assert.Equal(Money(MONEY_TYPE.CHIP), Saved()._money[(int)MONEY_TYPE.CHIP].Get());
@@ -157,17 +111,17 @@ public class EndlessJobTests
 	{
 		var battle = Home(1, 100);
 		Injure(0);
-		Press(Named(battle, "InfinitePopup"));
-		Press(Named(battle._infinitePopup, "Ok"));
-		Assert.Equal(Text(204), Toast());
+		Press(Button(battle, "InfinitePopup"));
+		Press(Button(battle._infinitePopup, "Ok"));
+		Assert.Equal(new[] { Text(204) }, Toasts());
 		Assert.Equal(100, Money(MONEY_TYPE.CHIP));
 
 		battle = Home(1, 9);
-		Press(Named(battle, "InfinitePopup"));
-		Press(Named(battle._infinitePopup, "Ok"));
+		Press(Button(battle, "InfinitePopup"));
+		Press(Button(battle._infinitePopup, "Ok"));
 		var popup = Object.FindObjectsOfType<Popup>().Single(p => p.gameObject.activeInHierarchy);
 		Assert.Equal(string.Format(Text(324), Text(26)), popup._titleText.text);
-		Press(Named(popup, "_buttonSprite1"));
+		Press(Button(popup, "_buttonSprite1"));
 		Assert.True(battle._tpExchangePopup.gameObject.activeInHierarchy);
 		Assert.Equal("Home", Scene());
 		Assert.Equal(9, Money(MONEY_TYPE.CHIP));
@@ -213,7 +167,7 @@ public class EndlessJobTests
 
 		// Healing for gold with none: refused.
 		Press(win._buttonAnimation[2]);
-		Assert.Equal(string.Format(Text((int)TEXT.CHECK_CURRENCY), Text((int)TEXT.GOLD)), Toast());
+		Assert.Equal(new[] { string.Format(Text((int)TEXT.CHECK_CURRENCY), Text((int)TEXT.GOLD)) }, Toasts());
 		Assert.Equal(0, GameSetting.I.infiniteLevel.Get());
 
 		Press(win._buttonAnimation[0]);
@@ -282,7 +236,7 @@ public class EndlessJobTests
 
 		lose = Lose(game);
 		Press(lose._buttonAnimation[1]);
-		Assert.Equal(string.Format(Text((int)TEXT.CHECK_CURRENCY), Text((int)TEXT.GOLD)), Toast());
+		Assert.Equal(new[] { string.Format(Text((int)TEXT.CHECK_CURRENCY), Text((int)TEXT.GOLD)) }, Toasts());
 		// Give-up rubies saved before Home opens (GAPS 7.13).
 		Press(lose._buttonAnimation[0]);
 		Assert.Equal((int)(5 * rate * 0.2f), Saved()._money[(int)MONEY_TYPE.RUBY].Get());
@@ -296,20 +250,19 @@ public class EndlessJobTests
 		// The pause's next button closes it (resumes), its give-up button gives up (J44).
 		var game = Level(5);
 		int rate = GameInfo.I.GetInfiniteRubyRate(City());
-		Press(Named(game, "PauseButton"));
+		Press(Button(game, "PauseButton"));
 		Assert.True(GameSetting.I.isGamePause);
 		Assert.Equal(new[] { 5 * rate, 6 * rate, (int)(5 * rate * 0.2f) }.Select(n => n.ToString()), game._pausePopup._rubyNumText.Select(t => t.text));
 		float time = GameTimeMgr.I.time;
 		Engine.Run(1f);
 		Assert.Equal(time, GameTimeMgr.I.time);
 
-		Press(Named(game, "NextButton"));
+		Press(Button(game, "NextButton"));
 		Assert.False(GameSetting.I.isGamePause);
-		Input.PressKey(KeyCode.Escape);
-		Engine.Frame();
+		Escape();
 		Assert.True(game._pausePopup.gameObject.activeInHierarchy);
 
-		Press(Named(game, "GiveUpButton"));
+		Press(Button(game, "GiveUpButton"));
 		Assert.Equal("Home", Scene());
 		Assert.Equal((int)(5 * rate * 0.2f), Saved()._money[(int)MONEY_TYPE.RUBY].Get());
 		NoErrors();

@@ -3,6 +3,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static TestGame;
 
 // Issue 11: the home screen and heroes (JOBS.md J5-J8, J10-J20), each through the Home scene the
 // player builds, with a save past the tutorials.
@@ -10,45 +11,15 @@ public class HomeJobTests
 {
 	const int Gold = (int)MONEY_TYPE.GOLD;
 
-	// Home on a save past the tutorials, edited first (what the game's own play would have given).
-	static Home Home(Action<UserInfo> edit = null)
-	{
-		TestGame.Reset();
-		TestGame.Open("Load");
-		Engine.Run(0.1f);
-		UserInfo.I._tutorialState = TUTORIAL_STATE.OVER;
-		edit?.Invoke(UserInfo.I);
-		UserInfo.Save();
-		TestGame.Open("Home");
-		Engine.Run(1f);
-		return UnityEngine.Object.FindObjectOfType<Home>();
-	}
-
-	// The hero panel, reached by a tap on its bottom tab (x -178 of the bar with tab 2 selected).
+	// Home on a save past the tutorials, edited first (what the game's own play would have given), then
+	// the hero panel, reached by a tap on its bottom tab (x -178 of the bar with tab 2 selected).
 	static HeroScene Heroes(Action<UserInfo> edit = null)
 	{
-		Home(edit);
+		TestGame.Home(edit);
 		Tap(182, 69);
 		Engine.Run(0.5f);
 		return UnityEngine.Object.FindObjectOfType<HeroScene>();
 	}
-
-	static void Tap(float x, float y) { Drag(x, y, x, y, 0); }
-
-	static void Drag(float x1, float y1, float x2, float y2, int steps)
-	{
-		Input.SetMouse(new Vector3(x1, y1, 0), true);
-		Engine.Frame();
-		for (int i = 1; i <= steps; i++)
-		{
-			Input.SetMouse(Vector3.Lerp(new Vector3(x1, y1, 0), new Vector3(x2, y2, 0), (float)i / steps), true);
-			Engine.Frame();
-		}
-		Input.SetMouse(new Vector3(x2, y2, 0), false);
-		Engine.Frame();
-	}
-
-	static void Press(tk2dButton b) { b.Press(); Engine.Frame(); }
 
 	// Collection box i (row i / 3, slot i % 3), as HeroSet numbers them.
 	static HeroBox Box(HeroScene hero, int i)
@@ -61,8 +32,6 @@ public class HomeJobTests
 
 	static string Text(Component c) { return c.GetComponent<Text>().text; }
 
-	static string[] Toasts() { return UnityEngine.Object.FindObjectsOfType<Toast>().Select(t => t._text.text).ToArray(); }
-
 	static Popup SharedPopup() { return UnityEngine.Object.FindObjectOfType<Popup>(); }
 
 	static string Badge(int panel)
@@ -71,32 +40,13 @@ public class HomeJobTests
 		return n.gameObject.activeSelf ? n.transform.FindChild("NumText").GetComponent<TextMesh>().text : null;
 	}
 
-	static string Hurt(int secondsAgo)
-	{
-		var t = DateTime.Now.AddSeconds(-secondsAgo);
-		return t.Year + "," + t.Month + "," + t.Day + "," + t.Hour + "," + t.Minute + "," + t.Second;
-	}
-
-	// What the save file holds now.
-	static UserInfo Saved()
-	{
-		var instance = typeof(UserInfo).GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
-		var now = UserInfo.I;
-		instance.SetValue(null, null);
-		UserInfo.Load();
-		var saved = UserInfo.I;
-		instance.SetValue(null, now);
-		return saved;
-	}
-
-	static void NoErrors() { Assert.True(Debug.Errors.Count == 0, string.Join("\n", Debug.Errors.Distinct().Take(3))); }
-
 	// J5
 	[Fact]
 	public void HomeOpensOnTheBattleTabWithTheMoneyCounters()
 	{
-		var home = Home(u => { u._money[Gold].Set(12345); u._money[(int)MONEY_TYPE.RUBY].Set(7); });
+		var home = TestGame.Home(u => { u._money[Gold].Set(12345); u._money[(int)MONEY_TYPE.RUBY].Set(7); });
 
+		Assert.Equal(0f, home._sceneParent.transform.localPosition.x);
 		Assert.Equal("Battle", home._bottom._buttonText.text);
 		Assert.Equal(new[] { "0", "12,345", "7" }, home._changeAbleText._text.Select(t => t.text));
 		NoErrors();
@@ -106,18 +56,18 @@ public class HomeJobTests
 	[Fact]
 	public void ASwipeMovesOnePanelAndASlowShortDragSnapsBack()
 	{
-		var home = Home();
+		var home = TestGame.Home();
 
-		Drag(600, 640, 100, 640, 8);
+		Drag(P(600, 640), P(100, 640));
 		Engine.Run(0.5f);
 		Assert.Equal(-720f, home._sceneParent.transform.localPosition.x);
 		Assert.Equal("Patrol", home._bottom._buttonText.text);
 
-		Drag(300, 640, 500, 640, 8);
+		Drag(P(300, 640), P(500, 640));
 		Engine.Run(0.5f);
 		Assert.Equal("Battle", home._bottom._buttonText.text);
 
-		Drag(300, 640, 500, 640, 20);
+		Drag(P(300, 640), P(500, 640), 20);
 		Engine.Run(0.5f);
 		Assert.Equal(0f, home._sceneParent.transform.localPosition.x);
 		Assert.Equal("Battle", home._bottom._buttonText.text);
@@ -131,7 +81,7 @@ public class HomeJobTests
 		Press(hero._deck._heroBox[0]._buttons[1]);
 		Assert.True(hero._infoPopup.gameObject.activeSelf);
 
-		Drag(600, 640, 100, 640, 8);
+		Drag(P(600, 640), P(100, 640));
 		Engine.Run(0.5f);
 
 		Assert.Equal(720f, UnityEngine.Object.FindObjectOfType<Home>()._sceneParent.transform.localPosition.x);
@@ -142,7 +92,7 @@ public class HomeJobTests
 	[Fact]
 	public void TheHeroTabMovesToTheHeroPanel()
 	{
-		var home = Home();
+		var home = TestGame.Home();
 
 		Tap(182, 69);
 		Engine.Run(0.5f);
@@ -157,7 +107,7 @@ public class HomeJobTests
 	[Fact]
 	public void ChargeButtonsOpenTheShopSectionsAndTheTeamPointExchange()
 	{
-		var home = Home();
+		var home = TestGame.Home();
 		var shop = UnityEngine.Object.FindObjectOfType<ShopScene>();
 
 		Tap(430, 1230);
@@ -178,7 +128,7 @@ public class HomeJobTests
 	[Fact]
 	public void BadgesCountWhatCanBeRaisedOrBought()
 	{
-		Home(u =>
+		TestGame.Home(u =>
 		{
 			u._money[(int)MONEY_TYPE.CHIP].Set(GameInfo.I._wpPriceInfo[0].needMoney.Get());
 			u._heroList[0].cardNum.Set(2);
@@ -256,7 +206,7 @@ public class HomeJobTests
 	[Fact]
 	public void LevelUpSpendsCardsAndGoldAndIsSaved()
 	{
-		var hero = Heroes(u => { u._money[Gold].Set(1000); u._heroList[0].cardNum.Set(3); u._heroList[0].injuryTime = Hurt(10); });
+		var hero = Heroes(u => { u._money[Gold].Set(1000); u._heroList[0].cardNum.Set(3); u._heroList[0].injuryTime = Ago(10); });
 		Press(hero._deck._heroBox[0]._buttons[1]);
 
 		Press(hero._infoPopup._buttons[0]);
@@ -430,13 +380,13 @@ public class HomeJobTests
 	[Fact]
 	public void AnInjuredHeroHealsWhenItsTimeIsUp()
 	{
-		var hero = Heroes(u => u._heroList[0].injuryTime = Hurt(200));
+		var hero = Heroes(u => u._heroList[0].injuryTime = Ago(200));
 		var box = hero._deck._heroBox[0];
 		Assert.Equal("Heal", Text(box._buttons[0].transform.FindChild("ButtonText")));
 		Assert.Equal("OnRecovery", box._buttons[0].messageName);
 		Assert.True(box._heroRostrum.transform.FindChild("Injury").gameObject.activeSelf);
 
-		UserInfo.I._heroList[0].injuryTime = Hurt((int)GameInfo.I._recoveryInfo[0].time.Get());
+		UserInfo.I._heroList[0].injuryTime = Ago((int)GameInfo.I._recoveryInfo[0].time.Get());
 		Engine.Frame();
 
 		Assert.Equal("", Saved().GetHeroInfo(0).injuryTime);
@@ -449,7 +399,7 @@ public class HomeJobTests
 	[Fact]
 	public void AnAdHealsEveryInjuredHero()
 	{
-		var hero = Heroes(u => { u._heroList[0].injuryTime = Hurt(100); u._heroList[1].injuryTime = Hurt(50); });
+		var hero = Heroes(u => { u._heroList[0].injuryTime = Ago(100); u._heroList[1].injuryTime = Ago(50); });
 		Press(hero._deck._heroBox[1]._buttons[0]);
 		Assert.Equal("Heal Boombox", hero._recoveryPopup._titleText.text);
 
@@ -466,7 +416,7 @@ public class HomeJobTests
 	[Fact]
 	public void NoAdReadyHealsNoOne()
 	{
-		var hero = Heroes(u => u._heroList[0].injuryTime = Hurt(100));
+		var hero = Heroes(u => u._heroList[0].injuryTime = Ago(100));
 		typeof(UnityEngine.Advertisements.Advertisement).GetField("_initialized", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
 
 		Press(hero._deck._heroBox[0]._buttons[0]);
@@ -481,7 +431,7 @@ public class HomeJobTests
 	[Fact]
 	public void GoldHealsOneHeroAtAPriceForTheTimeLeft()
 	{
-		var hero = Heroes(u => { u._money[Gold].Set(1000); u._heroList[0].injuryTime = Hurt(100); u._heroList[1].injuryTime = Hurt(100); });
+		var hero = Heroes(u => { u._money[Gold].Set(1000); u._heroList[0].injuryTime = Ago(100); u._heroList[1].injuryTime = Ago(100); });
 		Press(hero._deck._heroBox[0]._buttons[0]);
 		Assert.Equal("200", hero._recoveryPopup._priceText.text);
 
@@ -497,7 +447,7 @@ public class HomeJobTests
 	[Fact]
 	public void GoldShortOfThePriceHealsNoOne()
 	{
-		var hero = Heroes(u => { u._money[Gold].Set(199); u._heroList[0].injuryTime = Hurt(100); });
+		var hero = Heroes(u => { u._money[Gold].Set(199); u._heroList[0].injuryTime = Ago(100); });
 		Press(hero._deck._heroBox[0]._buttons[0]);
 
 		Press(hero._recoveryPopup._buttons[1]);
@@ -506,20 +456,6 @@ public class HomeJobTests
 		Assert.Equal(-60f, SharedPopup().transform.localPosition.z);
 		Assert.Equal(199, UserInfo.I._money[Gold].Get());
 		Assert.NotEqual("", UserInfo.I._heroList[0].injuryTime);
-		NoErrors();
-	}
-
-	// GAPS 7.6: the home tutorial's hero reward gives a hero already owned no second entry.
-	[Fact]
-	public void TheTutorialHeroRewardDoesNotAddAnOwnedHeroTwice()
-	{
-		Home(u => u.AddNewHero(GameInfo.I._baseValueInfo.tutorialHero.Get()));
-
-		UnityEngine.Object.FindObjectOfType<HomeTutorial>()._tutorialObjs[(int)HOME_TUTORIAL_TYPE.HERO_GET].SetActive(true);
-		Engine.Frame();
-
-		Assert.Equal(4, Saved()._heroList.Count);
-		Assert.Equal(NEW_STATE_TYPE.VIEW, UserInfo.I.GetHeroInfo(GameInfo.I._baseValueInfo.tutorialHero.Get()).newState);
 		NoErrors();
 	}
 }

@@ -1,9 +1,8 @@
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static TestGame;
 
 // The patrol jobs (JOBS J50-J56, issue 18): the patrol panel of Home, driven by its buttons.
 public class PatrolJobTests
@@ -11,17 +10,13 @@ public class PatrolJobTests
 	// A save past the tutorials with heroes 3 and 4 besides the team (0-2), then Home's patrol panel.
 	static PatrolScene Patrol(int potions = 0)
 	{
-		TestGame.Reset();
-		SceneManager.LoadScene("Load");
-		Engine.Run(0.1f);
-		UserInfo.I._tutorialState = TUTORIAL_STATE.OVER;
-		UserInfo.I.AddNewHero(3);
-		UserInfo.I.AddNewHero(4);
-		UserInfo.I.SetMoney(potions, MONEY_TYPE.POTION, false);
-		UserInfo.Save();
-		SceneManager.LoadScene("Home");
-		Engine.Run(0.5f);
-		Object.FindObjectOfType<Home>().gameObject.SendMessage("ViewScene", (int)SCENE_TYPE.PATROL);
+		Home home = TestGame.Home(u =>
+		{
+			u.AddNewHero(3);
+			u.AddNewHero(4);
+			u.SetMoney(potions, MONEY_TYPE.POTION, false);
+		}, 0.5f);
+		home.gameObject.SendMessage("ViewScene", (int)SCENE_TYPE.PATROL);
 		Engine.Run(0.5f);
 		return Object.FindObjectOfType<PatrolScene>();
 	}
@@ -31,20 +26,12 @@ public class PatrolJobTests
 		return Object.FindObjectsOfType<PatrolBox>().Single(b => b.GetComponent<tk2dButton>().messageIndex == slot);
 	}
 
-	static void Press(Component c, string child = null)
-	{
-		(child == null ? c.transform : c.transform.Find(child)).GetComponent<tk2dButton>().Press();
-		Engine.Frame();
-	}
-
 	// Slot 0 (hero 3) sent: 0 normal, 1 potion.
 	static void Send(PatrolScene patrol, int type)
 	{
 		Press(Box(0)._buttonSprite);
 		Press(patrol._patrolPopup, "Patrol" + type);
 	}
-
-	static int Money(MONEY_TYPE type) { return UserInfo.I._money[(int)type].Get(); }
 
 	static bool Shows(string text)
 	{
@@ -56,18 +43,6 @@ public class PatrolJobTests
 	{
 		TimeInfo.I._playTime += seconds;
 		Engine.Frame();
-	}
-
-	// The save as the file holds it.
-	static UserInfo Saved()
-	{
-		FieldInfo f = typeof(UserInfo).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static);
-		object live = f.GetValue(null);
-		f.SetValue(null, null);
-		UserInfo.Load();
-		UserInfo saved = UserInfo.I;
-		f.SetValue(null, live);
-		return saved;
 	}
 
 	static CITY_TYPE City { get { return GameInfo.I._cityInfo[UserInfo.I._stage.Get()].cityType; } }
@@ -289,8 +264,7 @@ public class PatrolJobTests
 		Assert.Equal(GameInfo.I._baseValueInfo.freePotion.Get(), Money(MONEY_TYPE.POTION));
 
 		// The delay counts on the clock: an ad seen longer ago than the delay frees the button.
-		var past = System.DateTime.Now.AddSeconds(-GameInfo.I.GetAdDelay(AD_TIME_TYPE.FREE_POTION) - 2);
-		UserInfo.I._adTime[(int)AD_TIME_TYPE.FREE_POTION] = past.Year + "," + past.Month + "," + past.Day + "," + past.Hour + "," + past.Minute + "," + past.Second;
+		UserInfo.I._adTime[(int)AD_TIME_TYPE.FREE_POTION] = Ago(GameInfo.I.GetAdDelay(AD_TIME_TYPE.FREE_POTION) + 2);
 		Engine.Frame();
 		Assert.Equal(string.Empty, Saved()._adTime[(int)AD_TIME_TYPE.FREE_POTION]);
 		Assert.Equal("btn_2_yellow", patrol._adButtonSprite.spriteName);

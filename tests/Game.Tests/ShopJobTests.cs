@@ -1,11 +1,10 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 using Object = UnityEngine.Object;
 
 // The shop's jobs (JOBS J57-J67, issue 16): the Home scene as the player builds it, reached through Load,
@@ -16,32 +15,15 @@ public class ShopJobTests
 	// (which logs in to game center), the shop tab pressed. store: the prices a test lets the store sell at.
 	static ShopScene Shop(int gold = 0, int ruby = 0, Action setup = null, Dictionary<string, string> store = null)
 	{
-		TestGame.Reset();
-		if (store != null)
-			Plugins.BillingManager.OpenStore(store);
-		TestGame.Open("Load");
-		Engine.Run(1f);
-		UserInfo.I._tutorialState = TUTORIAL_STATE.OVER;
-		UserInfo.I.SetMoney(gold, MONEY_TYPE.GOLD, true);
-		UserInfo.I.SetMoney(ruby, MONEY_TYPE.RUBY, true);
-		setup?.Invoke();
-		UserInfo.Save();
-		Input.SetMouse(new Vector3(360, 640, 0), true);
-		Engine.Frame();
-		Input.SetMouse(new Vector3(360, 640, 0), false);
-		Engine.Run(0.5f);
-		Press(Object.FindObjectOfType<Home>()._bottom._buttonSprite[(int)SCENE_TYPE.SHOP]);
+		Home home = HomeByTitle(u =>
+		{
+			u.SetMoney(gold, MONEY_TYPE.GOLD, true);
+			u.SetMoney(ruby, MONEY_TYPE.RUBY, true);
+			setup?.Invoke();
+		}, store);
+		Press(home._bottom._buttonSprite[(int)SCENE_TYPE.SHOP]);
 		Engine.Run(0.5f);
 		return Object.FindObjectOfType<ShopScene>();
-	}
-
-	// A tap on a button: its message goes out, then a frame runs.
-	static void Press(Component c) { Press(c.gameObject); }
-
-	static void Press(GameObject go)
-	{
-		go.GetComponent<tk2dButton>().Press();
-		Engine.Frame();
 	}
 
 	static List<T> Boxes<T>() where T : ProductBox
@@ -49,40 +31,6 @@ public class ShopJobTests
 		return Object.FindObjectsOfType<T>().Where(b => b.GetType() == typeof(T)).OrderBy(b => b.GetComponent<tk2dButton>().messageIndex).ToList();
 	}
 
-	static int Money(MONEY_TYPE type) { return UserInfo.I._money[(int)type].Get(); }
-
-	static string Text(int index, params object[] args) { return string.Format(TextInfo.I.GetText(index), args); }
-
-	static List<string> Toasts() { return Object.FindObjectsOfType<Toast>().Select(t => t._text.text).ToList(); }
-
-	static IList Popups()
-	{
-		return (IList)typeof(PopupManager).GetField("_popupList", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(PopupManager.I);
-	}
-
-	// The profile as the save file holds it.
-	static UserInfo Saved()
-	{
-		FieldInfo f = typeof(UserInfo).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static);
-		object live = f.GetValue(null);
-		f.SetValue(null, null);
-		UserInfo.Load();
-		UserInfo saved = UserInfo.I;
-		f.SetValue(null, live);
-		return saved;
-	}
-
-	// A time stamp in UserInfo.GetDateString's form, seconds ago.
-	static string Ago(int seconds)
-	{
-		DateTime t = DateTime.Now.AddSeconds(-seconds);
-		return t.Year + "," + t.Month + "," + t.Day + "," + t.Hour + "," + t.Minute + "," + t.Second;
-	}
-
-	static void NoErrors()
-	{
-		Assert.True(Debug.Errors.Count == 0, string.Join("\n", Debug.Errors.Distinct().Take(3)));
-	}
 
 	[Fact]
 	public void J57_TheShopTabAndTheOtherScreensLinksScrollToTheirSections()
@@ -91,9 +39,9 @@ public class ShopJobTests
 		Assert.Equal(new[] { 3, 3, 2, 3 }, new[] { Boxes<RubyBox>().Count, Boxes<GoldBox>().Count, Boxes<TicketBox>().Count, Boxes<PackageBox>().Count });
 		Assert.Equal(0f, shop._shopList.transform.localPosition.y);
 
-		Press(GameObject.Find("Charge1"));
+		Press(GameObject.Find("Charge1").transform);
 		Assert.Equal(850f, shop._shopList.transform.localPosition.y);
-		Press(GameObject.Find("Charge2"));
+		Press(GameObject.Find("Charge2").transform);
 		Assert.Equal(400f, shop._shopList.transform.localPosition.y);
 		Object.FindObjectOfType<BattleScene>().gameObject.SendMessage("OnChargeTicket");
 		Engine.Frame();
@@ -106,7 +54,7 @@ public class ShopJobTests
 	{
 		ShopScene shop = Shop(gold: 5000, setup: () => UserInfo.I._shopInfo[0].heroIndex.Set(3));
 		Press(shop._heroShop._shopHeroBox[0]);
-		Assert.Contains(shop._heroBuyPopup, Popups().Cast<object>());
+		Assert.Contains(shop._heroBuyPopup, Popups());
 		Assert.Equal(Text(404, 3), shop._heroBuyPopup._numText.text);
 
 		Press(shop._heroBuyPopup._button);
@@ -250,7 +198,7 @@ public class ShopJobTests
 		Press(shop._heroShop._shopHeroBox[0]._buttonSprite);
 		Press(shop._heroChangePopup._button[1]);
 		Assert.Equal(new[] { Text(329, TextInfo.I.GetText(905)) }, Toasts());
-		Assert.Contains(shop._heroChangePopup, Popups().Cast<object>());
+		Assert.Contains(shop._heroChangePopup, Popups());
 		NoErrors();
 	}
 
@@ -409,8 +357,7 @@ public class ShopJobTests
 		Assert.Equal(2, UserInfo.I._heroList.Sum(h => h.cardNum.Get()));
 		Assert.Equal(2, Saved()._heroList.Sum(h => h.cardNum.Get()));
 
-		Input.PressKey(KeyCode.Escape);
-		Engine.Frame();
+		Escape();
 		Assert.True(shop._packageOpenPopup.gameObject.activeSelf);
 		Engine.Run(5f);
 		Press(shop._packageOpenPopup._buttonObj);
@@ -431,8 +378,7 @@ public class ShopJobTests
 		Press(ask._buttonSprite[1]);
 		Assert.Equal(200 - 60 + 20, Money(MONEY_TYPE.RUBY));
 		Engine.Run(5f);
-		Input.PressKey(KeyCode.Escape);
-		Engine.Frame();
+		Escape();
 
 		UserInfo.I._itemList.Add(new ItemInfo { index = new EncodeInt(0), order = new EncodeInt(0), level = new EncodeInt(0), gradeType = GRADE_TYPE.B });
 		Press(Boxes<PackageBox>()[1]);
@@ -440,8 +386,7 @@ public class ShopJobTests
 		Assert.Equal(GRADE_TYPE.A, UserInfo.I._itemList[0].gradeType);
 		Assert.Equal(GRADE_TYPE.A, Saved()._itemList[0].gradeType);
 		Engine.Run(8f);
-		Input.PressKey(KeyCode.Escape);
-		Engine.Frame();
+		Escape();
 
 		UserInfo.I._itemList[0].gradeType = GRADE_TYPE.S;
 		Press(Boxes<PackageBox>()[1]);

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 // Issue 14: the heroes' skills (J36) and the chiz's own behaviours in a fight (J37), in the Game scene.
 public class SkillJobTests
@@ -20,17 +21,16 @@ public class SkillJobTests
 
 	static MainGame Stage(int[] heroes, bool quiet, int level, params int[][] lanes)
 	{
-		TestGame.Reset();
-		TestGame.Open("Load");
-		Engine.Run(0.1f);
-		UserInfo.I._tutorialState = TUTORIAL_STATE.OVER;
-		for (int i = 0; i < 3; i++)
+		PastTutorial(u =>
 		{
-			if (UserInfo.I.GetHeroInfo(heroes[i]) == null)
-				UserInfo.I.AddNewHero(heroes[i]);
-			UserInfo.I._equipedHero[i].Set(heroes[i]);
-		}
-		UserInfo.I._stage.Set(3);
+			for (int i = 0; i < 3; i++)
+			{
+				if (u.GetHeroInfo(heroes[i]) == null)
+					u.AddNewHero(heroes[i]);
+				u._equipedHero[i].Set(heroes[i]);
+			}
+			u._stage.Set(3);
+		});
 		GameSetting.I.infiniteLevel.Set(-1);
 		GameSetting.I.infiniteStage = -1;
 		GameInfo.I._baseValueInfo.attributeProb.Set(0);
@@ -59,24 +59,14 @@ public class SkillJobTests
 	// Drags hero icon i onto lane k's drop zone (screen points; HeroManager.CheckTouch), then lets it appear.
 	static void Place(int i, int lane)
 	{
-		var from = new Vector3(140 + 220 * i, 88, 0);
-		var to = new Vector3(lane < 2 ? 180 : 540, lane == 0 || lane == 3 ? 993 : 438, 0);
-		Input.SetMouse(from, true);
-		Engine.Frame();
-		for (int f = 1; f <= 8; f++)
-		{
-			Input.SetMouse(Vector3.Lerp(from, to, f / 8f), true);
-			Engine.Frame();
-		}
-		Input.SetMouse(to, false);
-		Engine.Frame();
+		TestGame.Place(i, lane);
 		Engine.Run(0.6f);
 	}
 
 	// A tap on hero i's skill button (tk2dButton to HeroManager.OnSkill(i)).
 	static void Cast(MainGame game, int i)
 	{
-		Engine.Frame(() => game._heroManager._heroIcons[i]._skillButton.Press());
+		Send(game._heroManager._heroIcons[i]._skillButton);
 	}
 
 	static Chiz[] Chiz(CHIZ_TYPE type, int lane)
@@ -89,14 +79,7 @@ public class SkillJobTests
 	// Runs frames until the condition holds (at most the seconds given).
 	static void Until(System.Func<bool> done, float seconds)
 	{
-		for (int f = 0; f < seconds * 60 && !done(); f++)
-			Engine.Frame();
-		Assert.True(done());
-	}
-
-	static void NoErrors()
-	{
-		Assert.True(Debug.Errors.Count == 0, string.Join("\n", Debug.Errors.Distinct().Take(3)));
+		Assert.True(RunUntil(done, seconds));
 	}
 
 	[Fact]

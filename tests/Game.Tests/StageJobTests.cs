@@ -2,8 +2,8 @@ using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
+using static TestGame;
 using Object = UnityEngine.Object;
 
 // Issue 13: a stage played from Home (J33-J41) in the Game scene the player builds, with the real
@@ -12,21 +12,7 @@ using Object = UnityEngine.Object;
 // and resume buttons; the result's OK button.
 public class StageJobTests
 {
-	static readonly Vector3[] LaneZone = { new Vector3(180, 993, 0), new Vector3(180, 438, 0), new Vector3(540, 438, 0), new Vector3(540, 993, 0) };
 	static readonly Vector3 PauseButton = new Vector3(670, 1230, 0), QuitButton = new Vector3(260, 490, 0), ResumeButton = new Vector3(460, 490, 0), OkButton = new Vector3(360, 190, 0);
-
-	// Home with a save past the tutorials, at a stage (0-based).
-	static void Home(int stage)
-	{
-		TestGame.Reset();
-		TestGame.Open("Load");
-		Engine.Run(0.1f);
-		UserInfo.I._tutorialState = TUTORIAL_STATE.OVER;
-		UserInfo.I._stage.Set(stage);
-		UserInfo.Save();
-		TestGame.Open("Home");
-		Engine.Run(1f);
-	}
 
 	// What a button wired to the handler sends, after the frame's Update pass.
 	static void Send(Component c, string message)
@@ -37,41 +23,16 @@ public class StageJobTests
 	// Home, "Go", the loading screen, then the stage until its clock runs (gates up, icons in).
 	static MainGame Stage(int stage = 0, Action setup = null)
 	{
-		Home(stage);
+		TestGame.Home(u => u._stage.Set(stage));
 		setup?.Invoke();
 		Send(Object.FindObjectOfType<BattleScene>(), "OnSally");
 		Engine.Run(3.5f);
-		Assert.Equal("Game", SceneManager.GetActiveScene().name);
+		Assert.Equal("Game", Scene());
 		Engine.Run(3f);
 		return Object.FindObjectOfType<MainGame>();
 	}
 
-	static void Drag(Vector3 from, Vector3 to)
-	{
-		Input.SetMouse(from, true);
-		Engine.Frame();
-		for (int i = 1; i <= 8; i++)
-		{
-			Input.SetMouse(Vector3.Lerp(from, to, i / 8f), true);
-			Engine.Frame();
-		}
-		Input.SetMouse(to, false);
-		Engine.Frame();
-	}
-
-	static void Tap(Vector3 at) { Drag(at, at); }
-
-	static void Place(int hero, int lane) { Drag(new Vector3(140 + 220 * hero, 88, 0), LaneZone[lane]); }
-
 	static Hero Hero(int slot) { return Object.FindObjectOfType<HeroManager>()._hero[slot]; }
-
-	// Runs frames until the condition holds (false after `seconds`).
-	static bool RunUntil(Func<bool> done, float seconds)
-	{
-		for (int i = 0; i < seconds * 60 && !done(); i++)
-			Engine.Frame();
-		return done();
-	}
 
 	static ResultPopup Result(float seconds)
 	{
@@ -80,28 +41,22 @@ public class StageJobTests
 		return result;
 	}
 
-	static int Money(MONEY_TYPE type) { return UserInfo.I._money[(int)type].Get(); }
-
-	static string Text(int index) { return TextInfo.I.GetText(index); }
-
 	static string SavedJson() { return O2Util.Decrypt("CHANGEME", File.ReadAllText(Path.Combine(TestGame.Folder, "UserInfo.txt"))).TrimEnd('\0'); }
-
-	static void NoErrors() { Assert.True(Debug.Errors.Count == 0, string.Join("\n", Debug.Errors.Distinct().Take(2))); }
 
 	[Fact]
 	public void J33_GoShowsAnEnemyOfTheStageThenLoadsTheGameAfterThreeSeconds()
 	{
-		Home(0);
+		TestGame.Home();
 		Send(Object.FindObjectOfType<BattleScene>(), "OnSally");
 		Engine.Frame();
 
-		Assert.Equal("GameLoad", SceneManager.GetActiveScene().name);
+		Assert.Equal("GameLoad", Scene());
 		var load = Object.FindObjectOfType<NormalGameLoad>();
 		Assert.Contains(load._chizNameText.text, GameInfo.I._chizStageInfo[0].chizIndex.Select(i => Text(1701 + i)));
 		Engine.Run(2.9f);
-		Assert.Equal("GameLoad", SceneManager.GetActiveScene().name);
+		Assert.Equal("GameLoad", Scene());
 		Engine.Run(0.2f);
-		Assert.Equal("Game", SceneManager.GetActiveScene().name);
+		Assert.Equal("Game", Scene());
 		NoErrors();
 	}
 
@@ -199,7 +154,7 @@ public class StageJobTests
 
 		Tap(OkButton);
 		Engine.Frame();
-		Assert.Equal("Home", SceneManager.GetActiveScene().name);
+		Assert.Equal("Home", Scene());
 		NoErrors();
 	}
 
@@ -236,7 +191,7 @@ public class StageJobTests
 
 		Tap(OkButton);
 		Engine.Frame();
-		Assert.Equal("Home", SceneManager.GetActiveScene().name);
+		Assert.Equal("Home", Scene());
 		NoErrors();
 	}
 
@@ -276,11 +231,9 @@ public class StageJobTests
 		Engine.Run(1f);
 		Assert.True(GameTimeMgr.I.time > time);
 
-		Input.PressKey(KeyCode.Escape);
-		Engine.Frame();
+		Escape();
 		Assert.True(GameSetting.I.isGamePause);
-		Input.PressKey(KeyCode.Escape);
-		Engine.Frame();
+		Escape();
 		Assert.False(GameSetting.I.isGamePause);
 		NoErrors();
 	}
@@ -295,7 +248,7 @@ public class StageJobTests
 		Tap(PauseButton);
 		Tap(QuitButton);
 
-		Assert.Equal("Home", SceneManager.GetActiveScene().name);
+		Assert.Equal("Home", Scene());
 		Assert.Equal(0, UserInfo.I._stage.Get());
 		NoErrors();
 	}

@@ -2,8 +2,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
+using static TestGame;
 
 // Issue 10: start-up, title, save and load, back key, settings, cloud save, game center, platform
 // (J1-J4, J9, J31, J68-J76, J80-J90), each through the scenes the player builds.
@@ -18,7 +18,7 @@ public class StartupJobTests
 	{
 		TestGame.Open("Splash");
 		Engine.Run(3f);
-		Assert.Equal("Title", SceneManager.GetActiveScene().name);
+		Assert.Equal("Title", Scene());
 		return Object.FindObjectOfType<Title>();
 	}
 
@@ -37,62 +37,29 @@ public class StartupJobTests
 		else
 			TestGame.Open("Home");
 		Engine.Run(0.5f);
-		Assert.Equal("Home", SceneManager.GetActiveScene().name);
+		Assert.Equal("Home", Scene());
 		return Object.FindObjectOfType<Home>();
-	}
-
-	static void Tap(float x, float y)
-	{
-		Input.SetMouse(new Vector3(x, y, 0f), true);
-		Engine.Frame();
-		Input.SetMouse(new Vector3(x, y, 0f), false);
-		Engine.Frame();
-	}
-
-	static void Escape()
-	{
-		Input.PressKey(KeyCode.Escape);
-		Engine.Frame();
-	}
-
-	// A button's message, sent after a frame's Update pass as tk2d sends it.
-	static void Send(tk2dButton button)
-	{
-		Engine.Frame(button.Press);
-	}
-
-	// The button of a scene object, by name under the type's object.
-	static void Press<T>(string name) where T : Component
-	{
-		Send(Object.FindObjectOfType<T>().transform.Find(name).GetComponent<tk2dButton>());
 	}
 
 	static SettingPopup Settings()
 	{
-		Press<BattleScene>("SettingPopup");
+		Send(Button(Object.FindObjectOfType<BattleScene>(), "SettingPopup"));
 		return Object.FindObjectOfType<SettingPopup>();
 	}
 
 	static void Setting(int type)
 	{
-		Send(Object.FindObjectsOfType<SettingButton>().Single(b => b.GetComponent<tk2dButton>().messageIndex == type).GetComponent<tk2dButton>());
+		Send(Object.FindObjectsOfType<SettingButton>().Single(b => b.GetComponent<tk2dButton>().messageIndex == type));
 	}
 
 	static Popup Popup { get { return Object.FindObjectOfType<PopupManager>()._popupPrefab.GetComponent<Popup>(); } }
 
 	static void Answer(bool ok)
 	{
-		Send(Popup._buttonSprite[ok ? 1 : 0].GetComponent<tk2dButton>());
+		Send(Popup._buttonSprite[ok ? 1 : 0]);
 	}
 
 	static List<string> Hits { get { return Object.FindObjectOfType<NAnalyticsManager>().googleAnalytics.Hits; } }
-
-	static string Text(int index) { return TextInfo.I.GetText(index); }
-
-	static bool Toasted(string text)
-	{
-		return Object.FindObjectsOfType<Toast>().Any(t => t._text.text == text);
-	}
 
 	[Fact]
 	public void LaunchLoadsTheDataStartsTheServicesAndOpensTheTitle()
@@ -105,6 +72,8 @@ public class StartupJobTests
 		Assert.Equal(GameInfo.I._rubyInfo.Count, GameSetting.I.exchangedPrice.Count);
 		Assert.Equal("session start", Hits[0]);
 		Assert.True(NGameCenterManager.Instance.IsInit() && NBillingManager.Instance.IsInit() && NVungleManager.Instance.IsReady());
+		// The managers on Load's _obj outlive the Load scene.
+		Assert.NotNull(Object.FindObjectOfType<PopupManager>());
 		Assert.Null(Object.FindObjectOfType<Load>());
 	}
 
@@ -113,7 +82,7 @@ public class StartupJobTests
 	{
 		TestGame.Reset();
 		Title();
-		var saved = MomoJson.ParseJSONObject<UserInfo>(MiniJSON.Json.Deserialize(O2Util.Decrypt("CHANGEME", File.ReadAllText(SaveFile))));
+		var saved = Saved();
 		Assert.Equal(TUTORIAL_STATE.GAME, saved._tutorialState);
 		Assert.Equal(new[] { 0, 1, 2 }, saved._heroList.Select(h => h.index.Get()));
 
@@ -154,15 +123,18 @@ public class StartupJobTests
 		Engine.Run(0.8f);
 		var title = Object.FindObjectOfType<Title>();
 		Assert.True(title._logoAnimation.isPlaying);
+		Assert.Equal(GameInfo.I._baseValueInfo.version.Get(), title._versionText.text);
+		for (int i = 0; i < UserInfo.I._equipedHero.Count; i++)
+			Assert.Equal(((HERO_TYPE)UserInfo.I._equipedHero[i].Get()).ToString().ToLower() + "_move", title._animator[i].CurrentClip.name);
 
 		Tap(360, 640);
 		Assert.True(title._touchAnimation.isPlaying);
-		Assert.Equal("Title", SceneManager.GetActiveScene().name);
+		Assert.Equal("Title", Scene());
 		Tap(360, 640);
 		Engine.Run(0.2f);
 
 		Assert.Empty(Debug.Errors);
-		Assert.Equal("Game", SceneManager.GetActiveScene().name);
+		Assert.Equal("Game", Scene());
 		Assert.True(NGameCenterManager.Instance.IsLogin());
 		Assert.Equal(Plugins.GoogleGamesManager.PlayerId, UserInfo.I._userId);
 		Assert.Equal(Plugins.GoogleGamesManager.PlayerName, UserInfo.I._userName);
@@ -243,16 +215,16 @@ public class StartupJobTests
 		Setting((int)SETTING_TYPE.LANGUAGE);
 		var buttons = Object.FindObjectsOfType<LanguageButton>();
 		Assert.Equal(7, buttons.Length);
-		Send(buttons.Single(b => b.GetComponent<tk2dButton>().messageIndex == (int)LANGUAGE.ENGLISH).GetComponent<tk2dButton>());
-		Assert.True(Toasted(Text(TEXT.SETTING_LANGUAGE4)));
+		Send(buttons.Single(b => b.GetComponent<tk2dButton>().messageIndex == (int)LANGUAGE.ENGLISH));
+		Assert.Contains(Text(TEXT.SETTING_LANGUAGE4), Toasts());
 
-		Send(buttons.Single(b => b.GetComponent<tk2dButton>().messageIndex == (int)LANGUAGE.KOREAN).GetComponent<tk2dButton>());
+		Send(buttons.Single(b => b.GetComponent<tk2dButton>().messageIndex == (int)LANGUAGE.KOREAN));
 		Assert.Equal(string.Format(Text(TEXT.SETTING_LANGUAGE2), Text(TEXT.LANGUAGE_KR)), Popup._msgText.text);
 		Answer(true);
 		Engine.Run(0.5f);
 
 		Assert.Empty(Debug.Errors);
-		Assert.Equal("Title", SceneManager.GetActiveScene().name);
+		Assert.Equal("Title", Scene());
 		Assert.Equal(LANGUAGE.KOREAN, UserInfo.I._language);
 		Assert.NotEqual("Quit", Text(35));
 		Assert.Contains("\"_language\":0", O2Util.Decrypt("CHANGEME", File.ReadAllText(SaveFile)));
@@ -297,7 +269,7 @@ public class StartupJobTests
 		Assert.Equal(Text(TEXT.DELETE_SAVED_DATA2), Popup._msgText.text);
 		Answer(true);
 		Engine.Run(1f);
-		Assert.Equal("Title", SceneManager.GetActiveScene().name);
+		Assert.Equal("Title", Scene());
 		Assert.Equal(0, UserInfo.I._money[(int)MONEY_TYPE.GOLD].Get());
 		Assert.True(TimeInfo.I._playTime < 2f);
 		Tap(360, 640);
@@ -305,22 +277,24 @@ public class StartupJobTests
 
 		// The first game of the new profile: the tutorial, under the normal game's rules.
 		Assert.Empty(Debug.Errors);
-		Assert.Equal("Game", SceneManager.GetActiveScene().name);
+		Assert.Equal("Game", Scene());
 		Assert.True(GameTutorial.I.Check());
 		Assert.Equal(-1, GameSetting.I.infiniteLevel.Get());
 	}
 
 	[Fact]
-	public void TutorialReplayOpensTheGameInTutorialMode()
+	public void TutorialReplayOpensTheGameInTutorialModeAndTheAnalyticsRecordEachScreen()
 	{
 		Home();
 		Settings();
 		Setting((int)SETTING_TYPE.TUTORIAL);
 		Answer(true);
-		Engine.Run(1f);
+		Engine.Run(0.5f);
+		Assert.Equal(new[] { "session start", "screen: HOME", "screen: TUTORIAL" }, Hits);
+		Engine.Run(0.5f);
 
 		Assert.Empty(Debug.Errors);
-		Assert.Equal("Game", SceneManager.GetActiveScene().name);
+		Assert.Equal("Game", Scene());
 		Assert.True(GameTutorial.I.Check());
 		Assert.Equal(-1, GameSetting.I.infiniteLevel.Get());
 	}
@@ -344,7 +318,7 @@ public class StartupJobTests
 		Home(login: false);
 		Settings();
 		Setting((int)SETTING_TYPE.CLOUD);
-		Assert.True(Toasted(Text(TEXT.SETTING_CLOUD2)));
+		Assert.Contains(Text(TEXT.SETTING_CLOUD2), Toasts());
 		Setting((int)SETTING_TYPE.GAMECENTER);
 		Engine.Run(0.1f);
 		Assert.True(NGameCenterManager.Instance.IsLogin());
@@ -355,7 +329,7 @@ public class StartupJobTests
 
 		Assert.Empty(Debug.Errors);
 		Assert.Equal(new[] { "achievements" }, Plugins.GoogleGamesManager.ShownUI);
-		Assert.True(Toasted(Text(TEXT.SETTING_CLOUD)));
+		Assert.Contains(Text(TEXT.SETTING_CLOUD), Toasts());
 	}
 
 	[Fact]
@@ -375,7 +349,7 @@ public class StartupJobTests
 	// The ruby box of product 0 in the shop, then the buy popup's button: the store answers next frame.
 	static void BuyRuby()
 	{
-		Send(Object.FindObjectsOfType<RubyBox>().First(b => !(b is RubyBuyPopup) && b.GetComponent<tk2dButton>().messageIndex == 0).GetComponent<tk2dButton>());
+		Send(Object.FindObjectsOfType<RubyBox>().First(b => !(b is RubyBuyPopup) && b.GetComponent<tk2dButton>().messageIndex == 0));
 		Send(Object.FindObjectOfType<RubyBuyPopup>()._button);
 	}
 
@@ -385,9 +359,9 @@ public class StartupJobTests
 	}
 
 	[Fact]
-	public void ARubyPurchaseWaitsForTheStoreThenPaysAndSavesToTheCloud()
+	public void ARubyPurchaseWaitsForTheStoreThenPaysSavesToTheCloudAndTheCounterCountsUp()
 	{
-		Home();
+		var home = Home();
 		OpenStore(0);
 		BuyRuby();
 		Assert.True(Object.FindObjectOfType<PopupManager>()._indicator.gameObject.activeSelf);
@@ -400,6 +374,13 @@ public class StartupJobTests
 		Assert.Equal(10, MomoJson.ParseJSONObject<UserInfo>(MiniJSON.Json.Deserialize(cloud[0]))._money[(int)MONEY_TYPE.RUBY].Get());
 		Assert.True(MomoJson.ParseJSONObject<TimeInfo>(MiniJSON.Json.Deserialize(cloud[1]))._playTime > 0f);
 		Assert.StartsWith("item: " + GameInfo.I._productInfo[0].id + ", Ruby10", Hits.Last());
+
+		Engine.Run(0.5f);
+		Assert.InRange(int.Parse(home._changeAbleText._text[2].text), 1, 9);
+		Engine.Run(0.6f);
+		Assert.Equal("10", home._changeAbleText._text[2].text);
+		Assert.Equal(0, GameSetting.I.gainMoney[(int)MONEY_TYPE.RUBY]);
+		Assert.Empty(Debug.Errors);
 	}
 
 	[Fact]
@@ -428,22 +409,6 @@ public class StartupJobTests
 
 		Assert.Empty(Debug.Errors);
 		Assert.False(indicator.gameObject.activeSelf);
-	}
-
-	[Fact]
-	public void TheCounterCountsUpToTheNewBalance()
-	{
-		var home = Home();
-		OpenStore(0);
-		BuyRuby();
-		Engine.Run(0.5f);
-		int shown = int.Parse(home._changeAbleText._text[2].text);
-		Assert.InRange(shown, 1, 9);
-		Engine.Run(0.6f);
-
-		Assert.Empty(Debug.Errors);
-		Assert.Equal("10", home._changeAbleText._text[2].text);
-		Assert.Equal(0, GameSetting.I.gainMoney[(int)MONEY_TYPE.RUBY]);
 	}
 
 	[Fact]
@@ -484,7 +449,7 @@ public class StartupJobTests
 		Engine.Run(0.5f);
 
 		Assert.Empty(Debug.Errors);
-		Assert.Equal("Title", SceneManager.GetActiveScene().name);
+		Assert.Equal("Title", Scene());
 		Assert.Equal(777, UserInfo.I._money[(int)MONEY_TYPE.RUBY].Get());
 		Assert.True(TimeInfo.I._playTime >= 10000f);
 		Assert.Contains("777", O2Util.Decrypt("CHANGEME", File.ReadAllText(SaveFile)));
@@ -531,7 +496,7 @@ public class StartupJobTests
 			Object.FindObjectOfType<RubyShop>()._adButtonSprite.GetComponent<tk2dButton>().Press();
 			Object.FindObjectOfType<PatrolScene>()._adButtonSprite.GetComponent<tk2dButton>().Press();
 		});
-		Assert.True(Toasted(Text(51)));
+		Assert.Contains(Text(51), Toasts());
 		Engine.Frame();
 
 		Assert.Empty(Debug.Errors);
@@ -554,18 +519,5 @@ public class StartupJobTests
 
 		Assert.Empty(Debug.Errors);
 		Assert.False(toast.gameObject.activeSelf);
-	}
-
-	[Fact]
-	public void AnalyticsRecordTheSessionAndEachScreen()
-	{
-		Home();
-		Settings();
-		Setting((int)SETTING_TYPE.TUTORIAL);
-		Answer(true);
-		Engine.Run(0.5f);
-
-		Assert.Empty(Debug.Errors);
-		Assert.Equal(new[] { "session start", "screen: HOME", "screen: TUTORIAL" }, Hits);
 	}
 }

@@ -3,44 +3,16 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static TestGame;
 using Object = UnityEngine.Object;
 
 // The tutorial jobs (JOBS J72, J77-J79, issue 19): the first-play game tutorial, the home tutorial, the
 // later tutorial states and the replay from settings, driven by taps, drags and the scenes' buttons.
 public class TutorialJobTests
 {
-	// Screen points (720 x 1280, origin bottom left): the middle, hero icon i, its skill button, lane l's drop zone.
-	static Vector3 P(float x, float y) { return new Vector3(x, y, 0f); }
+	// Screen points: the middle, hero icon i's skill button.
 	static readonly Vector3 Middle = P(360, 640);
-	static Vector3 Icon(int i) { return P(140 + 220 * i, 88); }
 	static Vector3 Skill(int i) { return P(140 + 220 * i, 203); }
-	static readonly Vector3[] Lane = { P(180, 993), P(180, 438), P(540, 438), P(540, 993) };
-
-	static void Tap(Vector3 p) { Drag(p, p); }
-
-	static void Drag(Vector3 from, Vector3 to)
-	{
-		for (int i = 0; i <= 4; i++)
-		{
-			Input.SetMouse(Vector3.Lerp(from, to, i / 4f), true);
-			Engine.Frame();
-		}
-		Input.SetMouse(to, false);
-		Engine.Frame();
-	}
-
-	static void Press(Component c, string child = null)
-	{
-		(child == null ? c.transform : c.transform.Find(child)).GetComponent<tk2dButton>().Press();
-		Engine.Frame();
-	}
-
-	static int Money(MONEY_TYPE type) { return UserInfo.I._money[(int)type].Get(); }
-
-	static void NoErrors()
-	{
-		Assert.True(Debug.Errors.Count == 0, string.Join("\n", Debug.Errors.Distinct().Take(3)));
-	}
 
 	// A new profile: Load, Title, and the title's tap into the first-play Game.
 	static void FirstPlay()
@@ -50,7 +22,7 @@ public class TutorialJobTests
 		Engine.Run(3f);
 		Tap(Middle);
 		Engine.Frame();
-		Assert.Equal("Game", SceneManager.GetActiveScene().name);
+		Assert.Equal("Game", Scene());
 	}
 
 	static bool Shown(GAME_TUTORIAL_TYPE step) { return GameTutorial.I._tutorialObjs[(int)step].activeSelf; }
@@ -73,7 +45,7 @@ public class TutorialJobTests
 			else if (Shown(step))
 			{
 				int hero = Array.FindIndex(heroes._heroIcons, i => i.GetComponent<BoxCollider>().enabled);
-				Drag(Icon(hero), Lane[Enumerable.Range(0, 4).First(gates.CheckLine)]);
+				Place(hero, Enumerable.Range(0, 4).First(gates.CheckLine));
 			}
 			else
 				Engine.Run(0.25f);
@@ -115,7 +87,7 @@ public class TutorialJobTests
 		Assert.Equal(3 - Object.FindObjectOfType<GateManager>().GetLineCount(), Money(MONEY_TYPE.GATE));
 		Press(result._buttonObj.transform);
 		Engine.Run(1f);
-		Assert.Equal("Home", SceneManager.GetActiveScene().name);
+		Assert.Equal("Home", Scene());
 		Assert.True(HomeTutorial.I._tutorialObjs[(int)HOME_TUTORIAL_TYPE.MOVE_HERO_SCENE].activeSelf);
 		Assert.Equal(0, UserInfo.I._stage.Get());
 		TestGame.Restart();
@@ -135,8 +107,7 @@ public class TutorialJobTests
 		Assert.Equal(TextInfo.I.GetText(501), GameTutorial.I._text[0].text);
 		Assert.True(GameSetting.I.isGamePause);
 		Assert.False(Object.FindObjectOfType<MainGame>()._pauseButton.activeSelf);
-		Input.PressKey(KeyCode.Escape);
-		Engine.Frame();
+		Escape();
 		Assert.Null(Object.FindObjectOfType<PausePopup>());
 
 		Tap(Middle);
@@ -166,7 +137,7 @@ public class TutorialJobTests
 		Assert.True(Shown(GAME_TUTORIAL_TYPE.HERO_CENTER_1));
 		Assert.Equal(time, GameTimeMgr.I.time);
 
-		Drag(Icon(0), Lane[0]);
+		Place(0, 0);
 		Assert.False(GameSetting.I.isGamePause);
 		Assert.Equal(GAME_TUTORIAL_TYPE.HERO_MOVE, GameTutorial.I.GetCurState());
 		Assert.False(Shown(GAME_TUTORIAL_TYPE.HERO_MOVE));
@@ -188,14 +159,14 @@ public class TutorialJobTests
 		Press(Object.FindObjectsOfType<SettingButton>().Single(b => b.GetComponent<tk2dButton>().messageIndex == (int)SETTING_TYPE.TUTORIAL));
 		Press(Object.FindObjectOfType<Popup>()._buttonSprite[1]);
 		Engine.Frame();
-		Assert.Equal("Game", SceneManager.GetActiveScene().name);
+		Assert.Equal("Game", Scene());
 		Assert.True(Shown(GAME_TUTORIAL_TYPE.WELCOME));
 		ToFirstHeroStep();
 		Assert.All(Object.FindObjectsOfType<Chiz>(), c => Assert.Equal(0, c.GetValue(BASE_VALUE_TYPE.LEVEL)));
 		Assert.Equal(0, Object.FindObjectOfType<HeroManager>()._hero[0].GetValue(BASE_VALUE_TYPE.LEVEL));
 		PlaySteps();
 		PlayToTheEnd();
-		Assert.Equal("Home", SceneManager.GetActiveScene().name);
+		Assert.Equal("Home", Scene());
 		Assert.Equal(gold, Money(MONEY_TYPE.GOLD));
 		Assert.Equal(4, UserInfo.I._stage.Get());
 		Assert.Equal(TUTORIAL_STATE.OVER, UserInfo.I._tutorialState);
@@ -205,15 +176,12 @@ public class TutorialJobTests
 	// A profile in a tutorial state at a home tutorial step (saved), changed by `edit`, then Home.
 	static void OpenHome(TUTORIAL_STATE state, HOME_TUTORIAL_TYPE step, Action<UserInfo> edit = null)
 	{
-		TestGame.Reset();
-		SceneManager.LoadScene("Load");
-		Engine.Run(0.1f);
-		UserInfo.I._tutorialState = state;
-		UserInfo.I._homeTutorialType = step;
-		edit?.Invoke(UserInfo.I);
-		UserInfo.Save();
-		SceneManager.LoadScene("Home");
-		Engine.Run(0.5f);
+		TestGame.Home(u =>
+		{
+			u._tutorialState = state;
+			u._homeTutorialType = step;
+			edit?.Invoke(u);
+		}, 0.5f);
 	}
 
 	static HOME_TUTORIAL_TYPE Step() { return UserInfo.I._homeTutorialType; }
@@ -352,8 +320,7 @@ public class TutorialJobTests
 		Assert.Equal(TUTORIAL_STATE.EXCHANGE, UserInfo.I._tutorialState);
 		var battle = Object.FindObjectOfType<BattleScene>();
 		Assert.True(battle._noticeObj[0].activeSelf);
-		Input.PressKey(KeyCode.Escape);
-		Engine.Frame();
+		Escape();
 
 		Press(battle, "ExchangePopup");
 		Press(battle._tpExchangePopup, "Ok");
@@ -375,14 +342,10 @@ public class TutorialJobTests
 	[InlineData(TUTORIAL_STATE.OVER, true)]
 	public void HeroDeathInjuresOnlyPastRecovery(TUTORIAL_STATE state, bool injured)
 	{
-		TestGame.Reset();
-		SceneManager.LoadScene("Load");
-		Engine.Run(0.1f);
-		UserInfo.I._tutorialState = state;
-		UserInfo.Save();
+		PastTutorial(u => u._tutorialState = state);
 		SceneManager.LoadScene("Game");
 		Engine.Run(4f);
-		Drag(Icon(0), Lane[0]);
+		Place(0, 0);
 		Engine.Run(2f);
 		var hero = Object.FindObjectOfType<HeroManager>()._hero[0];
 		Assert.True(hero.CheckInit());

@@ -1,9 +1,8 @@
-using System.Collections;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 using Object = UnityEngine.Object;
 
 // The warehouse's jobs (JOBS J46-J49, issue 17): the Home scene as the player builds it, reached through
@@ -16,23 +15,17 @@ public class WarehouseJobTests
 	// Owned weapons as "weapon:grade:level", in list order (order = position).
 	static WarehouseScene Open(int chips, int rubies, params string[] weapons)
 	{
-		TestGame.Reset();
-		TestGame.Open("Load");
-		Engine.Run(1f);
-		UserInfo.I._tutorialState = TUTORIAL_STATE.OVER;
-		UserInfo.I.SetMoney(chips, MONEY_TYPE.CHIP, true);
-		UserInfo.I.SetMoney(rubies, MONEY_TYPE.RUBY, true);
-		foreach (string w in weapons)
+		HomeByTitle(u =>
 		{
-			string[] p = w.Split(':');
-			UserInfo.I._itemList.Add(new ItemInfo { index = new EncodeInt(int.Parse(p[0])), order = new EncodeInt(UserInfo.I._itemList.Count),
-				level = new EncodeInt(int.Parse(p[2])), gradeType = (GRADE_TYPE)System.Enum.Parse(typeof(GRADE_TYPE), p[1]) });
-		}
-		UserInfo.Save();
-		Input.SetMouse(new Vector3(360, 640, 0), true);
-		Engine.Frame();
-		Input.SetMouse(new Vector3(360, 640, 0), false);
-		Engine.Run(0.5f);
+			u.SetMoney(chips, MONEY_TYPE.CHIP, true);
+			u.SetMoney(rubies, MONEY_TYPE.RUBY, true);
+			foreach (string w in weapons)
+			{
+				string[] p = w.Split(':');
+				u._itemList.Add(new ItemInfo { index = new EncodeInt(int.Parse(p[0])), order = new EncodeInt(u._itemList.Count),
+					level = new EncodeInt(int.Parse(p[2])), gradeType = (GRADE_TYPE)System.Enum.Parse(typeof(GRADE_TYPE), p[1]) });
+			}
+		});
 		Press(Home._bottom._buttonSprite[(int)SCENE_TYPE.WAREHOUSE]);
 		Engine.Run(0.5f);
 		return Object.FindObjectOfType<WarehouseScene>();
@@ -40,38 +33,12 @@ public class WarehouseJobTests
 
 	static Home Home { get { return Object.FindObjectOfType<Home>(); } }
 
-	// A tap on a button: its message goes out, then a frame runs.
-	static void Press(Component c)
-	{
-		c.GetComponent<tk2dButton>().Press();
-		Engine.Frame();
-	}
-
 	static void Ok(Component popup) { Press(popup.transform.FindChild("Ok")); }
 
 	// The rows on screen, top first.
 	static WeaponBox[] Rows()
 	{
 		return Object.FindObjectsOfType<WeaponBox>().OrderByDescending(b => b.transform.localPosition.y).ToArray();
-	}
-
-	static int Money(MONEY_TYPE type) { return UserInfo.I._money[(int)type].Get(); }
-
-	static string Text(int index, params object[] args) { return string.Format(TextInfo.I.GetText(index), args); }
-
-	static string[] Toasts() { return Object.FindObjectsOfType<Toast>().Select(t => t._text.text).ToArray(); }
-
-	static IList Popups()
-	{
-		return (IList)typeof(PopupManager).GetField("_popupList", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(PopupManager.I);
-	}
-
-	// The save file as the next start reads it.
-	static UserInfo Saved()
-	{
-		typeof(UserInfo).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-		UserInfo.Load();
-		return UserInfo.I;
 	}
 
 	static void OddsOfEveryWeapon(params int[] odds)
@@ -124,9 +91,8 @@ public class WarehouseJobTests
 		Assert.Equal("Lv.1 " + TextInfo.I.GetText(1501 + item.index.Get()), Rows()[0]._nameText.text);
 
 		// The reveal can't be cut short; its OK shows at the end and closes it.
-		Assert.Equal(new object[] { warehouse._gachaPopup }, Popups().Cast<object>());
-		Input.PressKey(KeyCode.Escape);
-		Engine.Frame();
+		Assert.Equal(new object[] { warehouse._gachaPopup }, Popups());
+		Escape();
 		Assert.True(warehouse._gachaPopup.gameObject.activeSelf);
 		Engine.Run(6f);
 		Press(warehouse._gachaPopup._buttonObj.transform);
@@ -161,7 +127,7 @@ public class WarehouseJobTests
 		Press(popup._buttonSprite[1]);
 		Engine.Run(0.5f);
 		Assert.Equal(TextInfo.I.GetText((int)SCENE_TYPE.BATTLE), Home._bottom._buttonText.text);
-		Assert.Equal(new object[] { Object.FindObjectOfType<BattleScene>()._tpExchangePopup }, Popups().Cast<object>());
+		Assert.Equal(new object[] { Object.FindObjectOfType<BattleScene>()._tpExchangePopup }, Popups());
 		Assert.Equal(19, Money(MONEY_TYPE.CHIP));
 		Assert.Empty(Debug.Errors);
 	}
@@ -203,7 +169,7 @@ public class WarehouseJobTests
 		Assert.Equal("+2", warehouse._weaponUpPopup._levelText.text);
 		Press(warehouse._weaponUpPopup._buttonObj.transform);
 
-		Assert.Equal(new object[] { upgrade }, Popups().Cast<object>());
+		Assert.Equal(new object[] { upgrade }, Popups());
 		Assert.Equal("Lv.2 Gold glove", Rows()[0]._nameText.text);
 		Assert.Equal(1, Saved()._itemList[0].level.Get());
 		Assert.Empty(Debug.Errors);
@@ -288,16 +254,22 @@ public class WarehouseJobTests
 		Assert.Empty(Debug.Errors);
 	}
 
+	// GAPS §7.9: a row past a shortened list is hidden, and shown again when the list grows.
 	[Fact]
-	public void AScrappedWeaponIsLeftOutOfTheNextDrawOnlyWhileAnotherIsLeft()
+	public void AScrappedWeaponIsLeftOutOfTheNextDrawOnlyWhileAnotherIsLeftAndItsRowIsHiddenTillThen()
 	{
 		var warehouse = Open(1000, 50, "0:D:0", "1:D:0", "2:D:0", "3:D:0", "4:D:0");
+		Assert.Equal(5, Rows().Length);
 		Press(Rows()[0]._button[1]);
 		Press(warehouse._refundPopup._button);
+		Assert.Equal(new[] { "Mana stone", "Chip scanner", "Team badge", "Gold glove" }, Rows().Select(r => r._nameText.text.Substring(5)));
+		Assert.Equal(40f, warehouse._scrollArea.ContentLength);
 		Press(warehouse._gachaButtonSprite);
 		Ok(warehouse._gachaConfirmPopup);
 		Assert.Equal(5, UserInfo.I._itemList.Last().index.Get());
 		Assert.Equal(-1, UserInfo.I._brokenItem.Get());
+		Assert.Equal(5, Rows().Length);
+		Assert.Equal(TextInfo.I.GetText(1506), Rows()[0]._nameText.text.Substring(5));
 
 		warehouse = Open(1000, 50, "0:D:0", "1:D:0", "2:D:0", "3:D:0", "4:D:0", "5:D:0");
 		Press(Rows()[0]._button[1]);
@@ -305,25 +277,6 @@ public class WarehouseJobTests
 		Press(warehouse._gachaButtonSprite);
 		Ok(warehouse._gachaConfirmPopup);
 		Assert.Equal(5, UserInfo.I._itemList.Last().index.Get());
-		Assert.Empty(Debug.Errors);
-	}
-
-	// GAPS §7.9: a row past a shortened list is hidden, and shown again when the list grows.
-	[Fact]
-	public void AfterAScrapTheRowPastTheListIsHiddenAndADrawShowsItAgain()
-	{
-		var warehouse = Open(1000, 50, "0:D:0", "1:D:0", "2:D:0", "3:D:0", "4:D:0");
-		Assert.Equal(5, Rows().Length);
-
-		Press(Rows()[0]._button[1]);
-		Press(warehouse._refundPopup._button);
-		Assert.Equal(new[] { "Mana stone", "Chip scanner", "Team badge", "Gold glove" }, Rows().Select(r => r._nameText.text.Substring(5)));
-		Assert.Equal(40f, warehouse._scrollArea.ContentLength);
-
-		Press(warehouse._gachaButtonSprite);
-		Ok(warehouse._gachaConfirmPopup);
-		Assert.Equal(5, Rows().Length);
-		Assert.Equal(TextInfo.I.GetText(1506), Rows()[0]._nameText.text.Substring(5));
 		Assert.Empty(Debug.Errors);
 	}
 
