@@ -103,7 +103,7 @@ public static class Program
 	}
 
 	// Presses at one screen point for a frame, moves over `steps` frames to the other, releases for a frame.
-	static void Drag(Vector3 from, Vector3 to, int steps)
+	public static void Drag(Vector3 from, Vector3 to, int steps)
 	{
 		Input.SetMouse(from, true);
 		Engine.Frame();

@@ -63,7 +63,11 @@ namespace UnityEngine
 		public IEnumerator GetEnumerator() { return _children.ToArray().GetEnumerator(); }
 
 		// A placeholder adds the asked child when it has none.
-		public Transform Find(string path)
+		public Transform Find(string path) { return Walk(path, true); }
+		public Transform FindChild(string path) { return Find(path); }
+		internal Transform FindExisting(string path) { return Walk(path, false); }
+
+		Transform Walk(string path, bool addToPlaceholder)
 		{
 			Transform t = this;
 			foreach (string part in path.Split('/'))
@@ -73,23 +77,9 @@ namespace UnityEngine
 					if (!c._destroyed && c.name == part) { next = c; break; }
 				if (next == null)
 				{
-					if (!t.gameObject._placeholder) return null;
+					if (!addToPlaceholder || !t.gameObject._placeholder) return null;
 					next = Placeholders.NewChild(t, part).transform;
 				}
-				t = next;
-			}
-			return t;
-		}
-		public Transform FindChild(string path) { return Find(path); }
-		internal Transform FindExisting(string path)
-		{
-			Transform t = this;
-			foreach (string part in path.Split('/'))
-			{
-				Transform next = null;
-				foreach (Transform c in t._children)
-					if (!c._destroyed && c.name == part) { next = c; break; }
-				if (next == null) return null;
 				t = next;
 			}
 			return t;

@@ -89,18 +89,7 @@ public static class TestGame
 	public static Vector3 P(float x, float y) { return new Vector3(x, y, 0f); }
 
 	// The finger down on `from` for a frame, moved to `to` over `steps` frames, lifted there.
-	public static void Drag(Vector3 from, Vector3 to, int steps = 8)
-	{
-		Input.SetMouse(from, true);
-		Engine.Frame();
-		for (int i = 1; i <= steps; i++)
-		{
-			Input.SetMouse(Vector3.Lerp(from, to, (float)i / steps), true);
-			Engine.Frame();
-		}
-		Input.SetMouse(to, false);
-		Engine.Frame();
-	}
+	public static void Drag(Vector3 from, Vector3 to, int steps = 8) { Program.Drag(from, to, steps); }
 
 	public static void Tap(Vector3 at) { Drag(at, at, 0); }
 
