@@ -986,8 +986,8 @@ public class BattleScene : BaseScene
         if (!UserInfo.I.CheckMoney(buffPrice, MONEY_TYPE.RUBY))
         {
             GameObject obj = PopupManager.I.LoadPopup();
-            string title = string.Format(TextInfo.I.GetText(324), TextInfo.I.GetText(903));
-            string tall = string.Format(TextInfo.I.GetText(325), TextInfo.I.GetText(903));
+            string title = string.Format(TextInfo.I.GetText(324), TextInfo.I.GetText(905));
+            string tall = string.Format(TextInfo.I.GetText(325), TextInfo.I.GetText(905));
 
             obj.GetComponent<Popup>().Init(title, tall, 320, 326, OnShop, null, 50);
             return;

@@ -152,7 +152,7 @@ public class BattlePanelJobTests
 		Press(_battle, "Sally");
 		Press(_battle._buffPopup, "GoBuffGame");
 		var popup = Assert.IsType<Popup>(Popups().Last());
-		Assert.Equal(string.Format(Text(324), Text(903)), popup._titleText.text);
+		Assert.Equal(string.Format(Text(324), Text(905)), popup._titleText.text);
 		Press(popup, "_buttonSprite1");
 
 		AssertShop(400f);

@@ -151,6 +151,8 @@ public class DataFileTests
 		// GetStageTotalGold pays num0 of these rows as gold.
 		for (var city = CITY_TYPE.METROPOLIS; city < CITY_TYPE.COUNT; city++)
 			Assert.Equal((int)REWARD_TYPE.GOLD, GameInfo.I.GetRewardInfo(REWARD_INFO_TYPE.INGAME, CARD_TYPE.CARD_BASIC, city).rewardType[0]);
+		// PackageOpenPopup raises one weapon one grade for any bonus: the buy popup promises "x" + bonus.
+		Assert.All(GameInfo.I._packageInfo, p => Assert.InRange(p.bonus.Get(), 0, 1));
 	}
 
 	[Fact]

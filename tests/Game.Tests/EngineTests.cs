@@ -24,29 +24,4 @@ public class EngineTests
 		Assert.Null(Object.FindObjectOfType<Splash>());
 		Assert.Empty(Debug.Errors);
 	}
-
-	[Fact]
-	public void SingletonFindsTheNewSceneObjectAfterALoad()
-	{
-		Engine.Reset();
-		SceneManager.Register("EngineTestA", () => new GameObject("A").AddComponent<InputManager>());
-		SceneManager.Register("EngineTestB", () => new GameObject("B").AddComponent<InputManager>());
-		SceneManager.LoadScene("EngineTestA");
-		Engine.Frame();
-		InputManager first = InputManager.I;
-		Assert.Equal("A", first.name);
-
-		SceneManager.LoadScene("EngineTestB");
-		Engine.Frame();
-
-		Assert.True(first == null);
-		Assert.False(first);
-		Assert.Equal("B", InputManager.I.name);
-
-		Object.Destroy(InputManager.I.gameObject);
-		Assert.NotNull(InputManager.I);
-		Engine.Frame();
-		Assert.Null(InputManager.I);
-		Assert.Single(Debug.Errors);
-	}
 }

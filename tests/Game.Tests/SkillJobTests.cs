@@ -258,12 +258,14 @@ public class SkillJobTests
 	[Fact]
 	public void AGhostTakesOnlySkillDamageAndASaberOneAHit()
 	{
-		var game = Stage(new[] { BOOMBOX, MAY, ROBERT }, false, new[] { (int)CHIZ_TYPE.GHOSTCHIZ }, new[] { (int)CHIZ_TYPE.SABERCHIZ });
+		var game = Stage(new[] { BOOMBOX, MAY, ROBERT }, false, 9, new[] { (int)CHIZ_TYPE.GHOSTCHIZ }, new[] { (int)CHIZ_TYPE.SABERCHIZ });
 		Place(0, 0);
 		Chiz ghost = Chiz(CHIZ_TYPE.GHOSTCHIZ, 0).Single(), saber = Chiz(CHIZ_TYPE.SABERCHIZ, 1).Single();
-		Engine.Run(2f);
-		Assert.Equal(52, Hp(ghost));
-		Assert.InRange(Hp(saber), 52 - 4, 52 - 1);
+		// A saber's health is its three bar segments at any level, and each hit takes one.
+		var seen = new List<int> { Hp(saber) };
+		Until(() => { if (Hp(saber) != seen.Last()) seen.Add(Hp(saber)); return Hp(saber) == 0; }, 4f);
+		Assert.Equal(new[] { 3, 2, 1, 0 }, seen);
+		Assert.Equal(76, Hp(ghost));
 
 		// Boombox's rockets are skill attacks.
 		Cast(game, 0);
