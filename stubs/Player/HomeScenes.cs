@@ -74,8 +74,9 @@ public static class HomeScenes
 		typeof(TicketShop), "_ticketBoxPrefab", typeof(TicketBox), typeof(PackageShop), "_packageBoxPrefab", typeof(PackageBox),
 		typeof(SettingPopup), "_buttonPrefab", typeof(SettingButton), typeof(LanguagePopup), "_buttonPrefab", typeof(LanguageButton) };
 
-	// Buttons whose message the scene sets (the code sets only the index): class, button field (null: the
-	// object's own button), message ("a|b": one for each element of a button array). Sent up the tree.
+	// Buttons whose message the scene sets (the code sets only the index): class (not its subclasses: a buy popup
+	// is no box), button field (null: the object's own button), message ("a|b": one for each element of a button
+	// array). Sent up the tree.
 	static readonly object[] Messages = {
 		typeof(HeroBox), null, "OnSelect", typeof(HeroSet), "_setButton", "OnSetPopup",
 		typeof(WeaponBox), "_button", "OnWeaponUpgradePopup|OnRefundPopup", typeof(RefundPopup), "_button", "OnRefund",
@@ -154,12 +155,9 @@ public static class HomeScenes
 			Button(Obj(i == 0 ? "StagePrev" : "StageNext", battle, i == 0 ? -300f : 300f, -200f, -5f), null, "OnStageChange", i);
 		for (int i = 0; i < 2; i++)
 			Button(battle._landMarkUpgradePopup._buttonSprite[i], null, "OnLandMarkUpgrade", i, 180f, 80f).transform.localPosition = new Vector3(-100f + 200f * i, -150f, -1f);
-		Button(Obj("Cancel", battle._landMarkUpgradePopup, 0f, -250f, -1f), null, "ClosePopup", 0, 180f, 80f);
+		Cancel(0f, battle._landMarkUpgradePopup, battle._settingPopup, battle._settingPopup._languagePopup, battle._settingPopup._makerPopup);
 		Button(Obj("GoBuffGame", battle._buffPopup, 0f, -250f, -1f), null, "GoBuffGame", 0, 180f, 80f);
-		// The result popups' OK (shown at their end) closes them; the popups lie in front of the panel's buttons, those
-		// that open over another nearer still.
-		foreach (var p in new BasePopup[] { battle._skipResultPopup, battle._gateRewardPopup, battle._exchangeResultPopup, battle._landMarkLevelUpPopup })
-			Button(Get<GameObject>(p, "_buttonObj"), p.gameObject, "ClosePopup", 0, 180f, 80f).transform.localPosition = new Vector3(0f, -250f, -1f);
+		// The popups lie in front of the panel's buttons, those that open over another nearer still.
 		foreach (var f in typeof(BattleScene).GetFields())
 			if (f.GetValue(battle) is BasePopup p)
 				p.transform.localPosition = new Vector3(0f, 0f, p == battle._ticketChargePopup || p == battle._skipResultPopup || p == battle._landMarkLevelUpPopup ? -30f : -20f);
@@ -170,34 +168,74 @@ public static class HomeScenes
 			Button(Obj("Ok", p, 100f, -150f, -1f), null, (string)PopupActions[i + 1], 0, 180f, 80f);
 		}
 
-		// Warehouse, patrol and shop panels.
-		Button(warehouse._gachaButtonSprite, null, "OnGachaConfirmPopup", 0, 200f, 100f);
+		// Warehouse panel: the rows under their own list (all six above the bottom bar), the draw button above them, the
+		// popups in front, the reveals nearer still.
+		warehouse._weaponBoxPrefab.transform.parent = Obj("WeaponList", warehouse, 0f, 160f).transform;
+		Off(warehouse._buyButton);
+		warehouse._buyButton = Button(warehouse._gachaButtonSprite, null, "OnGachaConfirmPopup", 0, 200f, 80f);
+		warehouse._gachaButtonSprite.transform.localPosition = new Vector3(200f, 490f, -5f);
+		Front(-20f, warehouse._gachaConfirmPopup, warehouse._refundPopup, warehouse._weaponUpgradePopup);
+		Front(-30f, warehouse._weaponUpPopup, warehouse._gachaPopup);
+		CancelAndAction(warehouse._refundPopup, warehouse._weaponUpgradePopup);
+
+		// Hero panel: the deck across the top, in front of the set rows (its band hides a row scrolled under it); the
+		// rows below it under their own list, a set's button right of its boxes. A box's tap area is its card, from
+		// its top down; its buttons, hidden till SetInfo shows them, hang below it (HeroBox.SetButton).
+		hero._deck.transform.localPosition = new Vector3(0f, 550f, -10f);
+		Box(hero._deck.gameObject, 720f, 460f, 1f).center = new Vector3(0f, -220f, 5f);
+		hero._collection.transform.localPosition = new Vector3(0f, 24f, 0f);
+		hero._collection._heroSetPrefab.transform.parent = Obj("SetList", hero._collection).transform;
+		var heroSet = hero._collection._heroSetPrefab.GetComponent<HeroSet>();
+		for (int i = 0; i < 3; i++)
+		{
+			hero._deck._heroBox[i].transform.localPosition = new Vector3(-234f + 234f * i, 0f, -1f);
+			heroSet._heroBox[i].transform.localPosition = new Vector3(-260f + 210f * i, 0f, -1f);
+		}
+		Box(heroSet._setButton.gameObject, 90f, 200f).transform.localPosition = new Vector3(310f, -130f, -1f);
+		foreach (var b in All<HeroBox>(root))
+		{
+			Box(b.gameObject, 190f, 260f).center = new Vector3(0f, -130f, 0f);
+			foreach (var button in b._buttons)
+				Off(Box(button.gameObject, 180f, 80f));
+		}
+		// Its popups in front of the boxes, those that open over the info popup nearer still; their buttons apart.
+		Front(-30f, hero._infoPopup, hero._heroSetPopup);
+		Front(-40f, hero._skillUpgradePopup, hero._recoveryPopup, hero._levelUpPopup);
+		Front(-50f, hero._skillUpPopup);
+		for (int i = 0; i < 3; i++)
+			Box(hero._infoPopup._buttons[i].gameObject, 200f, 80f).transform.localPosition = new Vector3(-220f + 220f * i, -400f, -1f);
+		CancelAndAction(hero._skillUpgradePopup);
+		Cancel(-220f, hero._recoveryPopup);
+		for (int i = 0; i < 2; i++)
+			Box(hero._recoveryPopup._buttons[i].gameObject, 200f, 80f).transform.localPosition = new Vector3(220f * i, -250f, -1f);
+
+		// Patrol and shop panels.
 		Button(patrol._adButtonSprite, null, "OnFreePotion", 0, 200f, 100f);
 		Button(Obj("PotionButton", patrol, 200f, 450f, -5f), null, "OnPotionPopup");
 		for (int i = 0; i < 2; i++)
 			Button(Obj("Patrol" + i, patrol._patrolPopup, -100f + 200f * i, -150f, -1f), null, "OnPatrol", i, 180f, 80f);
+		// Shop: the sections in the column that OnChange moves (Start places gold, tickets and packages below the rubies),
+		// so that each jump brings its section's first row near the top, the packages with the tickets; the two offers
+		// at the column's top, each with its re-roll button below it; the free-ruby button in the ruby section's head.
+		foreach (var section in new Component[] { shop._heroShop, shop._rubyShop, shop._goldShop, shop._ticketShop, shop._packageShop })
+			section.transform.parent = shop._shopList.transform;
+		shop._heroShop.transform.localPosition = new Vector3(0f, 420f, 0f);
+		shop._rubyShop.transform.localPosition = new Vector3(0f, 250f, 0f);
 		for (int i = 0; i < shop._heroShop._shopHeroBox.Length; i++)
-			Button(shop._heroShop._shopHeroBox[i]._buttonSprite, null, "OnHeroChangePopup", i);
-		Button(shop._rubyShop._adButtonSprite, null, "OnFreeRuby");
-		// Shop popups in front of the list: a cancel and the action buttons (the re-roll popup's: ad, rubies) on the buy
-		// and re-roll popups; the reveals' OK (shown at their end) closes them, its text on it; the level-up reveal's stat
-		// rows under their objects.
-		var shopPopups = new Component[] { shop._heroBuyPopup, shop._goldBuyPopup, shop._rubyBuyPopup, shop._ticketBuyPopup,
-			shop._packageBuyPopup, shop._heroChangePopup, shop._shopLevelUpPopup, shop._packageOpenPopup };
-		foreach (var p in shopPopups)
-			p.transform.localPosition = new Vector3(0f, 0f, -50f);
-		for (int i = 0; i < 6; i++)
 		{
-			Button(Obj("Cancel", shopPopups[i], -100f, -250f, -1f), null, "ClosePopup", 0, 180f, 80f);
-			var action = Get<object>(shopPopups[i], "_button");
-			var buttons = action as Array ?? new[] { action };
-			for (int k = 0; k < buttons.Length; k++)
-				((Component)buttons.GetValue(k)).transform.localPosition = new Vector3(100f, -250f - 100f * k, -1f);
+			Box(shop._heroShop._shopHeroBox[i].gameObject, 200f, 180f).transform.localPosition = new Vector3(-160f + 320f * i, 0f, -2f);
+			Button(shop._heroShop._shopHeroBox[i]._buttonSprite, null, "OnHeroChangePopup", i, 160f, 60f).transform.localPosition = new Vector3(0f, -140f, -1f);
 		}
+		Button(shop._rubyShop._adButtonSprite, null, "OnFreeRuby", 0, 200f, 80f).transform.localPosition = new Vector3(0f, -110f, -2f);
+		// Shop popups in front of the list (behind the shared Popup of a package's question), the reveals nearer: a
+		// cancel and the action buttons (the re-roll popup's: ad, rubies) on the buy and re-roll popups; the reveals'
+		// OK carries its text; the level-up reveal's stat rows under their objects.
+		Front(-40f, shop._heroBuyPopup, shop._goldBuyPopup, shop._rubyBuyPopup, shop._ticketBuyPopup, shop._packageBuyPopup, shop._heroChangePopup);
+		Front(-45f, shop._shopLevelUpPopup, shop._packageOpenPopup);
+		CancelAndAction(shop._heroBuyPopup, shop._goldBuyPopup, shop._rubyBuyPopup, shop._ticketBuyPopup, shop._packageBuyPopup, shop._heroChangePopup);
 		foreach (var p in new BasePopup[] { shop._shopLevelUpPopup, shop._packageOpenPopup })
-			Get<Component>(p, "_buttonText").transform.parent = Button(Get<GameObject>(p, "_buttonObj"), p.gameObject, "ClosePopup", 0, 180f, 80f).transform;
+			Get<Component>(p, "_buttonText").transform.parent = Get<GameObject>(p, "_buttonObj").transform;
 		var levelUp = shop._shopLevelUpPopup;
-		levelUp._buttonObj.transform.localPosition = new Vector3(0f, -250f, -1f);
 		levelUp._hpText.transform.parent = levelUp._hpValueText.transform.parent = levelUp._hpObj.transform;
 		levelUp._damageText.transform.parent = levelUp._damageValueText.transform.parent = levelUp._damageObj.transform;
 		for (int i = 0; i < Templates.Length; i += 3)
@@ -206,7 +244,7 @@ public static class HomeScenes
 					((GameObject)Get<object>(c, (string)Templates[i + 1])).GetComponent((Type)Templates[i + 2]);
 		for (int i = 0; i < Messages.Length; i += 3)
 			foreach (var c in All<Component>(root))
-				if (((Type)Messages[i]).IsInstanceOfType(c))
+				if (c.GetType() == (Type)Messages[i])
 				{
 					var names = ((string)Messages[i + 2]).Split('|');
 					object b = Messages[i + 1] == null ? c : Get<object>(c, (string)Messages[i + 1]);
@@ -215,13 +253,17 @@ public static class HomeScenes
 						Button((Component)buttons.GetValue(k), null, names[k]);
 				}
 		// A weapon row's parts under its weapon object, the empty-slot text under its empty object (WeaponBox shows one
-		// of the two); the reveal popups' OK (shown at their end) closes them.
+		// of the two); its upgrade and scrap buttons side by side at its right. Every reveal's and reward's OK (shown
+		// at its end) closes its popup.
 		var weaponBox = warehouse._weaponBoxPrefab.GetComponent<WeaponBox>();
 		foreach (var part in All<Transform>(weaponBox.gameObject))
 			if (part.parent == weaponBox.transform && part.gameObject != weaponBox._noneObj && part.gameObject != weaponBox._weaponObj)
 				part.parent = (part == weaponBox._noneText.transform ? weaponBox._noneObj : weaponBox._weaponObj).transform;
-		Button(warehouse._gachaPopup._buttonObj, null, "ClosePopup", 0, 180f, 80f);
-		Button(warehouse._weaponUpPopup._buttonObj, null, "ClosePopup", 0, 180f, 80f);
+		for (int k = 0; k < 2; k++)
+			Box(weaponBox._button[k].gameObject, 120f, 80f).transform.localPosition = new Vector3(170f + 130f * k, 0f, -1f);
+		foreach (var p in All<BasePopup>(root))
+			if (p.GetType().GetField("_buttonObj")?.GetValue(p) is GameObject ok)
+				Button(ok, p.gameObject, "ClosePopup", 0, 180f, 80f).transform.localPosition = new Vector3(0f, -250f, -1f);
 
 		// Patrol panel: a box's button (below the hero) carries its text, its gauge the bar and time; the popups lie
 		// in front, a cancel on each, the action to its right (the reward popup: its OK, shown at its end); the
@@ -230,13 +272,10 @@ public static class HomeScenes
 		patrolBox._buttonSprite.transform.localPosition = new Vector3(0f, -110f, -1f);
 		patrolBox._buttonText.transform.parent = Button(patrolBox._buttonSprite, null, "OnPatrolPopup", 0, 180f, 60f).transform;
 		patrolBox._gageSprite.transform.parent = patrolBox._gageText.transform.parent = patrolBox._gageObj.transform;
-		foreach (var p in new Component[] { patrol._patrolPopup, patrol._patrolBackPopup, patrol._potionPopup, patrol._potionPopup._potionBuyPopup })
-			Button(Obj("Cancel", p, -100f, -250f, -1f), null, "ClosePopup", 0, 180f, 80f);
-		foreach (var p in new Component[] { patrol._patrolPopup, patrol._patrolBackPopup, patrol._potionPopup, patrol._potionPopup._potionBuyPopup, patrol._patrolRewardPopup })
-			p.transform.localPosition = new Vector3(0f, 0f, -20f);
-		patrol._patrolBackPopup._button.transform.localPosition = patrol._potionPopup._potionBuyPopup._button.transform.localPosition = new Vector3(100f, -250f, -1f);
+		Cancel(-100f, patrol._patrolPopup, patrol._potionPopup);
+		CancelAndAction(patrol._patrolBackPopup, patrol._potionPopup._potionBuyPopup);
+		Front(-20f, patrol._patrolPopup, patrol._patrolBackPopup, patrol._potionPopup, patrol._potionPopup._potionBuyPopup, patrol._patrolRewardPopup);
 		patrol._adButtonSprite.transform.localPosition = new Vector3(-200f, 450f, -5f);
-		Button(patrol._patrolRewardPopup._buttonObj, null, "ClosePopup", 0, 180f, 80f).transform.localPosition = new Vector3(0f, -250f, -1f);
 
 		// Sprite clips: every hero rostrum (also those the code finds on icon sprites), reward cards, the patrol return popup.
 		shop._heroBuyPopup._iconSprite.GetComponent<HeroRostrum>();
@@ -255,6 +294,34 @@ public static class HomeScenes
 			c.GetComponent<tk2dSpriteAnimator>().Library = cards;
 		patrol._patrolBackPopup._heroAnimator.Library = HeroClips("move");
 		Finish(root);
+	}
+
+	// A close or cancel button (ClosePopup, to the popup) at x on each popup.
+	static void Cancel(float x, params Component[] popups)
+	{
+		foreach (var p in popups)
+			Button(Obj("Cancel", p, x, -250f, -1f), null, "ClosePopup", 0, 180f, 80f);
+	}
+
+	// Two-button popups as the patrol ones: a cancel on the left, the action (`_button`, or each of an array, one
+	// below the other) on the right.
+	static void CancelAndAction(params Component[] popups)
+	{
+		Cancel(-100f, popups);
+		foreach (var p in popups)
+		{
+			var action = Get<object>(p, "_button");
+			var buttons = action as Array ?? new[] { action };
+			for (int k = 0; k < buttons.Length; k++)
+				Box(((Component)buttons.GetValue(k)).gameObject, 180f, 80f).transform.localPosition = new Vector3(100f, -250f - 100f * k, -1f);
+		}
+	}
+
+	// Popups in front of their panel's rows and buttons, at z.
+	static void Front(float z, params Component[] popups)
+	{
+		foreach (var p in popups)
+			p.transform.localPosition = new Vector3(0f, 0f, z);
 	}
 
 	static Component FindObjectIn(GameObject root, Type type)

@@ -76,9 +76,11 @@ public class BattlePanelJobTests
 		Assert.Equal(string.Format(Text(205), 29), _battle._stageText.text);
 		Assert.Empty(Popups());
 		Press(_battle, "StageNext");
+		Assert.Equal(Text(59), Assert.IsType<Popup>(Assert.Single(Popups()))._titleText.text);
+		Escape();
 		Press(_battle, "StageNext");
 		Assert.Equal(29, UserInfo.I._stage.Get());
-		Assert.Equal(Text(59), Assert.IsType<Popup>(Assert.Single(Popups()))._titleText.text);
+		Assert.Empty(Popups());
 		Assert.Equal(27, Saved()._stage.Get());
 
 		UserInfo.I._stage.Set(0);
@@ -160,7 +162,7 @@ public class BattlePanelJobTests
 		Assert.Equal(9, Money(MONEY_TYPE.RUBY));
 	}
 
-	// The shop panel reached, scrolled to a section.
+	// The shop panel reached, scrolled to a section whose boxes a tap reaches.
 	static void AssertShop(float sectionY)
 	{
 		Engine.Run(0.3f);
@@ -168,6 +170,12 @@ public class BattlePanelJobTests
 		var home = Object.FindObjectOfType<Home>();
 		Assert.Equal(-1440f, home._sceneParent.transform.localPosition.x);
 		Assert.Equal(sectionY, Object.FindObjectOfType<ShopScene>()._shopList.transform.localPosition.y);
+		if (sectionY == 400f)
+			TapShopBox<RubyBox>();
+		else if (sectionY == 850f)
+			TapShopBox<GoldBox>();
+		else
+			TapShopBox<TicketBox>();
 	}
 
 	// J24: a skip grants one card per gate, team points and gates, advances the stage, pays a ticket

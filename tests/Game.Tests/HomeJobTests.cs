@@ -28,6 +28,14 @@ public class HomeJobTests
 		return rows[i / 3]._heroBox[i % 3];
 	}
 
+	// Collection box i picked by a tap: its row scrolls to the top, the buttons below it in reach.
+	static HeroBox Pick(HeroScene hero, int i)
+	{
+		Press(Box(hero, i));
+		Engine.Run(0.3f);
+		return Box(hero, i);
+	}
+
 	static tk2dButton Button(HeroBox box) { return box.GetComponent<tk2dButton>(); }
 
 	static string Text(Component c) { return c.GetComponent<Text>().text; }
@@ -113,8 +121,10 @@ public class HomeJobTests
 		Tap(430, 1230);
 		Assert.Equal("Shop", home._bottom._buttonText.text);
 		Assert.Equal(850f, shop._shopList.transform.localPosition.y);
+		TapShopBox<GoldBox>();
 		Tap(660, 1230);
 		Assert.Equal(400f, shop._shopList.transform.localPosition.y);
+		TapShopBox<RubyBox>();
 
 		Tap(200, 1230);
 		Engine.Run(0.5f);
@@ -175,7 +185,7 @@ public class HomeJobTests
 		Assert.True(box._selectSprite.gameObject.activeSelf);
 		Assert.Equal(332f, hero._collection._heroSetPrefab.transform.parent.localPosition.y);
 
-		Tap(600, 400);
+		Tap(670, 440);
 		Assert.False(box._selectSprite.gameObject.activeSelf);
 		NoErrors();
 	}
@@ -297,7 +307,7 @@ public class HomeJobTests
 		var hero = Heroes(u => u.AddNewHero(4));
 		var deck = hero._deck._heroBox;
 
-		Press(Box(hero, 4)._buttons[0]);
+		Press(Pick(hero, 4)._buttons[0]);
 		Assert.All(deck, b => Assert.Equal("OnRemove", Button(b).messageName));
 		Press(Button(deck[0]));
 		Assert.Equal(new[] { 4, 1, 2 }, UserInfo.I._equipedHero.Select(e => e.Get()));
@@ -317,16 +327,16 @@ public class HomeJobTests
 		var hero = Heroes(u => { u.AddNewHero(4); u.AddNewHero(5).patrolCity = CITY_TYPE.DESERT; });
 		var deck = hero._deck._heroBox;
 
-		Press(Box(hero, 5)._buttons[1]);
+		Press(Pick(hero, 5)._buttons[1]);
 		Press(hero._infoPopup._buttons[2]);
 		Assert.Equal(new[] { "This hero is on patrol." }, Toasts());
 		hero._infoPopup.ClosePopup();
 		Assert.All(deck, b => Assert.Equal("OnSelect", Button(b).messageName));
 		Assert.False(Box(hero, 5)._buttons[0].gameObject.activeSelf);
 
-		Press(Box(hero, 4)._buttons[0]);
+		Press(Pick(hero, 4)._buttons[0]);
 		Assert.True(hero._deck._titleObj[1].activeSelf);
-		Tap(600, 400);
+		Tap(670, 440);
 		Assert.All(deck, b => Assert.Equal("OnSelect", Button(b).messageName));
 		Assert.False(hero._deck._titleObj[1].activeSelf);
 		Assert.Equal(new[] { 0, 1, 2 }, UserInfo.I._equipedHero.Select(e => e.Get()));
@@ -339,14 +349,14 @@ public class HomeJobTests
 	{
 		var hero = Heroes(u => u.AddNewHero(4).newState = NEW_STATE_TYPE.NEW);
 		var mark = hero._deck._heroBox[0]._heroRostrum.transform.FindChild("NewSprite").gameObject;
-		Press(Box(hero, 4)._buttons[0]);
+		Press(Pick(hero, 4)._buttons[0]);
 		Press(Button(hero._deck._heroBox[0]));
 		Assert.True(mark.activeSelf);
 
-		Press(Box(hero, 0)._buttons[0]);
+		Press(hero._deck._heroBox[2]._buttons[0]);
 		Press(Button(hero._deck._heroBox[0]));
 
-		Assert.Equal(0, UserInfo.I._equipedHero[0].Get());
+		Assert.Equal(2, UserInfo.I._equipedHero[0].Get());
 		Assert.False(mark.activeSelf);
 		NoErrors();
 	}

@@ -12,8 +12,9 @@ using Object = UnityEngine.Object;
 public class ShopJobTests
 {
 	// A save past the tutorial with the given money (setup may change more), then Home through the title tap
-	// (which logs in to game center), the shop tab pressed. store: the prices a test lets the store sell at.
-	static ShopScene Shop(int gold = 0, int ruby = 0, Action setup = null, Dictionary<string, string> store = null)
+	// (which logs in to game center), the shop tab pressed, or with `tickets` the battle panel's ticket "+" (the
+	// list at its ticket and package rows). store: the prices a test lets the store sell at.
+	static ShopScene Shop(int gold = 0, int ruby = 0, Action setup = null, Dictionary<string, string> store = null, bool tickets = false)
 	{
 		Home home = HomeByTitle(u =>
 		{
@@ -21,7 +22,7 @@ public class ShopJobTests
 			u.SetMoney(ruby, MONEY_TYPE.RUBY, true);
 			setup?.Invoke();
 		}, store);
-		Press(home._bottom._buttonSprite[(int)SCENE_TYPE.SHOP]);
+		Press(tickets ? GameObject.Find("ChargeTicket").transform : home._bottom._buttonSprite[(int)SCENE_TYPE.SHOP].transform);
 		Engine.Run(0.5f);
 		return Object.FindObjectOfType<ShopScene>();
 	}
@@ -41,11 +42,16 @@ public class ShopJobTests
 
 		Press(GameObject.Find("Charge1").transform);
 		Assert.Equal(850f, shop._shopList.transform.localPosition.y);
+		TapShopBox<GoldBox>();
 		Press(GameObject.Find("Charge2").transform);
 		Assert.Equal(400f, shop._shopList.transform.localPosition.y);
-		Object.FindObjectOfType<BattleScene>().gameObject.SendMessage("OnChargeTicket");
-		Engine.Frame();
+		TapShopBox<RubyBox>();
+		Press(Object.FindObjectOfType<Bottom>()._buttonSprite[(int)SCENE_TYPE.BATTLE]);
+		Engine.Run(0.5f);
+		Press(GameObject.Find("ChargeTicket").transform);
 		Assert.Equal(1030f, shop._shopList.transform.localPosition.y);
+		TapShopBox<TicketBox>();
+		TapShopBox<PackageBox>();
 		NoErrors();
 	}
 
@@ -208,9 +214,9 @@ public class ShopJobTests
 		ShopScene shop = Shop(setup: () => UserInfo.I._shopInfo[1].heroIndex.Set(1));
 		Press(shop._heroShop._shopHeroBox[1]._buttonSprite);
 		Assert.Equal(Text(420, 1), shop._heroChangePopup._adTimeText.text);
-		// A second tap while the ad shows is refused.
-		shop._heroChangePopup._button[0].Press();
-		Press(shop._heroChangePopup._button[0]);
+		// A second press in the frame the ad starts, while it shows, is refused.
+		var ad = shop._heroChangePopup._button[0];
+		Engine.Frame(() => { ad.Press(); ad.Press(); });
 		Assert.Contains(TextInfo.I.GetText(51), Toasts());
 		Engine.Frame();
 
@@ -289,9 +295,9 @@ public class ShopJobTests
 	{
 		ShopScene shop = Shop();
 		Assert.Equal(Text(426, 3), shop._rubyShop._adTimeText.text);
-		// A second tap while the ad shows is refused.
-		shop._rubyShop._adButtonSprite.GetComponent<tk2dButton>().Press();
-		Press(shop._rubyShop._adButtonSprite);
+		// A second press in the frame the ad starts, while it shows, is refused.
+		var ad = shop._rubyShop._adButtonSprite.GetComponent<tk2dButton>();
+		Engine.Frame(() => { ad.Press(); ad.Press(); });
 		Assert.Contains(TextInfo.I.GetText(51), Toasts());
 		Engine.Frame();
 		Assert.Equal(3, Money(MONEY_TYPE.RUBY));
@@ -332,7 +338,7 @@ public class ShopJobTests
 	[Fact]
 	public void J66_TicketsBoughtWithRubies()
 	{
-		ShopScene shop = Shop(ruby: 20);
+		ShopScene shop = Shop(ruby: 20, tickets: true);
 		Press(Boxes<TicketBox>()[1]);
 		Press(shop._ticketBuyPopup._button);
 
@@ -345,7 +351,7 @@ public class ShopJobTests
 	[Fact]
 	public void J67_APackageGrantsItsContentsAndClosesAfterTheReveal()
 	{
-		ShopScene shop = Shop(ruby: 100);
+		ShopScene shop = Shop(ruby: 100, tickets: true);
 		Press(Boxes<PackageBox>()[0]);
 		Assert.Equal(Text(432, 1), shop._packageBuyPopup._contentsText[0].text);
 		Assert.False(shop._packageBuyPopup._gradeUpObj.activeSelf);
@@ -368,7 +374,7 @@ public class ShopJobTests
 	[Fact]
 	public void J67_ABonusPackageAsksFirstUnlessAWeaponCanGoUpAGrade()
 	{
-		ShopScene shop = Shop(ruby: 200);
+		ShopScene shop = Shop(ruby: 200, tickets: true);
 		Press(Boxes<PackageBox>()[1]);
 		Press(shop._packageBuyPopup._button);
 		Popup ask = Popups().OfType<Popup>().Single();
@@ -398,7 +404,7 @@ public class ShopJobTests
 	[Fact]
 	public void J67_APackageIsRefusedWhenRubiesAreShort()
 	{
-		ShopScene shop = Shop(ruby: 29);
+		ShopScene shop = Shop(ruby: 29, tickets: true);
 		Press(Boxes<PackageBox>()[0]);
 		Press(shop._packageBuyPopup._button);
 		Assert.Equal(new[] { Text(329, TextInfo.I.GetText(905)) }, Toasts());

@@ -103,11 +103,24 @@ public static class TestGame
 	// Hero icon `hero` dragged onto lane `lane`.
 	public static void Place(int hero, int lane) { Drag(Icon(hero), Lane[lane]); }
 
-	// A tk2dButton's message at once, then a frame.
+	// A player's tap on the middle of a button's touch area, on the screen (what lies in front of it takes the tap),
+	// then a frame.
 	public static void Press(Component button)
 	{
-		button.GetComponent<tk2dButton>().Press();
+		Vector3 at = button.GetComponent<BoxCollider>().bounds.center - Camera.main.transform.position + P(360f, 640f);
+		Assert.True(at.x >= 0f && at.x <= 720f && at.y >= 0f && at.y <= 1280f, button.name + " lies off the screen at " + at);
+		Tap(at.x, at.y);
 		Engine.Frame();
+	}
+
+	// A tap on a box of the shop section that a jump brought up, once the panel has slid in: its buy popup opens
+	// (closed again by the back key).
+	public static void TapShopBox<T>() where T : ProductBox
+	{
+		Engine.Run(0.5f);
+		Press(Object.FindObjectsOfType<T>().First(b => b.GetType() == typeof(T)));
+		Assert.Equal(typeof(T), Popups().Last().GetType().BaseType);
+		Escape();
 	}
 
 	// The shown button of that name under `root`.

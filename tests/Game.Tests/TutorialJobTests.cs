@@ -188,11 +188,11 @@ public class TutorialJobTests
 
 	static bool Shown(HOME_TUTORIAL_TYPE step) { return HomeTutorial.I._tutorialObjs[(int)step].activeSelf; }
 
-	// Closes a reward popup once its OK shows (the back key on the top popup).
+	// Closes the top reward popup by a tap on its OK, once it shows.
 	static void CloseReward()
 	{
 		Engine.Run(4f);
-		Input.PressKey(KeyCode.Escape);
+		Press(Build.Get<GameObject>(Popups().Last(), "_buttonObj"));
 		Engine.Run(0.5f);
 	}
 
@@ -326,6 +326,7 @@ public class TutorialJobTests
 		Press(battle._tpExchangePopup, "Ok");
 		Assert.Equal(TUTORIAL_STATE.LANDMARK, UserInfo.I._tutorialState);
 		Engine.Run(3f);
+		Press(battle._exchangeResultPopup._buttonObj);
 		Press(battle, "LandMarkUpgradePopup");
 		Press(battle._landMarkUpgradePopup._buttonSprite[0]);
 		Assert.Equal(TUTORIAL_STATE.OVER, UserInfo.I._tutorialState);
