@@ -168,8 +168,8 @@ public static class HomeScenes
 			Button(Obj("Ok", p, 100f, -150f, -1f), null, (string)PopupActions[i + 1], 0, 180f, 80f);
 		}
 
-		// Warehouse panel: the rows under their own list (all six above the bottom bar), the draw button above them, the
-		// popups in front, the reveals nearer still.
+		// Warehouse panel: the rows under their own list (all six above the bottom bar), the draw button above them (it
+		// is `_buyButton`, which the code leaves unused), the popups in front, the reveals nearer still.
 		warehouse._weaponBoxPrefab.transform.parent = Obj("WeaponList", warehouse, 0f, 160f).transform;
 		Off(warehouse._buyButton);
 		warehouse._buyButton = Button(warehouse._gachaButtonSprite, null, "OnGachaConfirmPopup", 0, 200f, 80f);
