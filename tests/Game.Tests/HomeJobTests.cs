@@ -31,9 +31,10 @@ public class HomeJobTests
 	// Collection box i picked by a tap: its row scrolls to the top, the buttons below it in reach.
 	static HeroBox Pick(HeroScene hero, int i)
 	{
-		Press(Box(hero, i));
+		var box = Box(hero, i);
+		Press(box);
 		Engine.Run(0.3f);
-		return Box(hero, i);
+		return box;
 	}
 
 	static tk2dButton Button(HeroBox box) { return box.GetComponent<tk2dButton>(); }
