@@ -107,7 +107,7 @@ public static class HomeScenes
 
 		var bottom = New<Bottom>("Bottom", root, 0f, -571f, -10f);
 		var home = Add<Home>(root, "_scene", scenes, "_sceneParent", parent, "_bottom", bottom, "_scrollAreas", new[] {
-			warehouse._scrollArea, hero._collection._scrollArea, patrol._scrollArea, shop._shopList.GetComponent<tk2dUIScrollableArea>() });
+			warehouse._scrollArea, hero._collection._scrollArea, patrol._scrollArea, New<tk2dUIScrollableArea>("ShopArea", shop) });
 		for (int i = 0; i < 5; i++)
 			Button(bottom._buttonSprite[i], home.gameObject, "ViewScene", i, 123f, 141f);
 		Off(bottom, "_noticeSprite");
@@ -233,6 +233,13 @@ public static class HomeScenes
 		Front(-40f, shop._heroBuyPopup, shop._goldBuyPopup, shop._rubyBuyPopup, shop._ticketBuyPopup, shop._packageBuyPopup, shop._heroChangePopup);
 		Front(-45f, shop._shopLevelUpPopup, shop._packageOpenPopup);
 		CancelAndAction(shop._heroBuyPopup, shop._goldBuyPopup, shop._rubyBuyPopup, shop._ticketBuyPopup, shop._packageBuyPopup, shop._heroChangePopup);
+		// Each list follows a vertical drag that starts over its region of the panel (screen heights), behind the boxes:
+		// the weapon rows below the draw button, the set rows below the deck, the patrol rows below the potion buttons,
+		// the shop column below the money counters, as far down as the ticket jump brings it (to the packages).
+		Scroll(warehouse._scrollArea, warehouse, warehouse._weaponBoxPrefab.transform.parent, 140f, 1080f);
+		Scroll(hero._collection._scrollArea, hero, hero._collection._heroSetPrefab.transform.parent, 140f, 740f);
+		Scroll(patrol._scrollArea, patrol, patrol._patrolBoxPrefab.transform.parent, 140f, 1040f);
+		Scroll(home._scrollAreas[3], shop, shop._shopList.transform, 140f, 1190f).ContentLength = 1030f;
 		foreach (var p in new BasePopup[] { shop._shopLevelUpPopup, shop._packageOpenPopup })
 			Get<Component>(p, "_buttonText").transform.parent = Get<GameObject>(p, "_buttonObj").transform;
 		var levelUp = shop._shopLevelUpPopup;
@@ -315,6 +322,16 @@ public static class HomeScenes
 			for (int k = 0; k < buttons.Length; k++)
 				Box(((Component)buttons.GetValue(k)).gameObject, 180f, 80f).transform.localPosition = new Vector3(100f, -250f - 100f * k, -1f);
 		}
+	}
+
+	// A list's scroll area on its panel: the list that it moves, and the region (screen heights) where a drag moves it.
+	static tk2dUIScrollableArea Scroll(tk2dUIScrollableArea area, Component panel, Transform list, float bottom, float top)
+	{
+		area.contentContainer = list.gameObject;
+		area.transform.parent = panel.transform;
+		area.transform.localPosition = new Vector3(0f, (bottom + top) / 2f - 640f, 60f);
+		Box(area.gameObject, 720f, top - bottom);
+		return area;
 	}
 
 	// Popups in front of their panel's rows and buttons, at z.

@@ -322,6 +322,25 @@ public class HomeJobTests
 		NoErrors();
 	}
 
+	// Issue 26: set row 3 lies below the screen until a drag between the rows brings it up; drags back stop at the top.
+	[Fact]
+	public void ADragBringsUpALowerSetRowWhoseHeroJoinsTheTeam()
+	{
+		var hero = Heroes(u => u.AddNewHero(9));
+		Transform list = hero._collection._heroSetPrefab.transform.parent;
+		Drag(P(360, 444), P(360, 1100));
+		Assert.Equal(656f, list.localPosition.y);
+
+		Press(Pick(hero, 9)._buttons[0]);
+		Press(Button(hero._deck._heroBox[0]));
+		Assert.Equal(new[] { 9, 1, 2 }, Saved()._equipedHero.Select(e => e.Get()));
+		Drag(P(360, 700), P(360, 0));
+		Assert.Equal(296f, list.localPosition.y);
+		Drag(P(360, 700), P(360, 0));
+		Assert.Equal(0f, list.localPosition.y);
+		NoErrors();
+	}
+
 	[Fact]
 	public void AHeroOnPatrolIsNotEquippedAndATapBehindEndsEquipMode()
 	{

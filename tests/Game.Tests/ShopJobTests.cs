@@ -354,6 +354,7 @@ public class ShopJobTests
 		ShopScene shop = Shop(ruby: 100, tickets: true);
 		Press(Boxes<PackageBox>()[0]);
 		Assert.Equal(Text(432, 1), shop._packageBuyPopup._contentsText[0].text);
+		Assert.Equal(Text(905), shop._packageBuyPopup._contentsText[3].text);
 		Assert.False(shop._packageBuyPopup._gradeUpObj.activeSelf);
 		Press(shop._packageBuyPopup._button);
 
