@@ -102,8 +102,8 @@ public class GachaPopup : BasePopup
         yield return new WaitForSeconds(_ballAnimation[0].GetClip("BallMoveCenter").length);
 
         // 5. light of capsuel and weapon animation
-        _lightAnimation.Play("Light");
         _lightAnimation.gameObject.SetActive(true);
+        _lightAnimation.Play("Light");
         _weaponAnimation.gameObject.SetActive(true);
         _weaponAnimation.Play();
         SfxAudio.I.Play(35);

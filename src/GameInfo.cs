@@ -361,7 +361,7 @@ public class GameInfo {
 		int sum = 0;
 		for(int i=0; i<rewardInfo.rewardProb.Count; i++) {
 			sum += rewardInfo.rewardProb[i];
-			if(sum >= rand) {
+			if(sum > rand) {
 				return i;
 			}
 		}

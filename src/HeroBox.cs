@@ -39,6 +39,8 @@ public class HeroBox : MonoBehaviour {
         if (info == null)
         {
             GetComponent<tk2dButton>().messageName = "OnInfo";
+            for (int i = 0; i < _buttons.Length; i++)
+                _buttons[i].gameObject.SetActive(false);
         }
         else
         {

@@ -236,8 +236,8 @@ public class HeroInfoPopup : BasePopup
                             upValueText.gameObject.SetActive(true);
                             if (type == ABILITY_TYPE.MOVE_SPEED || type == ABILITY_TYPE.ATTACK_SPEED)
                             {
-                                // The gain is truncated to an int, so gains under 1 show "+0".
-                                TextManager.I.SetText(upValueText, "+" + ((int)increaseValue).ToString());
+                                // Speeds are fractional, so the gain shows one decimal as the value does.
+                                TextManager.I.SetText(upValueText, "+" + increaseValue.ToString("N1"));
                             }
                             else
                             {

@@ -204,9 +204,10 @@ public class HeroRostrum : MonoBehaviour
 			return;
 		}
 
-		// At max skill level the medal hint is left as it was.
+		// At max skill level the medal hint is hidden.
 		if(info.skillLevel.Get() >= GameInfo.I._skillPriceInfo.Count)
 		{
+			transform.FindChild("MedalSprite").gameObject.SetActive(false);
 			return;
 		}
 

@@ -47,7 +47,7 @@ public class ImageString : MonoBehaviour
 		{			
 			// count moves forward only for characters that are drawn, so the sprite slots stay
 			// packed with no gaps.
-			if ( spriteArray[count] )
+			if ( nameArray[i] == " " || spriteArray[count] )
 			{
 				if( nameArray[i] == " " ) {
 					pos_x += _spaceWidth;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Reflection;
 
 public class MomoJson
@@ -42,6 +43,10 @@ public class MomoJson
                 // field holding 5 gets long 5 converted to int.
                 info.SetValue(o, Convert.ChangeType(value, info.FieldType));
             }
+            else if (value == null)
+            {
+                info.SetValue(o, null);
+            }
             else if (value.GetType() == typeof(object) || value.GetType() == typeof(Dictionary<string, object>))
             {
                 info.SetValue(o, Convert.ChangeType(ParseJSONObject(info.FieldType, value), info.FieldType));
@@ -65,8 +70,10 @@ public class MomoJson
     /// </summary>
     public static string Stringify(object obj)
     {
-        // A null object throws here, including a null field or list element reached through
-        // recursion.
+        if (obj == null)
+        {
+            return "null";
+        }
         Type type = obj.GetType();
         string result = string.Empty;
         if (type.IsPrimitive)
@@ -84,16 +91,12 @@ public class MomoJson
             }
             else
             {
-                // Uses the current culture's ToString, so a float such as 1.5 can come out as
-                // "1,5" under some locales.
-                result = obj.ToString();
+                result = Convert.ToString(obj, CultureInfo.InvariantCulture);
             }
         }
         else if (type == typeof(string))
         {
-            // Quotes and backslashes inside the string are not escaped, so such text yields
-            // invalid JSON.
-            result = '"' + obj.ToString() + '"';
+            result = '"' + obj.ToString().Replace("\\", "\\\\").Replace("\"", "\\\"").Replace("\n", "\\n").Replace("\r", "\\r").Replace("\t", "\\t") + '"';
         }
         else if (IsListType(type))
         {
@@ -166,10 +169,9 @@ public class MomoJson
     {
         if (d == null) return null;
         List<object> jsonList = (List<object>)d;
-        IList list = (IList)Activator.CreateInstance(type);
-        // Only generic lists work here; an array or non-generic IList has no generic argument and
-        // this index throws.
-        Type eleType = type.GetGenericArguments()[0];
+        // An array is filled through a List of its element type and copied at the end.
+        Type eleType = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
+        IList list = (IList)Activator.CreateInstance(type.IsArray ? typeof(List<>).MakeGenericType(eleType) : type);
         bool isValueType = IsValueType(eleType);
         if (isValueType)
         {
@@ -193,6 +195,12 @@ public class MomoJson
                 list.Add(ParseJSONObject(eleType, item));
             }
         }
+        if (type.IsArray)
+        {
+            Array array = Array.CreateInstance(eleType, list.Count);
+            list.CopyTo(array, 0);
+            return array;
+        }
         return list;
     }
     /// <summary>
@@ -207,11 +215,9 @@ public class MomoJson
         bool isValueType = IsValueType(typeof(T));
         if (isValueType)
         {
-            // Elements are cast directly to T with no conversion, so a List<int> fails on
-            // MiniJSON's long values.
-            foreach (T item in jsonList)
+            foreach (object item in jsonList)
             {
-                list.Add(item);
+                list.Add((T)Convert.ChangeType(item, typeof(T)));
             }
         }
         else

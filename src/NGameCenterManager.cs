@@ -3,12 +3,11 @@ using System.Runtime.InteropServices;
 
 public class NGameCenterManager : MonoBehaviour {
 
-#if UNITY_ANDROID
     #region android
     AndroidJavaClass AndroidProxyClass;
     AndroidJavaObject AndroidProxy;
     #endregion
-#else
+#if !UNITY_ANDROID
     #region ios
     [DllImport("__Internal")]
     static extern void initGameCenter(string objectName);

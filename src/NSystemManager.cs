@@ -1,13 +1,12 @@
 using UnityEngine;
 
 public class NSystemManager : MonoBehaviour {
-#if UNITY_ANDROID
     #region android
     AndroidJavaClass AndroidProxyClass;
     AndroidJavaObject AndroidProxy;
     #endregion
 
-#else
+#if !UNITY_ANDROID
     #region ios
   
     #endregion
@@ -46,6 +45,6 @@ public class NSystemManager : MonoBehaviour {
 
     public void SendMail(string address, string subject, string msg)
     {
-        Application.OpenURL("mailto:help@support.example?");
+        Application.OpenURL(address + "?subject=" + System.Uri.EscapeDataString(subject) + "&body=" + System.Uri.EscapeDataString(msg));
     }
 }

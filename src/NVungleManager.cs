@@ -15,14 +15,13 @@ public class NVungleManager : MonoBehaviour {
     bool _isSoundMute;
     bool _isShowAd;
 
-#if UNITY_ANDROID
     #region android
     AndroidJavaClass AndroidProxyClass;
     AndroidJavaObject AndroidProxy;
 
     #endregion
 
-#else
+#if !UNITY_ANDROID
     #region ios
   
     #endregion

@@ -31,7 +31,7 @@ public class O2Util
 		byte[] array = System.Convert.FromBase64String(p_data);
 		cryptoStream.Write(array, 0, array.Length);
 		cryptoStream.FlushFinalBlock();
-		return System.Text.Encoding.UTF8.GetString(memoryStream.GetBuffer());
+		return System.Text.Encoding.UTF8.GetString(memoryStream.ToArray());
 	}
 	/// <summary>
 	/// 서버에서 응답받은 byte 배열을 euc-kr string으로 인코딩하여 리턴

@@ -221,6 +221,11 @@ public class PatrolScene : BaseScene
 
         for (int i = 0; i < _patrolBoxList.Count; i++)
         {
+            // Boxes left hidden by a shorter list keep the state of the hero they showed last.
+            if (!_patrolBoxList[i].gameObject.activeSelf)
+            {
+                continue;
+            }
             if (_patrolBoxList[i].GetState() == PATROL_STATE.PATROL)
             {
                 patrol++;
@@ -641,6 +646,7 @@ public class PatrolScene : BaseScene
         }
 
         _patrolBoxList.Clear();
+        _curSelectIndex = -1;
         _potionPopup.Release();
     }
 }

@@ -79,13 +79,11 @@ public class CurveMove : CardMove
 
 
 		Vector3 center = (_startPos + _endPos) * 0.5f;			//(시작,끝) 가운데 
-		// This changes the stored start, so the start shifts another 10 units on every frame the
-		// card moves, and the curve drifts while it plays.
-		_startPos -= new Vector3(10, 0, 0) * _dir;				//시작 점 보정
+		Vector3 startPos = _startPos - new Vector3(10, 0, 0) * _dir;	//시작 점 보정
 		center -= _correction;									//시작과 끝이 이루는 각도 결정?
 
 
-		Vector3 startRelCenter = _startPos - center;
+		Vector3 startRelCenter = startPos - center;
 		Vector3 endRelCenter = _endPos - center;
 
 		// Slerp about a center pushed 1000 units sideways bends the path into an arc instead of a

@@ -35,7 +35,7 @@ public class ShopHeroBox : ProductBox
 
 		// Seed the shown second so the needle does not play on the first frame.
 		float time = GameInfo.I._heroShopInfo[_index].time.Get()-UserInfo.I.GetDateSecond(UserInfo.I._shopInfo[_index].refreshTime);
-		_curTime = (int)time;
+		_curTime = time < 0 ? 0 : (int)time;
 	}
 
 	void Update() 

@@ -120,8 +120,9 @@ public class SnowBall : MonoBehaviour
         if (col.gameObject.name.Contains("Villain"))
         {
             Unit unit = col.gameObject.GetComponent<Unit>();
-            // A villain touched twice is added twice and so damaged twice.
-            _targetList.Add(unit);
+            // A villain touched twice is listed once, so it is damaged once.
+            if (!_targetList.Contains(unit))
+                _targetList.Add(unit);
         }
     }
 }

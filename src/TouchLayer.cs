@@ -24,6 +24,7 @@ public class TouchLayer : MonoBehaviour
             way2[_curTargetIndex].SetActive(false);
         }
 
+        _curTargetIndex = -1;
         gameObject.SetActive(false);
     }
 

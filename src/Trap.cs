@@ -29,8 +29,9 @@ public class Trap : MonoBehaviour
         _range = GameInfo.I.GetSkillValue(SKILL_VALUE_TYPE.RANGE, index, level);
         _objectTime = GameInfo.I.GetSkillValue(SKILL_VALUE_TYPE.OBJECT_TIME, index, level);
         _stateTime = GameInfo.I.GetSkillValue(SKILL_VALUE_TYPE.STATE_TIME, index, level);
-        // Backdating by the refresh delay makes the first application happen on the first frame.
-        _refreshTime = _startTime = GameTimeMgr.I.time - _refreshDelay;
+        _startTime = GameTimeMgr.I.time;
+        // Backdating the refresh by its delay makes the first application happen on the first frame.
+        _refreshTime = _startTime - _refreshDelay;
         _stateType = (STATE_TYPE)GameInfo.I._skillInfo[index].stateType.Get();
     }
 

@@ -8,7 +8,7 @@ namespace MiniJSON
 {
 	public static class Json
 	{
-		// Reads the first JSON value; what follows it (O2Util.Decrypt leaves '\0's) is ignored. Bad JSON gives null.
+		// Reads the first JSON value; what follows it is ignored. Bad JSON gives null.
 		public static object Deserialize(string json)
 		{
 			if (json == null) return null;

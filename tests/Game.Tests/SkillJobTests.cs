@@ -89,6 +89,7 @@ public class SkillJobTests
 		Place(2, 0);
 		var robert = game._heroManager._hero[2];
 		var club = Object.FindObjectsOfType<Chiz>().First();
+		UserInfo.I.GetHeroInfo(ROBERT).skillLevel.Set(2);
 
 		Cast(game, 2);
 		Vector3 clubAt = club.transform.localPosition, robertAt = robert.transform.localPosition;
@@ -101,16 +102,22 @@ public class SkillJobTests
 		Assert.Equal(clubAt, club.transform.localPosition);
 		Assert.Empty(Object.FindObjectsOfType<Tower>());
 
-		// At the end of the 0.5 s clip: play on, the cut-in gone, a tower at Robert's place with half his health.
+		// At the end of the 0.5 s clip: play on, the cut-in gone, a tower at Robert's place with the skill's share of
+		// his health (50% and 5% a skill level, his level 0: 300 * 60%).
 		Engine.Run(0.3f);
 		Assert.False(GameSetting.I.isGamePause);
 		Assert.False(game._skillDirection.IsActive());
 		var tower = Assert.Single(Object.FindObjectsOfType<Tower>());
 		Assert.Equal(0, tower.GetValue(BASE_VALUE_TYPE.LINE));
-		Assert.Equal(150, tower.GetValue(BASE_VALUE_TYPE.MAX_HEALTH));
+		Assert.Equal(180, tower.GetValue(BASE_VALUE_TYPE.MAX_HEALTH));
 		Assert.Equal(robertAt.x, tower.transform.localPosition.x, 3);
 		Engine.Run(0.3f);
 		Assert.Equal(new Vector3(0f, 0f, -500f), Camera.main.transform.localPosition);
+
+		// A skill name whose letters fill the cut-in's sprites may end in a space.
+		var letters = game._skillDirection._imageString;
+		letters.SetValue(new string('a', letters.spriteArray.Length) + " ");
+		Assert.All(letters.spriteArray, l => Assert.True(l.gameObject.activeSelf && l.spriteName == letters._imageName + "a"));
 		NoErrors();
 	}
 

@@ -41,7 +41,7 @@ public class StageJobTests
 		return result;
 	}
 
-	static string SavedJson() { return O2Util.Decrypt("CHANGEME", File.ReadAllText(Path.Combine(TestGame.Folder, "UserInfo.txt"))).TrimEnd('\0'); }
+	static string SavedJson() { return O2Util.Decrypt("CHANGEME", File.ReadAllText(Path.Combine(TestGame.Folder, "UserInfo.txt"))); }
 
 	[Fact]
 	public void J33_GoShowsAnEnemyOfTheStageThenLoadsTheGameAfterThreeSeconds()
@@ -156,6 +156,21 @@ public class StageJobTests
 		Engine.Frame();
 		Assert.Equal("Home", Scene());
 		NoErrors();
+	}
+
+	// A field card's arc (CardManager.GetCard) is one path whatever the frame rate: a progress drawn twice is one place.
+	[Fact]
+	public void AFieldCardsArcDoesNotDriftFromFrameToFrame()
+	{
+		Engine.Reset();
+		var card = new GameObject("Card");
+		card.AddComponent<tk2dSprite>();
+		var move = new CurveMove(new Vector3(-200f, 300f, 0f), new Vector3(100f, 600f, 0f), Vector3.one, Vector3.one);
+
+		move.Move(card, 0.5f);
+		Vector3 half = card.transform.position;
+		move.Move(card, 0.5f);
+		Assert.Equal(half, card.transform.position);
 	}
 
 	[Fact]

@@ -370,7 +370,7 @@ public class StartupJobTests
 		Assert.Empty(Debug.Errors);
 		Assert.False(Object.FindObjectOfType<PopupManager>()._indicator.gameObject.activeSelf);
 		Assert.Equal(10, UserInfo.I._money[(int)MONEY_TYPE.RUBY].Get());
-		string[] cloud = O2Util.Decrypt("GAMEDATA", File.ReadAllText(Snapshot)).TrimEnd('\0').Split('|');
+		string[] cloud = O2Util.Decrypt("GAMEDATA", File.ReadAllText(Snapshot)).Split('|');
 		Assert.Equal(10, MomoJson.ParseJSONObject<UserInfo>(MiniJSON.Json.Deserialize(cloud[0]))._money[(int)MONEY_TYPE.RUBY].Get());
 		Assert.True(MomoJson.ParseJSONObject<TimeInfo>(MiniJSON.Json.Deserialize(cloud[1]))._playTime > 0f);
 		Assert.StartsWith("item: " + GameInfo.I._productInfo[0].id + ", Ruby10", Hits.Last());
