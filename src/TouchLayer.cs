@@ -19,12 +19,7 @@ public class TouchLayer : MonoBehaviour
 
     public void Hide()
     {
-        if (_curTargetIndex >= 0)
-        {
-            way2[_curTargetIndex].SetActive(false);
-        }
-
-        _curTargetIndex = -1;
+        HideTarget();
         gameObject.SetActive(false);
     }
 
