@@ -62,7 +62,7 @@ public abstract class AttackBehavior
         // missile.
         if (attackRange == 1f)
         {
-            SfxAudio.I.Play((int)SFX_TYPE.ATTACK_MAGIC);
+            SfxAudio.I.Play(SFX_TYPE.ATTACK_MAGIC);
 
             if (damageRange == 0)
             {
@@ -238,7 +238,7 @@ public abstract class AttackBehavior
 
     protected virtual void WeaponAttack()
     {
-        SfxAudio.I.Play((int)SFX_TYPE.ATTACK_ARROW);
+        SfxAudio.I.Play(SFX_TYPE.ATTACK_ARROW);
         EffectManager.I.SetMissile(_user.GetValue(UNIT_VALUE_TYPE.DAMAGE), _user, _target, _attackType);
     }
     

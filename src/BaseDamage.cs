@@ -126,7 +126,7 @@ public class BaseDamage : DamageBehavior
     protected void SetHpView()
     {
         // Health fraction for the gauge, e.g. 30 of 120 shows 0.25.
-        float rate = (float)_value.GetValue(BASE_VALUE_TYPE.HEALTH) / (float)_value.GetValue(BASE_VALUE_TYPE.MAX_HEALTH);
+        float rate = (float)_value.GetValue(BASE_VALUE_TYPE.HEALTH) / _value.GetValue(BASE_VALUE_TYPE.MAX_HEALTH);
         _view.SetHPGauge(rate);
     }
 }

@@ -192,7 +192,7 @@ public class HeroIcon : MonoBehaviour
             // to on.
             if (_skillButton.enabled || _isDie) return;
             _skillButton.enabled = true;
-            SfxAudio.I.Play((int)SFX_TYPE.REACTIVE);
+            SfxAudio.I.Play(SFX_TYPE.REACTIVE);
             _skillButtonSprite.SetSprite("btn_skill_on");
             _manaIconSprite.SetSprite("icon_mp_on");
             _gaugeEffect.SetActive(true);

@@ -215,7 +215,7 @@ public class HeroManager : MonoBehaviour
                     if( _heroMgrDelegate.CheckLine(lineIndex) == true)
                     {
                         _heroIcons[heroIndex].SetSelect();
-                        _hero[heroIndex].Init((int)lineIndex);
+                        _hero[heroIndex].Init(lineIndex);
                         SfxAudio.I.Play(SFX_TYPE.BATTLE_BATTLE_SELECT_CHIZI);
                         GameTutorial.I.Action();
                     }

@@ -55,7 +55,7 @@ public class InfiniteGame : MonoBehaviour, PREFAB, GateMgrDelegate, HeroMgrDeleg
         CityInfo cityInfo = GameInfo.I._cityInfo[_stage];
 
         TextManager.I.SetText(_stageText, "LEVEL " + (GameSetting.I.infiniteLevel.Get() + 1));
-        TextManager.I.SetText(_areaText, TextInfo.I.GetText((int)TEXT.AREA_TYPE + (int)cityInfo.areaType) + " " + TextInfo.I.GetText((int)TEXT.SKY_TYPE + (int)cityInfo.skyType));
+        TextManager.I.SetText(_areaText, TextInfo.I.GetText(TEXT.AREA_TYPE + (int)cityInfo.areaType) + " " + TextInfo.I.GetText(TEXT.SKY_TYPE + (int)cityInfo.skyType));
 
         _stageAnimation.gameObject.SetActive(true);
         _stageAnimation.Play();
@@ -75,7 +75,7 @@ public class InfiniteGame : MonoBehaviour, PREFAB, GateMgrDelegate, HeroMgrDeleg
         int rand = Random.Range(0, UserInfo.I._bestStage.Get()); 
         // Rerolls stage indices whose 1-based number is a multiple of STAGE_GATE.FIRST or BOSS2,
         // so those stages never come up here.
-        while ((rand + 1) % (int)STAGE_GATE.FIRST == 0 || (rand + 1) % (int)STAGE_GATE.BOSS2 == 0)
+        while ((rand + 1) % STAGE_GATE.FIRST == 0 || (rand + 1) % STAGE_GATE.BOSS2 == 0)
         {
             rand = Random.Range(0, UserInfo.I._bestStage.Get());
         }
@@ -126,7 +126,7 @@ public class InfiniteGame : MonoBehaviour, PREFAB, GateMgrDelegate, HeroMgrDeleg
 
     public void OnHeroStandBy()
     {
-        _msgText.View((int)TEXT.HERO_MOVE, null);
+        _msgText.View(TEXT.HERO_MOVE, null);
     }
 
     public bool CheckSkill(int index)
@@ -177,7 +177,7 @@ public class InfiniteGame : MonoBehaviour, PREFAB, GateMgrDelegate, HeroMgrDeleg
         CameraZoom.I.SetDefault();
 
         GameSetting.I.isGameOver = true;
-        _msgText.View((int)TEXT.MISSION_COMPLETE, ViewWinAni);
+        _msgText.View(TEXT.MISSION_COMPLETE, ViewWinAni);
     }   
 
     void ViewWinAni()
@@ -232,7 +232,7 @@ public class InfiniteGame : MonoBehaviour, PREFAB, GateMgrDelegate, HeroMgrDeleg
 
     public void OnHeroDie(int dieCount)
     {
-        if(dieCount == (int)INFINITE_GAME_RESULT.FULL_HERO_DEAD)
+        if(dieCount == INFINITE_GAME_RESULT.FULL_HERO_DEAD)
         {
             return;
         }
@@ -292,7 +292,7 @@ public class InfiniteGame : MonoBehaviour, PREFAB, GateMgrDelegate, HeroMgrDeleg
 
     void OnNextGame(int index)
     {
-        SfxAudio.I.Play((int)SFX_TYPE.OK_CANCEL);
+        SfxAudio.I.Play(SFX_TYPE.OK_CANCEL);
         CITY_TYPE cityType = GameInfo.I._cityInfo[UserInfo.I._bestStage.Get()].cityType;
 
         // Fresh-start cost grows with level: at level index 4 with a rate of 100 it is 500 gold.
@@ -300,7 +300,7 @@ public class InfiniteGame : MonoBehaviour, PREFAB, GateMgrDelegate, HeroMgrDeleg
 
         if (index == 1 && !UserInfo.I.CheckMoney(gold, MONEY_TYPE.GOLD))
         {
-            ToastManager.I.ViewToast(string.Format(TextInfo.I.GetText((int)TEXT.CHECK_CURRENCY), TextInfo.I.GetText((int)TEXT.GOLD)),
+            ToastManager.I.ViewToast(string.Format(TextInfo.I.GetText(TEXT.CHECK_CURRENCY), TextInfo.I.GetText(TEXT.GOLD)),
                                      new Vector3(0, 0, -50), 1);
             return;
         }
@@ -344,7 +344,7 @@ public class InfiniteGame : MonoBehaviour, PREFAB, GateMgrDelegate, HeroMgrDeleg
 
     void OnRetry()
     {
-        SfxAudio.I.Play((int)SFX_TYPE.OK_CANCEL);
+        SfxAudio.I.Play(SFX_TYPE.OK_CANCEL);
         CITY_TYPE cityType = GameInfo.I._cityInfo[UserInfo.I._bestStage.Get()].cityType;
 
         // Retrying costs three times the fresh-start price for the same level.
@@ -352,7 +352,7 @@ public class InfiniteGame : MonoBehaviour, PREFAB, GateMgrDelegate, HeroMgrDeleg
 
         if (!UserInfo.I.CheckMoney(gold, MONEY_TYPE.GOLD))
         {
-            ToastManager.I.ViewToast(string.Format(TextInfo.I.GetText((int)TEXT.CHECK_CURRENCY), TextInfo.I.GetText((int)TEXT.GOLD)),
+            ToastManager.I.ViewToast(string.Format(TextInfo.I.GetText(TEXT.CHECK_CURRENCY), TextInfo.I.GetText(TEXT.GOLD)),
                                      new Vector3(0, 0, -50), 1);
             return;
         }
@@ -393,7 +393,7 @@ public class InfiniteGame : MonoBehaviour, PREFAB, GateMgrDelegate, HeroMgrDeleg
         Release();
         DeleteInfiniteInfo();
 
-        SfxAudio.I.Play((int)SFX_TYPE.OK_CANCEL);
+        SfxAudio.I.Play(SFX_TYPE.OK_CANCEL);
         PopupManager.I.Clear();
         SceneManager.LoadScene("Home");
     }
@@ -405,7 +405,7 @@ public class InfiniteGame : MonoBehaviour, PREFAB, GateMgrDelegate, HeroMgrDeleg
             return;
         }
 
-        SfxAudio.I.Play((int)SFX_TYPE.POPUP);
+        SfxAudio.I.Play(SFX_TYPE.POPUP);
 
         Pause();
         _pausePopup.SetInfo(PausePopupClose);
@@ -413,7 +413,7 @@ public class InfiniteGame : MonoBehaviour, PREFAB, GateMgrDelegate, HeroMgrDeleg
 
     void PausePopupClose()
     {
-        SfxAudio.I.Play((int)SFX_TYPE.CLOSE);
+        SfxAudio.I.Play(SFX_TYPE.CLOSE);
         Resume();
     }
 

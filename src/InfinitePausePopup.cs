@@ -14,10 +14,10 @@ public class InfinitePausePopup : BasePopup
     {
         base.SetInfo(OnPopupClose);
 
-        TextManager.I.SetText(_titleText, (int)TEXT.SUREN);
+        TextManager.I.SetText(_titleText, TEXT.SUREN);
         
-        TextManager.I.SetText(_rubyText[0], (int)TEXT.ALLGET_RUBY);
-        TextManager.I.SetText(_rubyText[1], (int)TEXT.NEXTGET_RUBY);
+        TextManager.I.SetText(_rubyText[0], TEXT.ALLGET_RUBY);
+        TextManager.I.SetText(_rubyText[1], TEXT.NEXTGET_RUBY);
 
         int ruby = GameInfo.I.GetInfiniteRubyRate(GameInfo.I._cityInfo[UserInfo.I._bestStage.Get()].cityType);
 
@@ -30,10 +30,10 @@ public class InfinitePausePopup : BasePopup
         TextManager.I.SetText(_rubyNumText[1], awardRuby2.ToString());
         TextManager.I.SetText(_rubyNumText[2], awardRuby3.ToString());
 
-        TextManager.I.SetText(_msgText[0], (int)TEXT.GIVEUP_MSG);
-        TextManager.I.SetText(_msgText[1], (int)TEXT.NEXT_MSG);
+        TextManager.I.SetText(_msgText[0], TEXT.GIVEUP_MSG);
+        TextManager.I.SetText(_msgText[1], TEXT.NEXT_MSG);
 
-        TextManager.I.SetText(_buttonText[0], (int)TEXT.GIVE_UP);
-        TextManager.I.SetText(_buttonText[1], (int)TEXT.NEXT);
+        TextManager.I.SetText(_buttonText[0], TEXT.GIVE_UP);
+        TextManager.I.SetText(_buttonText[1], TEXT.NEXT);
     }
 }

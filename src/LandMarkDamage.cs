@@ -21,7 +21,7 @@ public class LandMarkDamage : BaseDamage
             return;
 
         base.Damage(damage, attribute, attacker, attackType);
-        float curHp = (float)_value.GetValue(BASE_VALUE_TYPE.HEALTH) / (float)_value.GetValue(BASE_VALUE_TYPE.MAX_HEALTH);
+        float curHp = (float)_value.GetValue(BASE_VALUE_TYPE.HEALTH) / _value.GetValue(BASE_VALUE_TYPE.MAX_HEALTH);
 
 
         if (step < hpSteps.Length)

@@ -17,7 +17,7 @@ public class LandMarkView : ViewController
         _hitAni = transform.FindChild("HitAnimation").GetComponent<Animation>();
         _warningAni = transform.FindChild("Warning").GetComponent<Animation>();
         // Assumes MAX_HEALTH is not zero; the gauge starts at health divided by max health.
-        float per = (float)_value.GetValue(BASE_VALUE_TYPE.HEALTH) / (float)_value.GetValue(BASE_VALUE_TYPE.MAX_HEALTH);
+        float per = (float)_value.GetValue(BASE_VALUE_TYPE.HEALTH) / _value.GetValue(BASE_VALUE_TYPE.MAX_HEALTH);
         SetHPGauge(per);
     }
     public override void PlayAnimation(MOTION_TYPE motion, DelegateHandler OnEnd = null)

@@ -243,7 +243,7 @@ public class BaseMissile : MonoBehaviour
         {
             if (CheckTarget() == false && CheckUser() == false)
             {
-                SfxAudio.I.Play((int)SFX_TYPE.HIT);
+                SfxAudio.I.Play(SFX_TYPE.HIT);
                 // A range of zero means a single-target hit; otherwise everything in range takes
                 // the damage.
                 if (_range == 0)
@@ -306,7 +306,7 @@ public class Missile : BaseMissile
         {
             _missileMove = new NormalMove();
         }
-        transform.position = ((Base)_user).transform.position;
+        transform.position = _user.transform.position;
 
         if (objType == OBJECT_TYPE.LANDMARK)
         {

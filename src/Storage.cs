@@ -30,7 +30,7 @@ public class Storage<T> where T : Component
 
     T Generate()
     {
-        GameObject go = (GameObject)GameObject.Instantiate(_prefab);
+        GameObject go = GameObject.Instantiate(_prefab);
         go.transform.parent = _prefab.transform.parent;
         T com = go.GetComponent<T>();
         if (_OnInit != null)
