@@ -61,7 +61,6 @@ public class ADamageByCountAttack : BuildingAttack
             targetList[i].PerformDamage(damage, attribute, _user, _attackType);
 
         targetList.Clear();
-        targetList = null;
     }
 
     protected override void WeaponAttack()

@@ -233,7 +233,6 @@ public abstract class AttackBehavior
         }
 
         targetList.Clear();
-        targetList = null;
     }
 
     protected virtual void WeaponAttack()

@@ -27,7 +27,7 @@ public class BaseDamage : DamageBehavior
         if (attacker != null && attacker.CheckState(STATE_TYPE.VAMPIRE))
         {
             State vampire = attacker.GetState(STATE_TYPE.VAMPIRE);
-            float healValue = 0;
+            float healValue;
             if(attacker.GetValue(UNIT_VALUE_TYPE.ATTACK_RANGE) == 1)
                 healValue = (resultDamage * vampire._value / 100f);
             else
@@ -49,7 +49,6 @@ public class BaseDamage : DamageBehavior
                     targetList[i].PerformDamage(trapDamage, 2, null, ATTACK_TYPE.SKILL);
 
             targetList.Clear();
-            targetList = null;
         }
         _view.ViewEffect("attack_effect_" + ((ATTRIBUTE_TYPE)attribute).ToString().ToLower());
         SetDamage(resultDamage);

@@ -30,7 +30,6 @@ public class DamageByPointAttack : VillainAttack
             targetList[i].PerformDamage(damage, attribute, _user, _attackType);
 
         targetList.Clear();
-        targetList = null;
     }
 
     protected override void WeaponAttack()

@@ -31,7 +31,7 @@ public class DamageText : MonoBehaviour
         // overrides it.
         _imageString._imageName = atType.ToString().ToLower() + "_";
 
-        string damageStr = "";
+        string damageStr;
         if (type == DAMAGE_TYPE.NORMAL)
         {
             _imageString._scale = 1.5f;

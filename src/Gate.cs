@@ -92,8 +92,7 @@ public class Gate : Base
     /// </summary>
     public void GenerateChiz()
     {
-        int index = 0;
-        index = _genInfo.pattern[_genIndex];
+        int index = _genInfo.pattern[_genIndex];
         _delay = _genInfo.delay[_genIndex];
         _genIndex++;
         if (_genIndex == _genInfo.pattern.Count)

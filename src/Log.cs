@@ -94,6 +94,5 @@ public class Log : Unit
         }
 
         targetList.Clear();
-        targetList = null;
     }
 }

@@ -194,7 +194,6 @@ public class BaseMissile : MonoBehaviour
         }
 
         targets.Clear();
-        targets = null;
     }
 
     protected virtual void SetTarget()
@@ -273,7 +272,7 @@ public class Missile : BaseMissile
 
         if(objType == OBJECT_TYPE.LANDMARK)
         {
-            float dir = 1;
+            float dir;
             // Bend direction depends on the target's quadrant relative to the landmark point (0,
             // 67), so the arc curves away on each side.
             if(target.transform.position.x > 0)

@@ -36,7 +36,6 @@ public class OnlySkillDamage : BaseDamage
                     targetList[i].PerformDamage(trapDamage, 2, null, ATTACK_TYPE.SKILL);
 
             targetList.Clear();
-            targetList = null;
         }
 
         // The trap spread above happens even for normal attacks that are then dropped here.

@@ -113,6 +113,5 @@ public class Poison : MonoBehaviour
         }
 
         targetList.Clear();
-        targetList = null;
     }
 }

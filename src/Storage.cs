@@ -91,7 +91,6 @@ public class Storage<T> where T : Component
         }
 
         removeList.Clear();
-        removeList = null;
     }
 
     //사용중인 컴포넌트 수

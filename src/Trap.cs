@@ -70,6 +70,5 @@ public class Trap : MonoBehaviour
 		}
 		
 		targetList.Clear();
-		targetList = null;
 	}
 }

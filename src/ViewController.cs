@@ -207,7 +207,7 @@ public class ViewController : MonoBehaviour
   {
     OBJECT_TYPE objType = (OBJECT_TYPE)_value.GetValue(BASE_VALUE_TYPE.OBJECT_TYPE);
 
-    float width = 0;
+    float width;
 
     // Landmarks scatter effects over a wider area.
     if (objType == OBJECT_TYPE.LANDMARK)
