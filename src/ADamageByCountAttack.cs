@@ -19,7 +19,7 @@ public class ADamageByCountAttack : BuildingAttack
 
         if (range == 1)
         {
-            SfxAudio.I.Play(8);
+            SfxAudio.I.Play(SFX_TYPE.ATTACK_MAGIC);
             if (damageRange == 0)
                 SingleAttack();
             else
@@ -65,7 +65,7 @@ public class ADamageByCountAttack : BuildingAttack
 
     protected override void WeaponAttack()
     {
-        SfxAudio.I.Play(7);
+        SfxAudio.I.Play(SFX_TYPE.ATTACK_ARROW);
         float baseDamage = _user.GetValue(UNIT_VALUE_TYPE.DAMAGE);
         float damage = baseDamage + baseDamage * _user.GetValue(UNIT_VALUE_TYPE.ABILITY) / 100.0f * (attackCount);
 

@@ -18,7 +18,7 @@ public class ASpeedByCountAttack : VillainAttack
 
         if (range == 1)
         {
-            SfxAudio.I.Play(8);
+            SfxAudio.I.Play(SFX_TYPE.ATTACK_MAGIC);
             if (damageRange == 0)
                 SingleAttack();
             else

@@ -34,7 +34,7 @@ public class DamageByPointAttack : VillainAttack
 
     protected override void WeaponAttack()
     {
-        SfxAudio.I.Play(7);
+        SfxAudio.I.Play(SFX_TYPE.ATTACK_ARROW);
         float baseDamage = _user.GetValue(UNIT_VALUE_TYPE.DAMAGE);
         float damage = baseDamage + baseDamage * _user.GetValue(UNIT_VALUE_TYPE.ABILITY) / 100.0f * (_user.GetCurPoint() - 1);
 

@@ -78,7 +78,7 @@ public class InfiniteLoseResult : BasePopup
 
 		yield return new WaitForSeconds(_iconAnimation.clip.length);
 
-		SfxAudio.I.Play(18);
+		SfxAudio.I.Play(SFX_TYPE.SFX_COUNT_EFFECT);
 
 		_rubyNumText.color = Color.red;
 		// The counter runs downward and has no number format string, unlike the other counters.
@@ -198,7 +198,7 @@ public class InfiniteRewardPopup : BasePopup
 
 		_lightAnimation.gameObject.SetActive(true);
 		_lightAnimation.Play("Light");
-		SfxAudio.I.Play(35);
+		SfxAudio.I.Play(SFX_TYPE.EFFECT_LEVEL_UP_LIGHT);
 
 		// The looping rotation starts after a tenth of the light clip, not when it ends.
 		yield return new WaitForSeconds(_lightAnimation.clip.length * 0.1f);
@@ -207,14 +207,14 @@ public class InfiniteRewardPopup : BasePopup
 		_rubyNumText.gameObject.SetActive(true);
 		_titleAnimation.gameObject.SetActive(true);
 		_titleAnimation.Play();
-		SfxAudio.I.Play(37);
+		SfxAudio.I.Play(SFX_TYPE.EFFECT_LEVEL_UP_SUCCESS);
 
 		TextManager.I.AddTextCallback(_rubyNumText, 0, _ruby, 0.5f, OnRubyEnd, TextInfo.I.GetText(906));
 	}
 
 	void OnRubyEnd()
 	{
-		SfxAudio.I.Play(34);
+		SfxAudio.I.Play(SFX_TYPE.EFFECT_HERO_SKILL_UP);
 		StartCoroutine(ViewStage());
 	}
 

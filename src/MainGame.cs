@@ -324,7 +324,7 @@ public class MainGame : MonoBehaviour, PREFAB, GateMgrDelegate, HeroMgrDelegate
         // Pools and singletons are released before the scene changes so no pooled objects carry
         // into Home.
         Release();
-        SfxAudio.I.Play(0);
+        SfxAudio.I.Play(SFX_TYPE.OK_CANCEL);
         PopupManager.I.Clear();
         SceneManager.LoadScene("Home");
     }
@@ -333,14 +333,14 @@ public class MainGame : MonoBehaviour, PREFAB, GateMgrDelegate, HeroMgrDelegate
     {
         if (GameSetting.I.isGameOver) return;
 
-        SfxAudio.I.Play(2);
+        SfxAudio.I.Play(SFX_TYPE.POPUP);
         Pause();
         _pausePopup.SetInfo(PausePopupClose);
     }
 
     private void PausePopupClose()
     {        
-        SfxAudio.I.Play(3);
+        SfxAudio.I.Play(SFX_TYPE.CLOSE);
         Resume();
     }
 

@@ -250,7 +250,7 @@ public class ResultPopup : BasePopup
 		}
 		else
 		{
-			SfxAudio.I.Play(18);
+			SfxAudio.I.Play(SFX_TYPE.SFX_COUNT_EFFECT);
 			TextManager.I.AddTextCallback(_goldValueText, 0, _curGold, 0.5f, ValueSetEnd, TextInfo.I.GetText(906));
 		}
 
@@ -301,7 +301,7 @@ public class ResultPopup : BasePopup
 		}
 		else
 		{
-			SfxAudio.I.Play(18);
+			SfxAudio.I.Play(SFX_TYPE.SFX_COUNT_EFFECT);
 			TextManager.I.AddTextCallback(_teamPointValueText, 0, _teamPoint, 0.5f, null, TextInfo.I.GetText(906));
 			// The gold counter shows only the base gold; the time bonus and perfect doubling are
 			// added later, in Update and PerfectDirection.
@@ -318,7 +318,7 @@ public class ResultPopup : BasePopup
 		// 보스 스테이지는 시간 보상 없음
 		if (_remainTime != 0 && !_isBoss)
 		{
-			SfxAudio.I.Play(18);
+			SfxAudio.I.Play(SFX_TYPE.SFX_COUNT_EFFECT);
 			// A nonzero start time switches on the per-frame time-bonus animation in Update.
 			_timeGoldViewTime = Time.time;
 		}
@@ -394,7 +394,7 @@ public class ResultPopup : BasePopup
 			_goldValueText.color = new Color(148 / 255.0f, 1, 29 / 255.0f, 255 / 255.0f);
 			// Counts up from the undoubled total, so the perfect bonus reads as added on top.
 			TextManager.I.AddTextCallback(_goldValueText, _curGold + _timeGold, _playGold, 0.5f, AllEnd, TextInfo.I.GetText(906));
-			SfxAudio.I.Play(18);
+			SfxAudio.I.Play(SFX_TYPE.SFX_COUNT_EFFECT);
 		}	
 
 	}
