@@ -172,7 +172,7 @@ public class InfiniteRewardPopup : BasePopup
 		TextManager.I.SetText(_stageText, 80);
 		TextManager.I.SetText(_msgText, 81);
 		TextManager.I.SetText(_stageNumText, string.Format(TextInfo.I.GetText(205), GameSetting.I.infiniteLevel.Get() + 1));
-		TextManager.I.SetText(_buttonText, 127);
+		TextManager.I.SetText(_buttonText, TEXT.RESULT_OK);
 
 		//루비 계산
 		CITY_TYPE cityType = GameInfo.I._cityInfo[UserInfo.I._bestStage.Get()].cityType;

@@ -81,7 +81,7 @@ public class MainGame : MonoBehaviour, PREFAB, GateMgrDelegate, HeroMgrDelegate
 			TextManager.I.SetText(_stageText, "STAGE " + (_stage + 1));
 
 			// Area and sky names come from text ids offset by their enum values.
-			TextManager.I.SetText(_areaText, TextInfo.I.GetText(701 + (int)info.areaType) + " " + TextInfo.I.GetText(202 + (int)info.skyType));
+			TextManager.I.SetText(_areaText, TextInfo.I.GetText(TEXT.AREA_TYPE + (int)info.areaType) + " " + TextInfo.I.GetText(TEXT.SKY_TYPE + (int)info.skyType));
 
             // Every fifth stage gets an icon; multiples of ten show the boss icon, the rest the
             // crazy icon.
@@ -191,7 +191,7 @@ public class MainGame : MonoBehaviour, PREFAB, GateMgrDelegate, HeroMgrDelegate
 
     public void OnHeroStandBy()
     {
-        _msgText.View(943, null);
+        _msgText.View(TEXT.HERO_MOVE, null);
     }
 
     public bool CheckSkill(int index)
@@ -234,7 +234,7 @@ public class MainGame : MonoBehaviour, PREFAB, GateMgrDelegate, HeroMgrDelegate
         // Setting this first stops Update and the gates, so a time clear and a lane clear cannot
         // both fire.
         GameSetting.I.isGameOver = true;
-        _msgText.View(942, GameClear);
+        _msgText.View(TEXT.MISSION_COMPLETE, GameClear);
     }
 
     private void GameClear()

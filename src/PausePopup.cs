@@ -14,6 +14,6 @@ public class PausePopup : BasePopup
         base.SetInfo(OnPopupClose);
         TextManager.I.SetText(_titleText, 908);
         TextManager.I.SetText(_mainButtonText, 907);
-        TextManager.I.SetText(_cancelButtonText, 320);
+        TextManager.I.SetText(_cancelButtonText, TEXT.CANCEL);
     }
 }

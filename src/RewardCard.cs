@@ -218,7 +218,7 @@ public class RewardCard : MonoBehaviour
 		{
 			// Hero names are stored at consecutive text ids, one per hero index starting from
 			// 1001.
-			TextManager.I.SetText(_nameText, 1001 + index);
+			TextManager.I.SetText(_nameText, TEXT.HERO_NAME_1001 + index);
 			_heroRostrum.gameObject.SetActive(true);
 			_heroRostrum.SetInfo(index);
 		}
@@ -256,7 +256,7 @@ public class RewardCard : MonoBehaviour
 		switch (rewardType)
 		{
 			case REWARD_TYPE.GOLD:
-				return 903;
+				return TEXT.GOLD;
 			case REWARD_TYPE.POTION:
 				return 904;
 			case REWARD_TYPE.RUBY:
