@@ -36,8 +36,8 @@ public class BaseValue : ValueController
     {
       var ability = GameInfo.I.GetBaseAbility(_objType, _objectIndex, _level, ABILITY_TYPE.HEALTH);
       float addAbility;
-      // Chiz index 9 gets no extra health bonus.
-      if (objType == OBJECT_TYPE.CHIZ && _objectIndex == 9)
+      // The saber chiz gets no extra health bonus.
+      if (objType == OBJECT_TYPE.CHIZ && _objectIndex == (int)CHIZ_TYPE.SABERCHIZ)
       {
         addAbility = 0;
       }
@@ -49,9 +49,8 @@ public class BaseValue : ValueController
       }
       _maxHealth = _health = ability + addAbility;
 
-      // _objType == 0 is compared by raw enum value; the health buff is a percentage applied after
-      // the bonus.
-      if(GameSetting.I.isBuff && _objType == 0) 
+      // The health buff for heroes is a percentage applied after the bonus.
+      if(GameSetting.I.isBuff && _objType == OBJECT_TYPE.HERO) 
         _maxHealth = _health = _health + _health * GameInfo.I.GetBuffValue(0) / 100f;
     }
     _name = baseInfo.name.Get();

@@ -53,8 +53,8 @@ public class CardManager : MonoBehaviour {
         card.SetCardType(GameInfo.I.GetCardType());
         card.SetInfo(startPos, topPos[_cardList.Count], new Vector3(0.34f, 0.34f, 1f), new Vector3(0.34f, 0.34f, 1f), CARD_MOVE_TYPE.CURVE, 1.0f, 0.5f);
 
-        // Card type 0 plays the coin sound, any other the jewel sound.
-        SfxAudio.I.Play( (int)card.GetCardType() == 0 ? SFX_TYPE.CARD_COIN : SFX_TYPE.CARD_JEWEL);
+        // A basic card plays the coin sound, any other the jewel sound.
+        SfxAudio.I.Play( card.GetCardType() == CARD_TYPE.CARD_BASIC ? SFX_TYPE.CARD_COIN : SFX_TYPE.CARD_JEWEL);
         _cardList.Add(card);
     }
 

@@ -39,7 +39,7 @@ public class InfiniteWinResult : BasePopup
         TextManager.I.SetText(_buttonText[1], 71);
         TextManager.I.SetText(_buttonText[2], 72);
         TextManager.I.SetText(_goldText, 83);
-        TextManager.I.SetText(_goldNumText, GameSetting.I.GetCommaNum(UserInfo.I._money[0].Get()));
+        TextManager.I.SetText(_goldNumText, GameSetting.I.GetCommaNum(UserInfo.I._money[(int)MONEY_TYPE.GOLD].Get()));
 
         var cityType = GameInfo.I._cityInfo[UserInfo.I._bestStage.Get()].cityType;
         int rubyRate = GameInfo.I.GetInfiniteRubyRate(cityType);

@@ -29,11 +29,11 @@ public class OnlySkillDamage : BaseDamage
 
             List<Base> targetList = new List<Base>();
             TargetManager.I.AddTargetInRange(targetList, "Villain", _view.transform.position, 50, _value.GetValue(BASE_VALUE_TYPE.LINE));
-            float value = GameInfo.I.GetSkillValue(SKILL_VALUE_TYPE.ABILITY, 6, UserInfo.I.GetHeroInfo(6).skillLevel.Get());
+            float value = GameInfo.I.GetSkillValue(SKILL_VALUE_TYPE.ABILITY, (int)HERO_TYPE.BOUNTYHUNTER, UserInfo.I.GetHeroInfo((int)HERO_TYPE.BOUNTYHUNTER).skillLevel.Get());
             float trapDamage = resultDamage * value / 100;
             for (int i = 0; i < targetList.Count; i++)
                 if (targetList[i].CheckState(STATE_TYPE.TRAP))
-                    targetList[i].PerformDamage(trapDamage, 2, null, ATTACK_TYPE.SKILL);
+                    targetList[i].PerformDamage(trapDamage, (int)ATTRIBUTE_TYPE.ELECTRIC, null, ATTACK_TYPE.SKILL);
 
             targetList.Clear();
         }
@@ -45,8 +45,8 @@ public class OnlySkillDamage : BaseDamage
 
         //히어로 킬러 추가로 리타겟팅
         Base target = _unit.GetTarget();
-        if (attacker != null && attacker.GetValue(BASE_VALUE_TYPE.OBJECT_TYPE) != 3)
-            if (target == null || target.GetValue(BASE_VALUE_TYPE.OBJECT_TYPE) == 3)
+        if (attacker != null && attacker.GetValue(BASE_VALUE_TYPE.OBJECT_TYPE) != (int)OBJECT_TYPE.LANDMARK)
+            if (target == null || target.GetValue(BASE_VALUE_TYPE.OBJECT_TYPE) == (int)OBJECT_TYPE.LANDMARK)
                 _unit.SetTarget(attacker);
     }
 

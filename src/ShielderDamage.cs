@@ -24,8 +24,8 @@ public class ShielderDamage : BaseDamage
         SetDamage(1);
 
         Base target = _unit.GetTarget();
-        if (attacker != null && attacker.GetValue(BASE_VALUE_TYPE.OBJECT_TYPE) != 3)
-            if (target == null || target.GetValue(BASE_VALUE_TYPE.OBJECT_TYPE) == 3)
+        if (attacker != null && attacker.GetValue(BASE_VALUE_TYPE.OBJECT_TYPE) != (int)OBJECT_TYPE.LANDMARK)
+            if (target == null || target.GetValue(BASE_VALUE_TYPE.OBJECT_TYPE) == (int)OBJECT_TYPE.LANDMARK)
                 _unit.SetTarget(attacker);
     }
 

@@ -19,7 +19,7 @@ public class UnitValue : BaseValue
   {
     float damage = GameInfo.I.GetBaseAbility(_objType, _objectIndex, _level, ABILITY_TYPE.DAMAGE);
     _damage = damage + damage * GameInfo.I.GetAddAbility(_objType, _objectIndex, ABILITY_TYPE.DAMAGE) / 100;
-    if(GameSetting.I.isBuff && _objType == 0) _damage = _damage + _damage * GameInfo.I.GetBuffValue(1) / 100f;
+    if(GameSetting.I.isBuff && _objType == OBJECT_TYPE.HERO) _damage = _damage + _damage * GameInfo.I.GetBuffValue(1) / 100f;
     _moveSpeed = unitInfo.moveSpeed.Get();
     // Reciprocal: a rate of 2 becomes 0.5 seconds per attack. A zero rate gives infinity.
     _attackSpeed = 1 / unitInfo.attackSpeed.Get();

@@ -19,8 +19,8 @@ public class VillainDamage : BaseDamage
 
         //히어로 킬러 추가로 리타겟팅
         Base target = _unit.GetTarget();
-        if (attacker != null && attacker.GetValue(BASE_VALUE_TYPE.OBJECT_TYPE) != 3)
-            if (target == null || target.GetValue(BASE_VALUE_TYPE.OBJECT_TYPE) == 3)
+        if (attacker != null && attacker.GetValue(BASE_VALUE_TYPE.OBJECT_TYPE) != (int)OBJECT_TYPE.LANDMARK)
+            if (target == null || target.GetValue(BASE_VALUE_TYPE.OBJECT_TYPE) == (int)OBJECT_TYPE.LANDMARK)
                 _unit.SetTarget(attacker);
     }
 
