@@ -23,7 +23,7 @@ public class Gold : MonoBehaviour
     private enum GOLD_STATE { NONE = -1, DOWN, WAIT, UP }
     private GOLD_STATE _goldState;
 
-    private float _x;
+    private float _xSpeed;
     private float _accel;
     private float _speed;
     private float _height;
@@ -46,7 +46,7 @@ public class Gold : MonoBehaviour
         _speed = 10f + _height;
         _accel = -1f;
         // Horizontal step per frame is 0.0 to 1.9, in a random direction.
-        _x = UnityEngine.Random.Range(0, 20) / 10f;
+        _xSpeed = UnityEngine.Random.Range(0, 20) / 10f;
     }
     private void Update ()
     {
@@ -75,12 +75,12 @@ public class Gold : MonoBehaviour
         if (_goldState != GOLD_STATE.DOWN)
             return;
 
-        Vector3 s = transform.position;
+        Vector3 pos = transform.position;
         // Movement advances per frame rather than per second, so the arc depends on frame rate.
-        s.x += _dir * _x;
-        s.y += _speed;
+        pos.x += _dir * _xSpeed;
+        pos.y += _speed;
         _speed += _accel;
-        transform.position = s;
+        transform.position = pos;
 
         if (transform.position.y <= _startPos.y - _height * 2f)
         {

@@ -37,8 +37,8 @@ public class ImageNumber : MonoBehaviour
 		
 		while(true)
 		{
-			int num = v % 10;
-			string name = imageName+num;
+			int digit = v % 10;
+			string name = imageName+digit;
 			numberArray.Insert(0,name);
 				
 			v /= 10;

@@ -43,14 +43,14 @@ public class InfiniteWinResult : BasePopup
 
         var cityType = GameInfo.I._cityInfo[UserInfo.I._bestStage.Get()].cityType;
         int rubyRate = GameInfo.I.GetInfiniteRubyRate(cityType);
-        int num = GameSetting.I.infiniteLevel.Get();
+        int level = GameSetting.I.infiniteLevel.Get();
         // Rewards grow linearly with the level; with rate 10 at level 4 this gives 40, 50 and 60.
-        prevRuby = num * rubyRate;
-        curRuby = (num + 1) * rubyRate;
-        nextRuby = (num + 2) * rubyRate;
+        prevRuby = level * rubyRate;
+        curRuby = (level + 1) * rubyRate;
+        nextRuby = (level + 2) * rubyRate;
 
         // The recovery price also grows with the level: level 4 at rate 30 costs 150 gold.
-        int cost = (num + 1) * GameInfo.I.GetInfiniteRecoveryRate(cityType);
+        int cost = (level + 1) * GameInfo.I.GetInfiniteRecoveryRate(cityType);
         TextManager.I.SetText(_priceText, cost.ToString());
         if (UserInfo.I.CheckMoney(cost, MONEY_TYPE.GOLD))
         {

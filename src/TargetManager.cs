@@ -42,9 +42,9 @@ public class TargetManager
         for (int i = 0; i < baseList.Length; i++) {
             var l = baseList.Length - 1 - i;
             if (baseList[l].GetValue(BASE_VALUE_TYPE.OBJECT_TYPE) == (int)objType && baseList[l].GetValue(BASE_VALUE_TYPE.HEALTH) != 0) {
-                var l_ = baseList[l].GetValue(BASE_VALUE_TYPE.LINE);
+                var unitLine = baseList[l].GetValue(BASE_VALUE_TYPE.LINE);
                 // A negative LINE value means the unit counts as being in every lane.
-                if (l_ < 0 || l_ == line) {
+                if (unitLine < 0 || unitLine == line) {
                     targetList.Add(baseList[l]);
                 }
             }
@@ -57,22 +57,22 @@ public class TargetManager
         for (int i = 0; i < baseList.Length; i++) {
             var l = baseList.Length - 1 - i;
             if (baseList[l].GetValue(BASE_VALUE_TYPE.OBJECT_TYPE) == (int)objType && baseList[l].GetValue(BASE_VALUE_TYPE.HEALTH) != 0) {
-                var l_ = baseList[l].GetValue(BASE_VALUE_TYPE.LINE);
-                if (l_ < 0 || l_ == line) {
+                var unitLine = baseList[l].GetValue(BASE_VALUE_TYPE.LINE);
+                if (unitLine < 0 || unitLine == line) {
                     targetList.Add(baseList[l]);
                 }
             }
         }
         Base target = null;
-        var range = 9999f;
+        var nearestDistance = 9999f;
         for (int i = 0; i < targetList.Count; i++) {
             // This measures distance from the world origin, not from any caller position. Units
             // 9999 or more from the origin are never chosen, so null can come back even when the
             // list is not empty.
-            var range_ = targetList[i].transform.position.magnitude;
-            if (range > range_) {
+            var distance = targetList[i].transform.position.magnitude;
+            if (nearestDistance > distance) {
                 target = targetList[i];
-                range = range_;
+                nearestDistance = distance;
             }
         }
         targetList.Clear();
@@ -93,8 +93,8 @@ public class TargetManager
                     // Only colliders on the same GameObject as a Base component qualify.
                     var target = all[l].GetComponent<Base>();
                     if (target != null && target.GetValue(BASE_VALUE_TYPE.HEALTH) != 0) {
-                        var l_ = target.GetValue(BASE_VALUE_TYPE.LINE);
-                        if (l_ < 0 || l_ == line) {
+                        var unitLine = target.GetValue(BASE_VALUE_TYPE.LINE);
+                        if (unitLine < 0 || unitLine == line) {
                             targetList.Add(target);
                         }
                     }
@@ -134,19 +134,19 @@ public class TargetManager
                 }
             }
         }
-        Base target_ = null;
+        Base nearest = null;
         // Only candidates closer than 9999 to the world origin can be picked. On a tie, the
         // earlier entry in the list wins.
-        var range_ = 9999f;
+        var nearestDistance = 9999f;
         for (int i = 0; i < targetList.Count; i++) {
-            var range__ = targetList[i].transform.position.magnitude;
-            if (range_ > range__) {
-                target_ = targetList[i];
-                range_ = range__;
+            var distance = targetList[i].transform.position.magnitude;
+            if (nearestDistance > distance) {
+                nearest = targetList[i];
+                nearestDistance = distance;
             }
         }
         targetList.Clear();
-        return target_;
+        return nearest;
     }
 
     public Base GetTargetInRange(string names, Vector3 pos, float range, int line) {
@@ -159,8 +159,8 @@ public class TargetManager
                 if (all[l].name.Contains(namelist[j])) {
                     var target = all[l].GetComponent<Base>();
                     if (target != null && target.GetValue(BASE_VALUE_TYPE.HEALTH) != 0) {
-                        var l_ = target.GetValue(BASE_VALUE_TYPE.LINE);
-                        if (l_ < 0 || l_ == line) {
+                        var unitLine = target.GetValue(BASE_VALUE_TYPE.LINE);
+                        if (unitLine < 0 || unitLine == line) {
                             // With exactly two names, the first live in-lane hit on the first name
                             // is returned at once, with no distance check; the second name only
                             // competes by distance when no first-name hit turns up.
@@ -174,18 +174,18 @@ public class TargetManager
                 }
             }
         }
-        Base target_ = null;
-        var range_ = 9999f;
+        Base nearest = null;
+        var nearestDistance = 9999f;
         for (int i = 0; i < targetList.Count; i++) {
             // This distance is from the search centre pos. The other picker methods measure from
             // the world origin instead.
-            var range__ = (pos - targetList[i].transform.position).magnitude;
-            if (range_ > range__) {
-                target_ = targetList[i];
-                range_ = range__;
+            var distance = (pos - targetList[i].transform.position).magnitude;
+            if (nearestDistance > distance) {
+                nearest = targetList[i];
+                nearestDistance = distance;
             }
         }
         targetList.Clear();
-        return target_;
+        return nearest;
     }
 }
