@@ -52,7 +52,6 @@ public class GateManager : MonoBehaviour
 
         SfxAudio.I.Play(9);
         gateInput.Clear();
-        gateInput = null;
         _isInitialize = true;
     }
 

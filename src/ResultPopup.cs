@@ -223,7 +223,6 @@ public class ResultPopup : BasePopup
 		}
 
 		heroList.Clear();
-		heroList = null;
 
 		return list;
 	}
