@@ -88,7 +88,7 @@ public class Base : MonoBehaviour
 
     public void PerformHeal(float value)
     {
-        EffectManager.I.ViewDamage((int)value, transform.position, -1, DAMAGE_TYPE.HEAL);
+        EffectManager.I.ViewDamage((int)value, transform.position, (int)ATTRIBUTE_TYPE.NONE, DAMAGE_TYPE.HEAL);
         _damageBehavior.Heal(value);
     }
 
