@@ -85,15 +85,15 @@ public class HeroManager : MonoBehaviour
 	{
 		_dieCount ++ ;
         Hero hero = obj.GetComponent<Hero>();
-        int lineIndex = hero.GetValue(BASE_VALUE_TYPE.LIST_INDEX);
-        _heroIcons[lineIndex].SetDie();				
+        int listIndex = hero.GetValue(BASE_VALUE_TYPE.LIST_INDEX);
+        _heroIcons[listIndex].SetDie();				
 		_heroMgrDelegate.OnHeroDie(_dieCount);
 
         // Outside the recovery tutorial a death stamps the current date as the hero's injury time
         // and saves at once.
         if (UserInfo.I._tutorialState != TUTORIAL_STATE.RECOVERY)
         {
-            int heroIndex = _hero[lineIndex].GetValue(BASE_VALUE_TYPE.OBJECT_INDEX);
+            int heroIndex = _hero[listIndex].GetValue(BASE_VALUE_TYPE.OBJECT_INDEX);
             HeroInfo heroInfo = UserInfo.I.GetHeroInfo(heroIndex);
             heroInfo.injuryTime = UserInfo.I.GetDateString();
             UserInfo.Save();
