@@ -76,19 +76,19 @@ public class TalkBox : MonoBehaviour
     private TALK_TYPE GetNoramlTalk()
     {
         // Each state has 3 lines in a row: state 1 picks type 3, 4 or 5.
-        return ((TALK_TYPE)(0 + _state * _talkNum + Random.Range(0, _talkNum)));
+        return ((TALK_TYPE)((int)TALK_TYPE.HP_100_0 + _state * _talkNum + Random.Range(0, _talkNum)));
     }
 
     private TALK_TYPE GetLineTalk(int count)
     {
         // Lane talk starts at 15: count 1 picks 18, 19 or 20.
-        return ((TALK_TYPE)(15 + count * _talkNum + Random.Range(0, _talkNum)));
+        return ((TALK_TYPE)((int)TALK_TYPE.LINE_CLEAR_0_0 + count * _talkNum + Random.Range(0, _talkNum)));
     }
 
     private TALK_TYPE GetHeroTalk(int count)
     {
         // Hero talk starts at 24, with counts already made 0-based by SetHeroTalk.
-        return ((TALK_TYPE)(24 + count * _talkNum + Random.Range(0, _talkNum)));
+        return ((TALK_TYPE)((int)TALK_TYPE.HERO_DIE_0_0 + count * _talkNum + Random.Range(0, _talkNum)));
     }
 
     public void SetState(int state) 
