@@ -16,7 +16,7 @@ public class LanguagePopup : BasePopup
 	{
 		base.SetInfo(OnPopupClose);
 
-		TextManager.I.SetText (_titleText, (int)TEXT.SETTING_LANGUAGE);
+		TextManager.I.SetText (_titleText, TEXT.SETTING_LANGUAGE);
 
 		for( int i = 0; i < (int)LANGUAGE.COUNT; ++i )
 		{
@@ -24,7 +24,7 @@ public class LanguagePopup : BasePopup
 			// Buttons are created only on the first SetInfo and reused afterwards, so reopening
 			// the popup does not duplicate them.
 			if (i >= _buttonList.Count) {
-				GameObject go =	(GameObject)GameObject.Instantiate( _buttonPrefab );
+				GameObject go =	GameObject.Instantiate( _buttonPrefab );
 				go.transform.parent = _buttonPrefab.transform.parent;
 				go.SetActive(true);
 
@@ -47,7 +47,7 @@ public class LanguagePopup : BasePopup
 		// Picking the current language only shows a toast, with no restart.
 		if( UserInfo.I._language == language ){
 			SfxAudio.I.Play(SFX_TYPE.COMMON_CLICK1);
-			ToastManager.I.ViewToast(TextInfo.I.GetText((int)TEXT.SETTING_LANGUAGE4), new Vector3(0f, 0f, -50f), 1f);
+			ToastManager.I.ViewToast(TextInfo.I.GetText(TEXT.SETTING_LANGUAGE4), new Vector3(0f, 0f, -50f), 1f);
 			return;
 		}
 
@@ -59,8 +59,8 @@ public class LanguagePopup : BasePopup
 		GameObject go = PopupManager.I.LoadPopup();
 		// Language names are looked up as LANGUAGE_KR plus the index, so name texts must follow
 		// the LANGUAGE enum order.
-		string text = string.Format(TextInfo.I.GetText((int)TEXT.SETTING_LANGUAGE2), TextInfo.I.GetText((int)TEXT.LANGUAGE_KR + index));
-		go.GetComponent<Popup>().Init(TextInfo.I.GetText((int)TEXT.SETTING_LANGUAGE3), text, 320, (int)TEXT.OK, new DelegateHandler(OnChangeLanguage), null, 50f);
+		string text = string.Format(TextInfo.I.GetText(TEXT.SETTING_LANGUAGE2), TextInfo.I.GetText(TEXT.LANGUAGE_KR + index));
+		go.GetComponent<Popup>().Init(TextInfo.I.GetText(TEXT.SETTING_LANGUAGE3), text, 320, TEXT.OK, new DelegateHandler(OnChangeLanguage), null, 50f);
 	}
 
 	// ----------------------------------------------------------------------

@@ -29,7 +29,7 @@ public class MakerPopup : BasePopup
 			// exceeds makerNum unless Release is skipped between changes.
 			if( i >= _makerList.Count )
 			{
-				GameObject newObj = GameObject.Instantiate( _makerPrefab ) as GameObject;
+				GameObject newObj = GameObject.Instantiate( _makerPrefab );
 				newObj.transform.parent = _makerPrefab.transform.parent;
 				newObj.SetActive( true );
 

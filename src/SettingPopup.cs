@@ -22,14 +22,14 @@ public class SettingPopup : BasePopup
 	{
 		base.SetInfo (OnPopupClose);
 
-		TextManager.I.SetText (_titleText, (int)TEXT.UI_SETTING0);
+		TextManager.I.SetText (_titleText, TEXT.UI_SETTING0);
 		TextManager.I.SetText (_versionText, GameInfo.I._baseValueInfo.version.Get());
 
 		for( int i = 0; i < (int)SETTING_TYPE.COUNT; ++i )
 		{
 			SettingButton button;
 			if (i >= _buttonList.Count) {
-				GameObject go =	(GameObject)GameObject.Instantiate( _buttonPrefab );
+				GameObject go =	GameObject.Instantiate( _buttonPrefab );
 				go.transform.parent = _buttonPrefab.transform.parent;
 				go.SetActive(true);
 
@@ -73,17 +73,17 @@ public class SettingPopup : BasePopup
 		case SETTING_TYPE.DATA_RESET:	// 데이터 초기화
 			{
 				GameObject go = PopupManager.I.LoadPopup();
-				go.GetComponent<Popup>().Init(TextInfo.I.GetText ((int)TEXT.DELETE_SAVED_DATA), 
-					TextInfo.I.GetText ((int)TEXT.DELETE_SAVED_DATA2),  
-					320, (int)TEXT.DELETE, new DelegateHandler(OnDataDelete), null, 100 );
+				go.GetComponent<Popup>().Init(TextInfo.I.GetText (TEXT.DELETE_SAVED_DATA), 
+					TextInfo.I.GetText (TEXT.DELETE_SAVED_DATA2),  
+					320, TEXT.DELETE, new DelegateHandler(OnDataDelete), null, 100 );
 			}
 			break;
 
 		case SETTING_TYPE.TUTORIAL:		// 튜토리얼
 			{
 				GameObject go = PopupManager.I.LoadPopup();
-				go.GetComponent<Popup>().Init( TextInfo.I.GetText( (int)TEXT.SETTING_TUTORIAL ), 
-					TextInfo.I.GetText( (int)TEXT.SETTING_TUTORIAL2 ), 320, (int)TEXT.OK, 
+				go.GetComponent<Popup>().Init( TextInfo.I.GetText( TEXT.SETTING_TUTORIAL ), 
+					TextInfo.I.GetText( TEXT.SETTING_TUTORIAL2 ), 320, TEXT.OK, 
 					new DelegateHandler(OnPlayTutorial), null, 100 );				
 			}
 			break;
@@ -110,10 +110,10 @@ public class SettingPopup : BasePopup
         case SETTING_TYPE.CLOUD:        // Cloud
             {
                 if(NGameCenterManager.Instance.IsInit() && NGameCenterManager.Instance.IsLogin()) {
-                    ToastManager.I.ViewToast(TextInfo.I.GetText((int)TEXT.SETTING_CLOUD), new Vector3(0f, 0f, -50f), 1f);                    
+                    ToastManager.I.ViewToast(TextInfo.I.GetText(TEXT.SETTING_CLOUD), new Vector3(0f, 0f, -50f), 1f);                    
                 }
                 else {
-                    ToastManager.I.ViewToast(TextInfo.I.GetText((int)TEXT.SETTING_CLOUD2), new Vector3(0f, 0f, -50f), 1f);                    
+                    ToastManager.I.ViewToast(TextInfo.I.GetText(TEXT.SETTING_CLOUD2), new Vector3(0f, 0f, -50f), 1f);                    
                 }
             }
             break;
