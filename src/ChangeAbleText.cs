@@ -78,10 +78,9 @@ public class ChangeAbleText : MonoBehaviour {
         // zero _viewDelay makes progress infinite and finishes on the first frame.
         float progress = (Time.time - _startTime[index])/_viewDelay;
         _curNum[index] = (int)(_startNum[index] + (UserInfo.I._money[type].Get() - _startNum[index]) * progress);
-        int num = 0;
+        int num;
         if (progress >= 1)
         {
-            progress = 1;
             _startNum[index] = 0;
             _startTime[index] = 0;
             _curNum[index] = 0;

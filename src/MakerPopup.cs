@@ -23,7 +23,7 @@ public class MakerPopup : BasePopup
 
 		for(int i = 0; i < makerNum; i++)
 		{
-			TextMesh tm = null;
+			TextMesh tm;
 
 			// Rows are created only on the first open; later opens reuse them, so _makerList never
 			// exceeds makerNum unless Release is skipped between changes.

@@ -122,7 +122,7 @@ public class TextManager : MonoBehaviour {
                 ratio = 1;
             }
             int tempNum = (int)(_callbackList[i].startNum + (_callbackList[i].endNum - _callbackList[i].startNum) * ratio);
-            string value = null;
+            string value;
             if(_callbackList[i].formatString == null)
             {
                 value = tempNum.ToString();

@@ -329,7 +329,7 @@ public class UserInfo
         _shopInfo[index].refreshTime = GetDateString();
         _shopInfo[index].buyCount.Set(0);
         
-        heroIndexList.Clear(); heroIndexList = null;
+        heroIndexList.Clear();
     }
 
     //현재 날짜 문자열 리턴
@@ -470,7 +470,7 @@ public class UserInfo
 
         int index = itemIndexList[0];
         
-        itemIndexList.Clear(); itemIndexList = null;
+        itemIndexList.Clear();
         
         return index;
     }
@@ -496,7 +496,7 @@ public class UserInfo
 
         int index = heroIndexList[0];
         
-        heroIndexList.Clear(); heroIndexList = null;
+        heroIndexList.Clear();
         
         return index;
     }
@@ -625,7 +625,7 @@ public class UserInfo
 
         int index = itemIndex[0];
         
-        itemIndex.Clear(); itemIndex = null;
+        itemIndex.Clear();
         
         return index;
     }
@@ -819,7 +819,7 @@ public class UserInfo
     //팝업이나 가방에서 보상받기 데이터 처리
     public void SetRewardData(REWARD_TYPE rewardType, int num, int index = -1)
     {
-        HeroInfo heroInfo = null;
+        HeroInfo heroInfo;
 
         switch (rewardType)
         {
