@@ -70,7 +70,7 @@ public class GameSetting {
 									if(timeInfo._playTime > TimeInfo.I._playTime) {
 										// 팝업 띄운다
 										var popup = PopupManager.I.LoadPopup();						
-										popup.GetComponent<Popup>().Init(TextInfo.I.GetText(38), TextInfo.I.GetText(39), 320, 127, OnCloudDataLoad, OnCloudDataDelete, 100, MONEY_TYPE.NONE, 0);
+										popup.GetComponent<Popup>().Init(TextInfo.I.GetText(38), TextInfo.I.GetText(39), TEXT.CANCEL, TEXT.OK, OnCloudDataLoad, OnCloudDataDelete, 100, MONEY_TYPE.NONE, 0);
 										var home = GameObject.FindObjectOfType<Home>();
 										if(home != null)
 											home.ScrollDisable();									

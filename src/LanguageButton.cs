@@ -17,6 +17,6 @@ public class LanguageButton : MonoBehaviour
         int y = index / 3;
 
         transform.localPosition = new Vector3(-195 + 195 * x, 82 - 98 * y, -1f);
-        TextManager.I.SetText(_nationText, 591 + index);
+        TextManager.I.SetText(_nationText, TEXT.LANGUAGE_KR + index);
     }
 }

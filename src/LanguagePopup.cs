@@ -60,7 +60,7 @@ public class LanguagePopup : BasePopup
 		// Language names are looked up as LANGUAGE_KR plus the index, so name texts must follow
 		// the LANGUAGE enum order.
 		string text = string.Format(TextInfo.I.GetText(TEXT.SETTING_LANGUAGE2), TextInfo.I.GetText(TEXT.LANGUAGE_KR + index));
-		go.GetComponent<Popup>().Init(TextInfo.I.GetText(TEXT.SETTING_LANGUAGE3), text, 320, TEXT.OK, new DelegateHandler(OnChangeLanguage), null, 50f);
+		go.GetComponent<Popup>().Init(TextInfo.I.GetText(TEXT.SETTING_LANGUAGE3), text, TEXT.CANCEL, TEXT.OK, new DelegateHandler(OnChangeLanguage), null, 50f);
 	}
 
 	// ----------------------------------------------------------------------

@@ -75,7 +75,7 @@ public class SettingPopup : BasePopup
 				GameObject go = PopupManager.I.LoadPopup();
 				go.GetComponent<Popup>().Init(TextInfo.I.GetText (TEXT.DELETE_SAVED_DATA), 
 					TextInfo.I.GetText (TEXT.DELETE_SAVED_DATA2),  
-					320, TEXT.DELETE, new DelegateHandler(OnDataDelete), null, 100 );
+					TEXT.CANCEL, TEXT.DELETE, new DelegateHandler(OnDataDelete), null, 100 );
 			}
 			break;
 
@@ -83,7 +83,7 @@ public class SettingPopup : BasePopup
 			{
 				GameObject go = PopupManager.I.LoadPopup();
 				go.GetComponent<Popup>().Init( TextInfo.I.GetText( TEXT.SETTING_TUTORIAL ), 
-					TextInfo.I.GetText( TEXT.SETTING_TUTORIAL2 ), 320, TEXT.OK, 
+					TextInfo.I.GetText( TEXT.SETTING_TUTORIAL2 ), TEXT.CANCEL, TEXT.OK, 
 					new DelegateHandler(OnPlayTutorial), null, 100 );				
 			}
 			break;

@@ -167,7 +167,7 @@ public class Title : MonoBehaviour, PREFAB
     public void Escape()
     {
         GameObject popupObject = PopupManager.I.LoadPopup();
-        popupObject.GetComponent<Popup>().Init(TextInfo.I.GetText(35), TextInfo.I.GetText(36), 320, 127, OnQuit, null, 100, MONEY_TYPE.NONE, 0);
+        popupObject.GetComponent<Popup>().Init(TextInfo.I.GetText(TEXT.QUIT_MSG_1), TextInfo.I.GetText(TEXT.QUIT_MSG_2), TEXT.CANCEL, TEXT.OK, OnQuit, null, 100, MONEY_TYPE.NONE, 0);
     }
     
     void OnQuit()
