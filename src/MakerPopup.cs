@@ -54,7 +54,7 @@ public class MakerPopup : BasePopup
 
 	protected override void OnClose ()
 	{
-		SfxAudio.I.Play( 3 );
+		SfxAudio.I.Play( SFX_TYPE.POPUP_CLOSE );
 
 		base.OnClose ();
 	}

@@ -95,7 +95,7 @@ public class Popup : MonoBehaviour, POPUP
     {
         gameObject.SetActive(false);
         PopupManager.I.RemovePopup(this);
-        SfxAudio.I.Play(3);
+        SfxAudio.I.Play(SFX_TYPE.POPUP_CLOSE);
         if (_OnCancelHandler != null)
             _OnCancelHandler();
     }
@@ -103,7 +103,7 @@ public class Popup : MonoBehaviour, POPUP
     {
         gameObject.SetActive(false);
         PopupManager.I.RemovePopup(this);
-        SfxAudio.I.Play(0);
+        SfxAudio.I.Play(SFX_TYPE.OK_CANCEL);
         if (_OnOkHandler != null)
             _OnOkHandler();
     }

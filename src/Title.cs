@@ -148,7 +148,7 @@ public class Title : MonoBehaviour, PREFAB
                 if (NGameCenterManager.Instance.IsInit() && NGameCenterManager.Instance.IsLogin() == false)
                     NGameCenterManager.Instance.Login(GameSetting.I.LoginHandler);
                 
-                SfxAudio.I.Play(0);
+                SfxAudio.I.Play(SFX_TYPE.BUTTON);
                 PopupManager.I.Clear();
                 GameSetting.I.infiniteLevel.Set(-1);
 
