@@ -37,7 +37,7 @@ public class Title : MonoBehaviour, PREFAB
         UserInfo.I.NewHeroCancel();
 
         // One gained-money slot for each of the seven currency slots in UserInfo.
-        for (int i = 0; i < 7; i++)
+        for (int i = 0; i < (int)MONEY_TYPE.COUNT; i++)
             GameSetting.I.gainMoney.Add(0);
 
         //오른쪽 맵정보

@@ -174,13 +174,13 @@ public class UserInfo
         _money = new List<EncodeInt>();
         // One slot per currency, indexed by the MONEY_TYPE value. CheckMoney and SetMoney index
         // this list directly.
-        for (int i = 0; i < 7; i++)
+        for (int i = 0; i < (int)MONEY_TYPE.COUNT; i++)
             _money.Add(new EncodeInt(0));
 
         _record = new List<EncodeInt>();
         // One slot per RECORD_TYPE value. Check appends one slot for older saves, so this count
         // must match what Check brings older data up to.
-        for (int i = 0; i < 11; i++)
+        for (int i = 0; i < (int)RECORD_TYPE.COUNT; i++)
             _record.Add(new EncodeInt(0));
 
         _achievementState = new List<bool>();
@@ -233,7 +233,7 @@ public class UserInfo
         
         _adTime = new List<string>();
         
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < (int)AD_TIME_TYPE.COUNT; i++)
             _adTime.Add(string.Empty);
 
         _brokenItem = new EncodeInt(-1);
