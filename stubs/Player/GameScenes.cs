@@ -1,5 +1,5 @@
-// Part of the Unity player's stand-in: the builders of the scenes GameLoad, Game and InfiniteGame
-// (what each scene holds: ../shared/WIRING.md sections 5-7). The rest comes from placeholders.
+// Part of the Unity player's stand-in: the builders of the scenes GameLoad, Game and InfiniteGame.
+// The rest comes from placeholders.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -36,7 +36,7 @@ public static class GameScenes
 
 	public static void BuildInfiniteGame() { Battle(true); }
 
-	// Game (WIRING 6) and InfiniteGame (WIRING 7): one root at the origin holding the managers.
+	// Game and InfiniteGame: one root at the origin holding the managers.
 	static void Battle(bool infinite)
 	{
 		Lengths(typeof(BGManager), "_lineObj", 4, "_fenceSideSprite", 2, "_fenceFrontSprite", 2, "_waySprite", 4, "_curveSprite", 4);

@@ -1,5 +1,5 @@
-// Part of the Unity player's stand-in: the builders of the scenes Splash, Load, Title and Home
-// (what each scene holds: ../shared/WIRING.md sections 1-4). The rest comes from placeholders.
+// Part of the Unity player's stand-in: the builders of the scenes Splash, Load, Title and Home.
+// The rest comes from placeholders.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -287,7 +287,7 @@ public static class HomeScenes
 		// Sprite clips: every hero rostrum (also those the code finds on icon sprites), reward cards, the patrol return popup.
 		shop._heroBuyPopup._iconSprite.GetComponent<HeroRostrum>();
 		foreach (var box in shop._heroShop._shopHeroBox)
-			box._iconSprite.GetComponent<HeroRostrum>()._isNewView = true; // offer boxes mark a NEW hero (GAPS 7.17)
+			box._iconSprite.GetComponent<HeroRostrum>()._isNewView = true; // offer boxes mark a NEW hero
 		var rostrum = HeroClips("idle", "appear", "move");
 		foreach (var r in All<HeroRostrum>(root))
 			r._heroSprite.GetComponent<tk2dSpriteAnimator>().Library = rostrum;
@@ -349,7 +349,7 @@ public static class HomeScenes
 		return null;
 	}
 
-	// Array lengths of the Home scene's classes (WIRING 4).
+	// Array lengths of the Home scene's classes.
 	static void HomeLengths()
 	{
 		Lengths(typeof(Bottom), "_buttonSprite", 5, "_noticeSprite", 5);

@@ -290,7 +290,7 @@ namespace UnityEngine
 		}
 	}
 
-	// Placeholders stand for scene and prefab objects whose files are not written (see GUIDE.md).
+	// Placeholders stand for scene and prefab objects whose files are not written.
 	public static class Placeholders
 	{
 		public static bool Building;
