@@ -245,11 +245,11 @@ public class GameInfo {
 		float ret = 0;
 		var itemList = UserInfo.I._itemList;
 		for(int i=0; i<itemList.Count; i++) {
-			var iInfo = itemList[i];
+			var itemInfo = itemList[i];
 			for(int j=0; j<2; j++) {
-				if(_weaponInfo[iInfo.index.Get()].valueType[j].Get() == (int)abilityType &&
-				   CheckTargetType(objectType, index, (ABILITY_TARGET_TYPE)_weaponInfo[iInfo.index.Get()].targetType[j].Get())) {
-					ret += _weaponInfo[iInfo.index.Get()].baseValue[j].Get() + GetWeaponValue(iInfo.index.Get(), j, iInfo.gradeType) * iInfo.level.Get();
+				if(_weaponInfo[itemInfo.index.Get()].valueType[j].Get() == (int)abilityType &&
+				   CheckTargetType(objectType, index, (ABILITY_TARGET_TYPE)_weaponInfo[itemInfo.index.Get()].targetType[j].Get())) {
+					ret += _weaponInfo[itemInfo.index.Get()].baseValue[j].Get() + GetWeaponValue(itemInfo.index.Get(), j, itemInfo.gradeType) * itemInfo.level.Get();
 				}
 			}			
 		}
@@ -278,9 +278,9 @@ public class GameInfo {
 		float ret = 0;
 		var itemList = UserInfo.I._itemList;
 		for(int i=0; i<itemList.Count; i++) {
-			var iInfo = itemList[i];
-			if((int)targetType == _weaponInfo[iInfo.index.Get()].targetType[0].Get()) {
-				ret += _weaponInfo[iInfo.index.Get()].baseValue[0].Get() + GetWeaponValue(iInfo.index.Get(), 0, iInfo.gradeType) * iInfo.level.Get();
+			var itemInfo = itemList[i];
+			if((int)targetType == _weaponInfo[itemInfo.index.Get()].targetType[0].Get()) {
+				ret += _weaponInfo[itemInfo.index.Get()].baseValue[0].Get() + GetWeaponValue(itemInfo.index.Get(), 0, itemInfo.gradeType) * itemInfo.level.Get();
 			}			
 		}
 		return ret;
@@ -373,18 +373,18 @@ public class GameInfo {
 	/// to 9. Indexes other than 0 to 3 give min 0 and range 1, so the result is 0.
 	/// </summary>
 	public int GetRewardNum(RewardInfo rewardInfo, int rewardIndex) {
-		int min=0, range=1;
+		int min=0, max=1;
 		switch(rewardIndex) {
 		case 0:
-			min = rewardInfo.num0[0]; range = rewardInfo.num0[1]; break;
+			min = rewardInfo.num0[0]; max = rewardInfo.num0[1]; break;
 		case 1:
-			min = rewardInfo.num1[0]; range = rewardInfo.num1[1]; break;
+			min = rewardInfo.num1[0]; max = rewardInfo.num1[1]; break;
 		case 2:
-			min = rewardInfo.num2[0]; range = rewardInfo.num2[1]; break;
+			min = rewardInfo.num2[0]; max = rewardInfo.num2[1]; break;
 		case 3:
-			min = rewardInfo.num3[0]; range = rewardInfo.num3[1]; break;
+			min = rewardInfo.num3[0]; max = rewardInfo.num3[1]; break;
 		}
-		return min + UnityEngine.Random.Range(0, range - min);
+		return min + UnityEngine.Random.Range(0, max - min);
 	}
 	
 	//=================================================================================== 기타 함수
@@ -444,12 +444,12 @@ public class GameInfo {
 	
 	//몇몇 스테이지는 보스를 잡아야만 넘어가기에 총 먹은 금액의 차이를 계산하기 위한 함수
 	public int GetStageTotalGold(int stage) {
-		int backMoney = 0;
+		int totalGold = 0;
 		for(int i=0; i<stage; i++) {
 			// Throws NullReferenceException if any stage's city has no INGAME basic reward row.
-			backMoney += GetRewardInfo(REWARD_INFO_TYPE.INGAME, CARD_TYPE.CARD_BASIC, _cityInfo[i].cityType).num0[1];
+			totalGold += GetRewardInfo(REWARD_INFO_TYPE.INGAME, CARD_TYPE.CARD_BASIC, _cityInfo[i].cityType).num0[1];
 		}
-		return backMoney;
+		return totalGold;
 	}
 	
 	public float GetAdDelay(AD_TIME_TYPE type) {

@@ -163,9 +163,9 @@ public class NGameCenterManager : MonoBehaviour {
 
     public void CloudSaveGameData()
     {
-        string _data = O2Util.Encrypt("GAMEDATA", UserInfo.GetJson() + "|" + TimeInfo.GetJson());
+        string data = O2Util.Encrypt("GAMEDATA", UserInfo.GetJson() + "|" + TimeInfo.GetJson());
         if (IsInit() && IsLogin()) {
-            AndroidProxy.Call("saveSnapshot", _data);
+            AndroidProxy.Call("saveSnapshot", data);
         }
     }
 

@@ -8,28 +8,28 @@ public class O2Util
 {
 	public static string Encrypt(string strKey, string p_data)
 	{
-		byte[] bytes = System.Text.Encoding.ASCII.GetBytes(strKey);
-		DESCryptoServiceProvider dESCryptoServiceProvider = new DESCryptoServiceProvider();
-		dESCryptoServiceProvider.Key = bytes;
-		dESCryptoServiceProvider.IV = bytes;
+		byte[] keyBytes = System.Text.Encoding.ASCII.GetBytes(strKey);
+		DESCryptoServiceProvider des = new DESCryptoServiceProvider();
+		des.Key = keyBytes;
+		des.IV = keyBytes;
 		MemoryStream memoryStream = new MemoryStream();
-		CryptoStream cryptoStream = new CryptoStream(memoryStream, dESCryptoServiceProvider.CreateEncryptor(), CryptoStreamMode.Write);
-		byte[] bytes2 = System.Text.Encoding.UTF8.GetBytes(p_data.ToCharArray());
-		cryptoStream.Write(bytes2, 0, bytes2.Length);
+		CryptoStream cryptoStream = new CryptoStream(memoryStream, des.CreateEncryptor(), CryptoStreamMode.Write);
+		byte[] dataBytes = System.Text.Encoding.UTF8.GetBytes(p_data.ToCharArray());
+		cryptoStream.Write(dataBytes, 0, dataBytes.Length);
 		cryptoStream.FlushFinalBlock();
 		return System.Convert.ToBase64String(memoryStream.ToArray());
 	}
 
 	public static string Decrypt(string strKey, string p_data, int length = 0)
 	{
-		byte[] bytes = System.Text.Encoding.ASCII.GetBytes(strKey);
-		DESCryptoServiceProvider dESCryptoServiceProvider = new DESCryptoServiceProvider();
-		dESCryptoServiceProvider.Key = bytes;
-		dESCryptoServiceProvider.IV = bytes;
+		byte[] keyBytes = System.Text.Encoding.ASCII.GetBytes(strKey);
+		DESCryptoServiceProvider des = new DESCryptoServiceProvider();
+		des.Key = keyBytes;
+		des.IV = keyBytes;
 		MemoryStream memoryStream = new MemoryStream(length);
-		CryptoStream cryptoStream = new CryptoStream(memoryStream, dESCryptoServiceProvider.CreateDecryptor(), CryptoStreamMode.Write);
-		byte[] array = System.Convert.FromBase64String(p_data);
-		cryptoStream.Write(array, 0, array.Length);
+		CryptoStream cryptoStream = new CryptoStream(memoryStream, des.CreateDecryptor(), CryptoStreamMode.Write);
+		byte[] dataBytes = System.Convert.FromBase64String(p_data);
+		cryptoStream.Write(dataBytes, 0, dataBytes.Length);
 		cryptoStream.FlushFinalBlock();
 		return System.Text.Encoding.UTF8.GetString(memoryStream.ToArray());
 	}

@@ -26,9 +26,9 @@ public class TimeInfo {
         string text = reader.ReadToEnd();
         reader.Close();
 
-        string dText = O2Util.Decrypt("KEY_HERE", text);
+        string decrypted = O2Util.Decrypt("KEY_HERE", text);
 
-        Create(dText);
+        Create(decrypted);
     }
 
     public static void Save() {
@@ -37,10 +37,10 @@ public class TimeInfo {
         }
 
         string text = MomoJson.Stringify(_instance);
-        string eText = O2Util.Encrypt("KEY_HERE", text);
+        string encrypted = O2Util.Encrypt("KEY_HERE", text);
 
         StreamWriter writer = new StreamWriter(path);
-        writer.Write(eText);
+        writer.Write(encrypted);
         writer.Close();
     }
 

@@ -128,9 +128,9 @@ public class UserInfo
         // Every public field is serialized, so adding or renaming a field changes the saved format
         // and may need a step in Check.
         string encoded = MomoJson.Stringify(_instance);
-        string encoded2 = O2Util.Encrypt("CHANGEME", encoded);
+        string encrypted = O2Util.Encrypt("CHANGEME", encoded);
         StreamWriter sw = new StreamWriter(path);
-        sw.Write(encoded2);
+        sw.Write(encrypted);
         sw.Close();
     }
 
