@@ -78,7 +78,7 @@ public class ChangeAbleText : MonoBehaviour {
         // zero _viewDelay makes progress infinite and finishes on the first frame.
         float progress = (Time.time - _startTime[index])/_viewDelay;
         _curNum[index] = (int)(_startNum[index] + (UserInfo.I._money[type].Get() - _startNum[index]) * progress);
-        int num;
+        int shownNum;
         if (progress >= 1)
         {
             _startNum[index] = 0;
@@ -90,14 +90,14 @@ public class ChangeAbleText : MonoBehaviour {
             _text[index].color = Color.white;
             _animation[index].Stop(); //3d하이드라키에 aniamtion component 있어야함
             _animation[index].transform.localPosition = Vector3.zero;
-            num = UserInfo.I._money[type].Get();
+            shownNum = UserInfo.I._money[type].Get();
         }
         else
         {
-            num = _curNum[index];
+            shownNum = _curNum[index];
         }
         
-        TextManager.I.SetText(_text[index],GameSetting.I.GetCommaNum(num));
+        TextManager.I.SetText(_text[index],GameSetting.I.GetCommaNum(shownNum));
 
     }
 }

@@ -23,7 +23,7 @@ public class MakerPopup : BasePopup
 
 		for(int i = 0; i < makerNum; i++)
 		{
-			TextMesh tm;
+			TextMesh makerText;
 
 			// Rows are created only on the first open; later opens reuse them, so _makerList never
 			// exceeds makerNum unless Release is skipped between changes.
@@ -33,22 +33,22 @@ public class MakerPopup : BasePopup
 				newObj.transform.parent = _makerPrefab.transform.parent;
 				newObj.SetActive( true );
 
-				tm = newObj.GetComponent<TextMesh>();
+				makerText = newObj.GetComponent<TextMesh>();
 
-				_makerList.Add( tm );
+				_makerList.Add( makerText );
 			}
 			else
 			{
-				tm = _makerList[i];
+				makerText = _makerList[i];
 			}
 
-			TextManager.I.SetText (tm, 582+i);
+			TextManager.I.SetText (makerText, 582+i);
 
 			int x = i%2;
 			int y = i/2;
 			// Two columns 311 apart and rows 86 apart; e.g. i = 5 gives x = 1, y = 2, so (31,
 			// -42).
-			tm.transform.localPosition = new Vector3( -280f+311f*x, 130f-86f*y, -1f );
+			makerText.transform.localPosition = new Vector3( -280f+311f*x, 130f-86f*y, -1f );
 		}
 	}
 

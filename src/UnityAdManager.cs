@@ -50,8 +50,8 @@ public class UnityAdManager : MonoBehaviour {
         Advertisement.Show("rewardedVideo", new ShowOptions() { resultCallback = OnShowResult });
     }
 
-    void OnShowResult(ShowResult ret) {
+    void OnShowResult(ShowResult result) {
         _isShowAd = false;
-        showADHandler(ret);
+        showADHandler(result);
     }
 }
