@@ -73,7 +73,6 @@ public class NVungleManager : MonoBehaviour {
             _isShowAd = true;
         }
 
-        showADHandler = null;
         showADHandler = handler;
         AndroidProxy.Call("showAd");
     }

@@ -45,7 +45,6 @@ public class UnityAdManager : MonoBehaviour {
             return;
         }
         _isShowAd = true;
-        showADHandler = null;
         showADHandler = handler;
         Advertisement.Show("rewardedVideo", new ShowOptions() { resultCallback = OnShowResult });
     }
