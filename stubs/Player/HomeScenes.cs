@@ -163,7 +163,7 @@ public static class HomeScenes
 				p.transform.localPosition = new Vector3(0f, 0f, p == battle._ticketChargePopup || p == battle._skipResultPopup || p == battle._landMarkLevelUpPopup ? -30f : -20f);
 		for (int i = 0; i < PopupActions.Length; i += 2)
 		{
-			var p = (Component)FindObjectIn(root, (Type)PopupActions[i]);
+			var p = FindObjectIn(root, (Type)PopupActions[i]);
 			Button(Obj("Cancel", p, -100f, -150f, -1f), null, "ClosePopup", 0, 180f, 80f);
 			Button(Obj("Ok", p, 100f, -150f, -1f), null, (string)PopupActions[i + 1], 0, 180f, 80f);
 		}
