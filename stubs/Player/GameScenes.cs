@@ -49,7 +49,7 @@ public static class GameScenes
 		Points(root);
 		// The tutorial's steps in GAME_TUTORIAL_TYPE order, each with its text (501 + step).
 		var tutorial = Obj("GameTutorial", root, 0f, 0f, -60f);
-		var steps = Enumerable.Range(0, 11).Select(i => Off(Obj(((GAME_TUTORIAL_TYPE)i).ToString(), tutorial))).ToArray();
+		var steps = Enumerable.Range(0, (int)GAME_TUTORIAL_TYPE.COUNT).Select(i => Off(Obj(((GAME_TUTORIAL_TYPE)i).ToString(), tutorial))).ToArray();
 		Off(Add<GameTutorial>(tutorial, "_tutorialObjs", steps, "_text", steps.Select(s => {
 			var text = New<TextMesh>("Text", s);
 			Add<Renderer>(text.gameObject);
