@@ -595,7 +595,7 @@ public class BattleScene : BaseScene
         if (!InputManager.I.Check())
             return;
 
-        SfxAudio.I.Play((int)SFX_TYPE.BASIC_TOUCH);
+        SfxAudio.I.Play(SFX_TYPE.BASIC_TOUCH);
 
         if (UserInfo.I._teamPointLevel.Get() == GameInfo.I._teamPointInfo.Count)
         {
@@ -614,7 +614,7 @@ public class BattleScene : BaseScene
         if (!InputManager.I.Check())
             return;
 
-        SfxAudio.I.Play((int)SFX_TYPE.BASIC_TOUCH);
+        SfxAudio.I.Play(SFX_TYPE.BASIC_TOUCH);
         _tpExchangePopup.SetInfo(OnPopupClose);
         _homeDelegate.ScrollDisable();
     }
@@ -644,7 +644,7 @@ public class BattleScene : BaseScene
 
     void OnPopupClose()
     {
-        SfxAudio.I.Play((int)SFX_TYPE.POPUP_CLOSE);
+        SfxAudio.I.Play(SFX_TYPE.POPUP_CLOSE);
         _homeDelegate.ScrollEnable();
     }
 
@@ -657,12 +657,12 @@ public class BattleScene : BaseScene
         if (UserInfo.I._landMarkDmgLevel.Get() >= GameInfo.I._landMarkPriceInfo.Count
             && UserInfo.I._landMarkHpLevel.Get() >= GameInfo.I._landMarkPriceInfo.Count)
         {
-            SfxAudio.I.Play((int)SFX_TYPE.BASIC_OTUCH);
+            SfxAudio.I.Play(SFX_TYPE.BASIC_OTUCH);
             ToastManager.I.ViewToast(string.Format(TextInfo.I.GetText(141), TextInfo.I.GetText(217)), new Vector3(0, 0, -50), 1);
         }
         else
         {
-            SfxAudio.I.Play((int)SFX_TYPE.BASIC_TOUCH);
+            SfxAudio.I.Play(SFX_TYPE.BASIC_TOUCH);
             _landMarkUpgradePopup.SetInfo(OnPopupClose);  
             _homeDelegate.ScrollDisable();
         }
@@ -683,7 +683,7 @@ public class BattleScene : BaseScene
 
         if (!UserInfo.I.CheckMoney(price, info.moneyType))
         {
-            SfxAudio.I.Play((int)SFX_TYPE.BASIC_TOUCH);
+            SfxAudio.I.Play(SFX_TYPE.BASIC_TOUCH);
 
             GameObject obj = PopupManager.I.LoadPopup();
             string title = string.Format(TextInfo.I.GetText(324), TextInfo.I.GetText(905));
@@ -694,7 +694,7 @@ public class BattleScene : BaseScene
         }
 
         NAnalyticsManager.Instance.Event("Expansion", "Level" + (UserInfo.I._teamPointLevel.Get() + 1).ToString());
-        SfxAudio.I.Play((int)SFX_TYPE.OTHER_EQUIP_UPGRADE_FINISH);
+        SfxAudio.I.Play(SFX_TYPE.OTHER_EQUIP_UPGRADE_FINISH);
         UserInfo.I.SetMoney(-price, info.moneyType);
         UserInfo.I._teamPointLevel++;
         // The refill clock restarts at the moment of purchase, so any time already counted toward
@@ -714,7 +714,7 @@ public class BattleScene : BaseScene
 
     void OnExchange()
     {
-        SfxAudio.I.Play((int)SFX_TYPE.BASIC_OTUCH);
+        SfxAudio.I.Play(SFX_TYPE.BASIC_OTUCH);
 
         // exchangeableStage is 1-based while _stage is 0-based, hence the - 1.
         if (UserInfo.I._stage.Get() < GameInfo.I._baseValueInfo.exchangeableStage.Get() - 1)
@@ -759,7 +759,7 @@ public class BattleScene : BaseScene
         if (!InputManager.I.Check())
             return;
 
-        SfxAudio.I.Play((int)SFX_TYPE.BASIC_OTUCH);
+        SfxAudio.I.Play(SFX_TYPE.BASIC_OTUCH);
 
         if (UserInfo.I._money[(int)MONEY_TYPE.GATE].Get() < GameInfo.I._baseValueInfo.rewardNeedGate.Get())
         {
@@ -781,13 +781,13 @@ public class BattleScene : BaseScene
 
     void OnChargeTicket()
     {
-        SfxAudio.I.Play((int)SFX_TYPE.BASIC_OTUCH);
+        SfxAudio.I.Play(SFX_TYPE.BASIC_OTUCH);
         _homeDelegate.OnViewScene(SCENE_TYPE.SHOP, 3);
     }
 
     void OnLandMarkUpgrade(int index)
     {
-        SfxAudio.I.Play((int)SFX_TYPE.BASIC_OTUCH);
+        SfxAudio.I.Play(SFX_TYPE.BASIC_OTUCH);
 
         PriceInfo info = null;
         if (index == 0)
@@ -839,7 +839,7 @@ public class BattleScene : BaseScene
         if (!InputManager.I.Check())
             return;
 
-        SfxAudio.I.Play((int)SFX_TYPE.BASIC_TOUCH);
+        SfxAudio.I.Play(SFX_TYPE.BASIC_TOUCH);
         _homeDelegate.ScrollDisable();
         _stageSkipPopup.SetInfo(OnPopupClose);
 
@@ -864,7 +864,7 @@ public class BattleScene : BaseScene
         // Boss stages, every tenth one counted 1-based, cannot be skipped.
         if((stage + 1) % 10 == 0)
         {
-            SfxAudio.I.Play((int)SFX_TYPE.BASIC_OTUCH);
+            SfxAudio.I.Play(SFX_TYPE.BASIC_OTUCH);
             ToastManager.I.ViewToast(TextInfo.I.GetText(45), new Vector3(0, 0, -60), 1);
             return;
         }
@@ -873,20 +873,20 @@ public class BattleScene : BaseScene
         // the first stage.
         if (stage == 0 || UserInfo.I._bestStage.Get() <= stage)
         {
-            SfxAudio.I.Play((int)SFX_TYPE.BASIC_OTUCH);
+            SfxAudio.I.Play(SFX_TYPE.BASIC_OTUCH);
             ToastManager.I.ViewToast(TextInfo.I.GetText(240), new Vector3(0, 0, -60), 1);
             return;
         }
 
         if (!UserInfo.I.CheckMoney(GameInfo.I._baseValueInfo.stageSkipCost.Get(), MONEY_TYPE.TICKET))
         {
-            SfxAudio.I.Play((int)SFX_TYPE.BASIC_TOUCH);
+            SfxAudio.I.Play(SFX_TYPE.BASIC_TOUCH);
             _ticketChargePopup.SetInfo(null);
             return;
         }
         else
         {
-            SfxAudio.I.Play((int)SFX_TYPE.BASIC_TOUCH);
+            SfxAudio.I.Play(SFX_TYPE.BASIC_TOUCH);
             _skipResultPopup.SetInfo(OnSkipResultClose);    
         }
     }
@@ -921,7 +921,7 @@ public class BattleScene : BaseScene
 
         if (UserInfo.I.CheckEquipInjury())
         {
-            SfxAudio.I.Play((int)SFX_TYPE.BASIC_OTUCH);
+            SfxAudio.I.Play(SFX_TYPE.BASIC_OTUCH);
             ToastManager.I.ViewToast(TextInfo.I.GetText(204), new Vector3(0, 0, -40), 1);
             return;
         }
@@ -933,7 +933,7 @@ public class BattleScene : BaseScene
         // other amount starts the battle straight away.
         if (currTP == maxTP)
         {
-            SfxAudio.I.Play((int)SFX_TYPE.BASIC_TOUCH);
+            SfxAudio.I.Play(SFX_TYPE.BASIC_TOUCH);
             GameObject obj = PopupManager.I.LoadPopup();
             obj.GetComponent<Popup>().Init(TextInfo.I.GetText(229), TextInfo.I.GetText(230), 320, 127, CheckBuff, null, 30);
         }
@@ -953,7 +953,7 @@ public class BattleScene : BaseScene
         // After a loss, the player is offered the paid buff before starting.
         if (GameSetting.I.isGameLose)
         {
-            SfxAudio.I.Play((int)SFX_TYPE.BASIC_TOUCH);
+            SfxAudio.I.Play(SFX_TYPE.BASIC_TOUCH);
             _homeDelegate.ScrollDisable();
             _buffPopup.SetInfo(OnPopupClose);  
         }
@@ -965,7 +965,7 @@ public class BattleScene : BaseScene
 
     void GoGame()
     { 
-        SfxAudio.I.Play((int)SFX_TYPE.START_GAME);
+        SfxAudio.I.Play(SFX_TYPE.START_GAME);
         GameSetting.I.isBuff = false;
         GameSetting.I.isGameLose = false;
         UserInfo.I.NewHeroCancel();
@@ -979,8 +979,8 @@ public class BattleScene : BaseScene
 
     void GoBuffGame()
     {
-        SfxAudio.I.Play((int)SFX_TYPE.START_GAME);
-        SfxAudio.I.Play((int)SFX_TYPE.OTHER_EQUIP_UPGRADE_FINISH);
+        SfxAudio.I.Play(SFX_TYPE.START_GAME);
+        SfxAudio.I.Play(SFX_TYPE.OTHER_EQUIP_UPGRADE_FINISH);
 
         int buffPrice = GameInfo.I._baseValueInfo.buffPrice.Get();
         if (!UserInfo.I.CheckMoney(buffPrice, MONEY_TYPE.RUBY))
@@ -1051,7 +1051,7 @@ public class BattleScene : BaseScene
         if (!InputManager.I.Check())
             return;
 
-        SfxAudio.I.Play((int)SFX_TYPE.BASIC_TOUCH);
+        SfxAudio.I.Play(SFX_TYPE.BASIC_TOUCH);
         _homeDelegate.ScrollDisable();
         _infinitePopup.SetInfo(OnPopupClose);
     }
@@ -1060,7 +1060,7 @@ public class BattleScene : BaseScene
     {
         if (UserInfo.I.CheckEquipInjury())
         {
-            SfxAudio.I.Play((int)SFX_TYPE.BASIC_OTUCH);
+            SfxAudio.I.Play(SFX_TYPE.BASIC_OTUCH);
             ToastManager.I.ViewToast(TextInfo.I.GetText(204), new Vector3(0, 0, -40), 1);
             return;
         }
@@ -1072,7 +1072,7 @@ public class BattleScene : BaseScene
 
         if (!UserInfo.I.CheckMoney(price.needMoney.Get(), price.moneyType))
         {
-            SfxAudio.I.Play((int)SFX_TYPE.BASIC_TOUCH);
+            SfxAudio.I.Play(SFX_TYPE.BASIC_TOUCH);
 
             GameObject obj = PopupManager.I.LoadPopup();
             string title = string.Format(TextInfo.I.GetText(324), TextInfo.I.GetText(26));
@@ -1088,7 +1088,7 @@ public class BattleScene : BaseScene
             }
         }
 
-        SfxAudio.I.Play((int)SFX_TYPE.START_GAME);
+        SfxAudio.I.Play(SFX_TYPE.START_GAME);
         UserInfo.I.SetMoney(-price.needMoney.Get(), price.moneyType);
         UserInfo.Save();
         GameSetting.I.infiniteLevel.Set(0);
@@ -1110,7 +1110,7 @@ public class BattleScene : BaseScene
         if (!InputManager.I.Check())
             return;
 
-        SfxAudio.I.Play((int)SFX_TYPE.BASIC_OTUCH);
+        SfxAudio.I.Play(SFX_TYPE.BASIC_OTUCH);
         _homeDelegate.ScrollDisable();
         _settingPopup.SetInfo(OnPopupClose);
     }

@@ -120,7 +120,7 @@ public class Collection : MonoBehaviour {
             _setList[firstIndex].SetSelect(secondIndex);
             _curIndex = index;
         }
-        SfxAudio.I.Play((int)SFX_TYPE.MO);
+        SfxAudio.I.Play(SFX_TYPE.MO);
 
     }
 

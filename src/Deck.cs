@@ -53,7 +53,7 @@ public class Deck : MonoBehaviour {
             _heroBox[index].SetSelect();
             _curIndex = index;
         }
-        SfxAudio.I.Play((int)SFX_TYPE.MO);
+        SfxAudio.I.Play(SFX_TYPE.MO);
 
     }
 
@@ -83,7 +83,7 @@ public class Deck : MonoBehaviour {
         UserInfo.Save();
 
         _heroBox[index].PlayApear();
-        SfxAudio.I.Play((int)SFX_TYPE.CARD_REMOVE);
+        SfxAudio.I.Play(SFX_TYPE.CARD_REMOVE);
     }
 
     void OnChange(int index)
@@ -119,7 +119,7 @@ public class Deck : MonoBehaviour {
 
         _heroBox[preIndex].PlayApear();
         _heroBox[index].PlayApear();
-        SfxAudio.I.Play((int)SFX_TYPE.CARD_REMOVE);
+        SfxAudio.I.Play(SFX_TYPE.CARD_REMOVE);
     }
 
     void OnInfo(int index)

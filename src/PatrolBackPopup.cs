@@ -34,11 +34,11 @@ public class PatrolBackPopup : BasePopup
 		// naming.
 		_landMarkSprite.SetSprite(heroInfo.patrolCity.ToString().ToLower() + "_landmark_map");
 
-		TextManager.I.SetText(_titleText, (int)TEXT.PATROL_BACK);
+		TextManager.I.SetText(_titleText, TEXT.PATROL_BACK);
 		_heroAnimator.Play(((HERO_TYPE)_heroIndex).ToString().ToLower() + "_move");
-		TextManager.I.SetText(_msgText, (int)TEXT.CANCEL_PATROL_MSG);
-		TextManager.I.SetText(_buttonText[0], (int)TEXT.CANCEL);
-		TextManager.I.SetText(_buttonText[1], (int)TEXT.PATROL_BACK);
+		TextManager.I.SetText(_msgText, TEXT.CANCEL_PATROL_MSG);
+		TextManager.I.SetText(_buttonText[0], TEXT.CANCEL);
+		TextManager.I.SetText(_buttonText[1], TEXT.PATROL_BACK);
 	}
 
 	void Update()

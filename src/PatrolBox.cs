@@ -48,7 +48,7 @@ public class PatrolBox : MonoBehaviour
 				// The button message name selects the handler: in standby it opens the patrol
 				// popup.
 				_buttonSprite.GetComponent<tk2dButton>().messageName = "OnPatrolPopup";
-				TextManager.I.SetText(_buttonText, (int)TEXT.PATROL_MOVE);
+				TextManager.I.SetText(_buttonText, TEXT.PATROL_MOVE);
 				break;
 
 			case PATROL_STATE.PATROL:
@@ -60,7 +60,7 @@ public class PatrolBox : MonoBehaviour
 
 			case PATROL_STATE.COMPLETE:
 				_gageObj.SetActive(true);
-				_heroRostrum.SetLevelText(TextInfo.I.GetText((int)TEXT.COMPLETE), new Color(0.5803f, 1.0f, 0.1137f, 1.0f));
+				_heroRostrum.SetLevelText(TextInfo.I.GetText(TEXT.COMPLETE), new Color(0.5803f, 1.0f, 0.1137f, 1.0f));
 
 				_gageSprite.SetSprite("gage_lv_up");
 				_gageSprite.ClipRect = new Rect(0.0f, 0.0f, 1.0f, 1.0f);
@@ -70,7 +70,7 @@ public class PatrolBox : MonoBehaviour
 				_buttonSprite.SetSprite("btn_2_green");
 				// When complete, the same button calls OnReturn to collect the reward.
 				_buttonSprite.GetComponent<tk2dButton>().messageName = "OnReturn";
-				TextManager.I.SetText(_buttonText, (int)TEXT.PATROL_COMPLETE);
+				TextManager.I.SetText(_buttonText, TEXT.PATROL_COMPLETE);
 				break;
 		}
 	}
@@ -104,7 +104,7 @@ public class PatrolBox : MonoBehaviour
 		_heroInfo.patrolCity = CITY_TYPE.NONE;
 		Refresh();
 
-		_heroRostrum.SetLevelText(TextInfo.I.GetText((int)TEXT.LEVEL) 
+		_heroRostrum.SetLevelText(TextInfo.I.GetText(TEXT.LEVEL) 
 		                                    + "." + (_heroInfo.level.Get() + 1), Color.white);
 
 		SetSelect(false);

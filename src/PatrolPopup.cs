@@ -19,17 +19,17 @@ public class PatrolPopup : BasePopup
 		base.SetInfo(OnPopupClose);
 
 		TextManager.I.SetText(_titleText, 312);
-		TextManager.I.SetText(_tipText, (int)TEXT.TUTORIAL_Q);
+		TextManager.I.SetText(_tipText, TEXT.TUTORIAL_Q);
 
 		for(int i = 0 ; i < _nameText.Length ; ++i)		
 		{
 			TextManager.I.SetText(_nameText[i], 313 + i);	
 		}
 
-		TextManager.I.SetText(_boxText[0], (int)TEXT.NORMAL);
-		TextManager.I.SetText(_boxText[1], (int)TEXT.NORMAL);
-		TextManager.I.SetText(_buttonText[0], (int)TEXT.PATROL_MOVE);
-		TextManager.I.SetText(_buttonText[1], (int)TEXT.STIMULANT_POTION);
+		TextManager.I.SetText(_boxText[0], TEXT.NORMAL);
+		TextManager.I.SetText(_boxText[1], TEXT.NORMAL);
+		TextManager.I.SetText(_buttonText[0], TEXT.PATROL_MOVE);
+		TextManager.I.SetText(_buttonText[1], TEXT.STIMULANT_POTION);
 
 		CITY_TYPE cityType = GameInfo.I._cityInfo[UserInfo.I._stage.Get()].cityType;
 		float oriTime = GameInfo.I._patrolInfo[(int)cityType].time.Get();

@@ -31,7 +31,7 @@ public class PatrolRewardPopup : BasePopup
 		_buttonObj.SetActive(false);
 
 		TextManager.I.SetText(_titleText, 328);
-		TextManager.I.SetText(_buttonText, (int)TEXT.TOUCH);
+		TextManager.I.SetText(_buttonText, TEXT.TOUCH);
 		
 		HeroInfo heroInfo = UserInfo.I.GetHeroInfo(heroIndex);
 		CITY_TYPE cityType = heroInfo.patrolCity;

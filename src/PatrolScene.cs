@@ -354,7 +354,7 @@ public class PatrolScene : BaseScene
             return;
         }
 
-        SfxAudio.I.Play((int)SFX_TYPE.TOUCH09_POP);    //버튼 선택
+        SfxAudio.I.Play(SFX_TYPE.TOUCH09_POP);    //버튼 선택
 
         // Only an unselected box scrolls, bringing its row to the top at 283 units per row.
         if (!_patrolBoxList[index].IsSelect())
@@ -401,7 +401,7 @@ public class PatrolScene : BaseScene
         }
 
         HomeTutorial.I.Action();
-        SfxAudio.I.Play((int)SFX_TYPE.TOUCH03_WINDOW);
+        SfxAudio.I.Play(SFX_TYPE.TOUCH03_WINDOW);
 
         _curSelectIndex = index;
 
@@ -494,7 +494,7 @@ public class PatrolScene : BaseScene
             return;
         }
 
-        SfxAudio.I.Play((int)SFX_TYPE.TOUCH03_WINDOW);
+        SfxAudio.I.Play(SFX_TYPE.TOUCH03_WINDOW);
         OnPotionShop();
     }
 
@@ -508,7 +508,7 @@ public class PatrolScene : BaseScene
     void OnReturn(int index)
     {
         HomeTutorial.I.Action();
-        SfxAudio.I.Play((int)SFX_TYPE.TOUCH09_POP);    //버튼 선택
+        SfxAudio.I.Play(SFX_TYPE.TOUCH09_POP);    //버튼 선택
 
         // The reward popup reads the hero before Return changes the box.
         _patrolRewardPopup.SetInfo(_patrolBoxList[index].GetHeroIndex(), RewardPopupClose);
@@ -526,7 +526,7 @@ public class PatrolScene : BaseScene
 
     void OnPopupClose()
     {
-        SfxAudio.I.Play((int)SFX_TYPE.TOUCH08_CANCLE);
+        SfxAudio.I.Play(SFX_TYPE.TOUCH08_CANCLE);
         _homeDelegate.ScrollEnable();
         _homeDelegate.OnChangeTop();
     }
@@ -542,7 +542,7 @@ public class PatrolScene : BaseScene
 
         if (!UserInfo.I.CheckMoney(price, MONEY_TYPE.RUBY))
         {
-            SfxAudio.I.Play((int)SFX_TYPE.TOUCH09_POP);
+            SfxAudio.I.Play(SFX_TYPE.TOUCH09_POP);
             GameObject popup = PopupManager.I.LoadPopup();
             string title = string.Format(TextInfo.I.GetText(324), TextInfo.I.GetText(905));
             buyMsg = string.Format(TextInfo.I.GetText(325), TextInfo.I.GetText(905));
@@ -563,7 +563,7 @@ public class PatrolScene : BaseScene
         UserInfo.Save();
         // buyMsg stays null when the product type is not 1.
         ToastManager.I.ViewToast(buyMsg, new Vector3(0, 150, -50), 1);
-        SfxAudio.I.Play((int)SFX_TYPE.COMMON_ADD_ITEM);
+        SfxAudio.I.Play(SFX_TYPE.COMMON_ADD_ITEM);
         NAnalyticsManager.Instance.Event("Cash", "Stimulant" + num);
 
         _homeDelegate.ScrollEnable();
@@ -591,7 +591,7 @@ public class PatrolScene : BaseScene
             return;
         }
 
-        SfxAudio.I.Play((int)SFX_TYPE.TOUCH09_POP);
+        SfxAudio.I.Play(SFX_TYPE.TOUCH09_POP);
 
         // A stored ad time means the free potion cooldown is still running.
         if (!string.IsNullOrEmpty(UserInfo.I._adTime[(int)AD_TIME_TYPE.FREE_POTION]))

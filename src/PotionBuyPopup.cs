@@ -53,7 +53,7 @@ public class PotionBuyPopup : PotionBox, POPUP
 
     void OnClose()
     {
-        SfxAudio.I.Play((int)SFX_TYPE.TOUCH08_CANCLE);
+        SfxAudio.I.Play(SFX_TYPE.TOUCH08_CANCLE);
         gameObject.SetActive(false);
         PopupManager.I.RemovePopup(this);
     }

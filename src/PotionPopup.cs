@@ -46,7 +46,7 @@ public class PotionPopup : BasePopup
 
     void OnBuy(int index)
     {
-        SfxAudio.I.Play((int)SFX_TYPE.TOUCH09_POP);    //버튼 선택
+        SfxAudio.I.Play(SFX_TYPE.TOUCH09_POP);    //버튼 선택
         _potionBuyPopup.SetInfo(index);
     }
 

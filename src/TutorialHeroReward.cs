@@ -38,7 +38,7 @@ public class TutorialHeroReward : BasePopup
 		_rostrumAnimation.transform.localScale = new Vector3(0.0f, 0.0f, 1.0f);
 		_heroRostrum.SetInfo(index);
 
-		TextManager.I.SetText(_buttonText, (int)TEXT.TOUCH);
+		TextManager.I.SetText(_buttonText, TEXT.TOUCH);
 		TextManager.I.SetText(_titleText, 522);
 		TextManager.I.SetText(_heroNameText, 1001 + index);
 
@@ -56,7 +56,7 @@ public class TutorialHeroReward : BasePopup
 
 		_lightAnimation.gameObject.SetActive(true);
 		_lightAnimation.Play();
-		SfxAudio.I.Play((int)SFX_TYPE.APPEAR);
+		SfxAudio.I.Play(SFX_TYPE.APPEAR);
 
 		yield return new WaitForSeconds(_rostrumAnimation.clip.length * 0.2f);
 
@@ -67,7 +67,7 @@ public class TutorialHeroReward : BasePopup
 		_nameAnimation.gameObject.SetActive(true);
 		_nameAnimation.Play();
 		yield return new WaitForSeconds(_nameAnimation.clip.length);
-		SfxAudio.I.Play((int)SFX_TYPE.NEW);
+		SfxAudio.I.Play(SFX_TYPE.NEW);
 		_buttonObj.SetActive(true);
 	}
 

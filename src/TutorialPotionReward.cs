@@ -30,7 +30,7 @@ public class TutorialPotionReward : BasePopup
 
 		_potionAnimation.transform.localScale = new Vector3(0.0f, 0.0f, 1.0f);
 
-		TextManager.I.SetText(_buttonText, (int)TEXT.TOUCH);
+		TextManager.I.SetText(_buttonText, TEXT.TOUCH);
 		TextManager.I.SetText(_titleText, 523);
 		// Text 524 is a format with the currency name (904) as {0} and the amount as {1}.
 		TextManager.I.SetText(_nameText, string.Format(TextInfo.I.GetText(524), TextInfo.I.GetText(904), GameInfo.I._baseValueInfo.tutorialPotion.Get()));
@@ -51,7 +51,7 @@ public class TutorialPotionReward : BasePopup
 
 		_lightAnimation.gameObject.SetActive(true);
 		_lightAnimation.Play();
-		SfxAudio.I.Play((int)SFX_TYPE.APPEAR);
+		SfxAudio.I.Play(SFX_TYPE.APPEAR);
 
 		yield return new WaitForSeconds(_potionAnimation.clip.length * 0.2f);
 
@@ -62,7 +62,7 @@ public class TutorialPotionReward : BasePopup
 		_nameAnimation.gameObject.SetActive(true);
 		_nameAnimation.Play();
 		yield return new WaitForSeconds(_nameAnimation.clip.length);
-		SfxAudio.I.Play((int)SFX_TYPE.NEW);
+		SfxAudio.I.Play(SFX_TYPE.NEW);
 		_buttonObj.SetActive(true);
 	}
 

@@ -30,7 +30,7 @@ public class TutorialRubyReward : BasePopup
 
 		_rubyAnimation.transform.localScale = new Vector3(0.0f, 0.0f, 1.0f);
 
-		TextManager.I.SetText(_buttonText, (int)TEXT.TOUCH);
+		TextManager.I.SetText(_buttonText, TEXT.TOUCH);
 		TextManager.I.SetText(_titleText, 525);
 		// The same 524 format as the potion popup: {0} is the currency name and {1} is the amount.
 		TextManager.I.SetText(_nameText, string.Format(TextInfo.I.GetText(524), TextInfo.I.GetText(905), GameInfo.I._baseValueInfo.tutorialRuby.Get()));
@@ -50,7 +50,7 @@ public class TutorialRubyReward : BasePopup
 
 		_lightAnimation.gameObject.SetActive(true);
 		_lightAnimation.Play();
-		SfxAudio.I.Play((int)SFX_TYPE.APPEAR);
+		SfxAudio.I.Play(SFX_TYPE.APPEAR);
 
 		yield return new WaitForSeconds(_rubyAnimation.clip.length * 0.2f);
 
@@ -61,7 +61,7 @@ public class TutorialRubyReward : BasePopup
 		_nameAnimation.gameObject.SetActive(true);
 		_nameAnimation.Play();
 		yield return new WaitForSeconds(_nameAnimation.clip.length);
-		SfxAudio.I.Play((int)SFX_TYPE.NEW);
+		SfxAudio.I.Play(SFX_TYPE.NEW);
 		_buttonObj.SetActive(true);
 	}
 

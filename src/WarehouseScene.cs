@@ -146,7 +146,7 @@ public class WarehouseScene : BaseScene
     {
         if (!InputManager.I.Check())
             return;
-        SfxAudio.I.Play((int)SFX_TYPE.POPUP_CALL);
+        SfxAudio.I.Play(SFX_TYPE.POPUP_CALL);
         
         if(UserInfo.I._itemList.Count >= GameInfo.I._weaponInfo.Count)
         {
@@ -161,7 +161,7 @@ public class WarehouseScene : BaseScene
     //------------------------------------------------------------------------------------------------
     void OnPopupClose()
     {
-        SfxAudio.I.Play((int)SFX_TYPE.POPUP_CLOSE);
+        SfxAudio.I.Play(SFX_TYPE.POPUP_CLOSE);
         _homeDelegate.ScrollEnable();
         OnRefresh();
         _homeDelegate.OnChangeTop();
@@ -192,7 +192,7 @@ public class WarehouseScene : BaseScene
             return;
         }
 
-        SfxAudio.I.Play((int)SFX_TYPE.POPUP_CALL);
+        SfxAudio.I.Play(SFX_TYPE.POPUP_CALL);
         _weaponUpgradePopup.SetInfo(index, OnPopupClose);
         _homeDelegate.ScrollDisable();
     }
@@ -202,7 +202,7 @@ public class WarehouseScene : BaseScene
     {
         if (!InputManager.I.Check())
             return;
-        SfxAudio.I.Play((int)SFX_TYPE.POPUP_CALL);
+        SfxAudio.I.Play(SFX_TYPE.POPUP_CALL);
         _refundPopup.SetInfo(index, OnPopupClose);
         _homeDelegate.ScrollDisable();
     }
@@ -220,7 +220,7 @@ public class WarehouseScene : BaseScene
         if(UserInfo.I.CheckMoney(price, MONEY_TYPE.RUBY) == false)
         {
             //moneyPopup
-            SfxAudio.I.Play((int)SFX_TYPE.POPUP_CALL);
+            SfxAudio.I.Play(SFX_TYPE.POPUP_CALL);
             GameObject popup = PopupManager.I.LoadPopup();
             string title = string.Format(TextInfo.I.GetText(324), TextInfo.I.GetText(905));
             string msg = string.Format(TextInfo.I.GetText(325), TextInfo.I.GetText(905));
@@ -229,7 +229,7 @@ public class WarehouseScene : BaseScene
             return;
         }
 
-        SfxAudio.I.Play((int)SFX_TYPE.REFUND);
+        SfxAudio.I.Play(SFX_TYPE.REFUND);
 
         // Must match the refund shown in RefundPopup.SetInfo.
         PriceInfo info = GameInfo.I._wpPriceInfo[itemInfo.order.Get()];
@@ -267,7 +267,7 @@ public class WarehouseScene : BaseScene
     //------------------------------------------------------------------------------------------------
     void OnBuyWeapon()
     {
-        SfxAudio.I.Play((int)SFX_TYPE.BUTTON);
+        SfxAudio.I.Play(SFX_TYPE.BUTTON);
         
         // Indexed by owned count, so this handler relies on the buy button only acting while the
         // price table has an entry for that count.
@@ -327,7 +327,7 @@ public class WarehouseScene : BaseScene
         PriceInfo upInfo = GameInfo.I._wpUpPriceInfo[info.level.Get()];
         int price = upInfo.needMoney.Get();
 
-        SfxAudio.I.Play((int)SFX_TYPE.BUTTON);
+        SfxAudio.I.Play(SFX_TYPE.BUTTON);
         
         if(UserInfo.I.CheckMoney(price, upInfo.moneyType) == false)
         {

@@ -113,7 +113,7 @@ public class WeaponUpPopup : BasePopup
         _lightAnimation.Play();
         _arrowAnimation.gameObject.SetActive(true);
         _arrowAnimation.Play();
-        SfxAudio.I.Play((int)SFX_TYPE.WEAPON_UPGRADE_5);
+        SfxAudio.I.Play(SFX_TYPE.WEAPON_UPGRADE_5);
         yield return new WaitForSeconds(_arrowAnimation.clip.length);
         _nameAnimation.gameObject.SetActive(true);
         _nameAnimation.Play();
@@ -130,8 +130,8 @@ public class WeaponUpPopup : BasePopup
 
         yield return new WaitForSeconds(levelAni.clip.length);
 
-        SfxAudio.I.Play((int)SFX_TYPE.UPGRADE_SUCCESS);
-        SfxAudio.I.Play((int)SFX_TYPE.UPGRADE_SUCCESS_2);
+        SfxAudio.I.Play(SFX_TYPE.UPGRADE_SUCCESS);
+        SfxAudio.I.Play(SFX_TYPE.UPGRADE_SUCCESS_2);
 
         _levelText.color = new Color(148f / 255f, 255f / 255f, 29f / 255f, 1f);
         _upgradeEffect.SetActive(true);
