@@ -220,7 +220,7 @@ public class BattleScene : BaseScene
         // Progress within the current city runs from 0 at its first stage to 1 at its last. For
         // example, stage 12 in a city starting at 10 with 5 stages gives (12-10)/4 = 0.5. A city
         // with a single stage divides by zero.
-        float stageGage = (((float)stage - cityStartIndex) / ((float)(cityStageCount - 1)));
+        float stageGage = (((float)stage - cityStartIndex) / (cityStageCount - 1));
         int nextCityStartStage = cityStartIndex + cityStageCount;
         // The arrow moves across a 322-unit bar starting at x = -161, so 0.5 places it at x = 0.
         _gageArrowObj.transform.localPosition = new Vector3(-161f + 322f * stageGage, 20f, -1);
@@ -402,7 +402,7 @@ public class BattleScene : BaseScene
         int max = GameInfo.I._baseValueInfo.rewardNeedGate.Get();
         TextManager.I.SetText(_gateGageText, gateNum + "/" + max);
 
-        float gage = (float)gateNum / (float)max;
+        float gage = (float)gateNum / max;
         _gateGageSprite.ClipRect = new Rect(0, 0, gage, 1);
 
         // Equality is checked rather than >=, so a gate count above the threshold shows the reward
@@ -727,7 +727,7 @@ public class BattleScene : BaseScene
         // Exchange yield grows with the current team points, the stage index and the city order.
         // For example, 500 TP at stage 20 in city index 1 gives 500 * 0.001 * 20 * 2 = 20 before
         // the weapon bonus percentage is added.
-        float expAdd = UserInfo.I._money[(int)MONEY_TYPE.TEAM_POINT].Get() * 0.001f * (float)UserInfo.I._stage.Get() * (cityType + 1);
+        float expAdd = UserInfo.I._money[(int)MONEY_TYPE.TEAM_POINT].Get() * 0.001f * UserInfo.I._stage.Get() * (cityType + 1);
         float abilityAdd = GameInfo.I.GetWeaponAbility(ABILITY_TARGET_TYPE.CHIP_EXCHANGE);
         // The value is truncated to int, so small amounts round to 0. That case shows a toast and
         // does not open the result popup.

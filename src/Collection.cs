@@ -34,7 +34,7 @@ public class Collection : MonoBehaviour {
         // the scrolled content.
         for (int i = 0; i < GameInfo.I._teamInfo.Count; i++)
         {
-            GameObject obj = Instantiate(_heroSetPrefab) as GameObject;
+            GameObject obj = Instantiate(_heroSetPrefab);
             obj.transform.parent = _heroSetPrefab.transform.parent;
             obj.SetActive(true);
             HeroSet set = obj.GetComponent<HeroSet>();

@@ -25,7 +25,7 @@ public class GachaPopup : BasePopup
         ItemInfo itemInfo = UserInfo.I._itemList[index];
 
         TextManager.I.SetText(_titleText, 42);
-        TextManager.I.SetText(_nameText, 1501 + (int)itemInfo.index.Get());
+        TextManager.I.SetText(_nameText, 1501 + itemInfo.index.Get());
         for (int i = 0; i < _abilityText.Length; i++)
         {
             TextManager.I.SetText(_abilityText[i], GameInfo.I.GetWeaponExplain(itemInfo.index.Get(), i, itemInfo.level.Get()));
@@ -42,7 +42,7 @@ public class GachaPopup : BasePopup
 
         GRADE_TYPE gradeType = itemInfo.gradeType;
         // Grade 0 uses the "_s" icon variant and shows the extra effect.
-        if ((int)gradeType == 0)
+        if (gradeType == 0)
         {
             _iconSprite.SetSprite("item_" + itemInfo.index.Get() + "_s");
             _effectObj.SetActive(true);

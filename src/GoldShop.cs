@@ -28,7 +28,7 @@ public class GoldShop : MonoBehaviour
             }
             else
             {
-                GameObject boxObj = Instantiate(_goldBoxPrefab) as GameObject;
+                GameObject boxObj = Instantiate(_goldBoxPrefab);
                 boxObj.transform.parent = _goldBoxPrefab.transform.parent;
                 boxObj.SetActive(true);
                 box = boxObj.GetComponent<GoldBox>();

@@ -32,7 +32,7 @@ public class PackageShop : MonoBehaviour
             }
             else
             {
-                GameObject boxObj = (GameObject)Object.Instantiate(_packageBoxPrefab);
+                GameObject boxObj = Object.Instantiate(_packageBoxPrefab);
                 boxObj.transform.parent = _packageBoxPrefab.transform.parent;
                 boxObj.SetActive(true);
 

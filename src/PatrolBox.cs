@@ -21,7 +21,7 @@ public class PatrolBox : MonoBehaviour
 	public void SetInfo(int index, int heroIndex)
 	{
 		// Three-column grid, 212 apart on x and 284 on y. Example: index 4 gives (0, -249).
-		transform.localPosition = new Vector3((float)(-212 + (212 * (index % 3))), (float)(35 - (284 * (index / 3))), -1.0f);
+		transform.localPosition = new Vector3(-212 + (212 * (index % 3)), 35 - (284 * (index / 3)), -1.0f);
 		GetComponent<tk2dButton>().messageIndex = index;
 		_heroInfo = UserInfo.I.GetHeroInfo(heroIndex);
 		_buttonSprite.GetComponent<tk2dButton>().messageIndex = index;

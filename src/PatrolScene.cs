@@ -187,7 +187,7 @@ public class PatrolScene : BaseScene
             }
             else
             {
-                GameObject boxObj = Instantiate(_patrolBoxPrefab) as GameObject;
+                GameObject boxObj = Instantiate(_patrolBoxPrefab);
                 boxObj.transform.parent = _patrolBoxPrefab.transform.parent;
                 boxObj.gameObject.SetActive(true);
                 box = boxObj.GetComponent<PatrolBox>();
@@ -415,7 +415,7 @@ public class PatrolScene : BaseScene
         _patrolPopup.ClosePopup();
 
         CITY_TYPE cityType = GameInfo.I._cityInfo[UserInfo.I._stage.Get()].cityType;
-        int price = (int)GameInfo.I._patrolInfo[(int)cityType].value.Get();
+        int price = GameInfo.I._patrolInfo[(int)cityType].value.Get();
 
         if (index == 1)
         {

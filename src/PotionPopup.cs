@@ -31,7 +31,7 @@ public class PotionPopup : BasePopup
             }
             else
             {
-                GameObject boxObj = Instantiate(_potionBoxPrefab) as GameObject;
+                GameObject boxObj = Instantiate(_potionBoxPrefab);
                 boxObj.SetActive(true);
                 boxObj.transform.parent = _potionBoxPrefab.transform.parent;
                 box = boxObj.GetComponent<PotionBox>();

@@ -34,7 +34,7 @@ public class RubyShop : MonoBehaviour
             }
             else
             {
-                GameObject boxObj = (GameObject)Object.Instantiate(_rubyBoxPrefab);
+                GameObject boxObj = Object.Instantiate(_rubyBoxPrefab);
                 boxObj.transform.parent = _rubyBoxPrefab.transform.parent;
                 boxObj.SetActive(true);
 

@@ -118,7 +118,7 @@ public class ShopLevelUpPopup : BasePopup
 		int nextHp = (int)GameInfo.I.GetBaseAbility(OBJECT_TYPE.HERO, _heroIndex, _level, ABILITY_TYPE.HEALTH);
 		// The HP count-up's end callback starts the damage reveal, which chains the stats one
 		// after another.
-		TextManager.I.AddTextCallback(_hpValueText, (float)_hp, (float)nextHp, 0.5f, OnHealthEnd);
+		TextManager.I.AddTextCallback(_hpValueText, _hp, nextHp, 0.5f, OnHealthEnd);
 		SfxAudio.I.Play(18);
 	}
 
@@ -133,7 +133,7 @@ public class ShopLevelUpPopup : BasePopup
 		yield return new WaitForSeconds(0.6f);
 		_damageValueText.color = new Color(148.0f/255.0f, 255.0f/255.0f, 29.0f/255.0f, 1.0f);
 		int nextDamage = (int)GameInfo.I.GetBaseAbility(OBJECT_TYPE.HERO, _heroIndex, _level, ABILITY_TYPE.DAMAGE);
-		TextManager.I.AddTextCallback(_damageValueText, (float)_damage, (float)nextDamage, 0.5f, OnDamageEnd);
+		TextManager.I.AddTextCallback(_damageValueText, _damage, nextDamage, 0.5f, OnDamageEnd);
 		SfxAudio.I.Play(18);
 	}
 

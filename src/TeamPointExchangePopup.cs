@@ -28,7 +28,7 @@ public class TeamPointExchangePopup : BasePopup {
 		int cur = UserInfo.I._money[5].Get();
 
 		// Gauge fill is the fraction of the cap; no guard for a zero cap.
-		float percent = (float)cur/(float)max;
+		float percent = (float)cur/max;
 		_gageSprite.ClipRect = new Rect( 0, 0, percent, 1f );
 
 		TextManager.I.SetText(_tpGageText, cur+"/"+max);

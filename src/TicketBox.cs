@@ -30,18 +30,18 @@ public class TicketBox : ProductBox
         TextManager.I.SetText(_nameText, 257);
         // The sprite name is built from the lowercased reward type and the product index, so
         // matching sprites must exist.
-        _iconSprite.SetSprite("shop_" + ((REWARD_TYPE)_type).ToString().ToLower() + "_" + _index);
+        _iconSprite.SetSprite("shop_" + _type.ToString().ToLower() + "_" + _index);
     }
 
     protected override void SetPrice()
     {
         TextManager.I.SetText(_priceText, _price);
-        _moneySprite.SetSprite("icon_" + ((MONEY_TYPE)_moneyType).ToString().ToLower());
+        _moneySprite.SetSprite("icon_" + _moneyType.ToString().ToLower());
         // The currency icon sits 10 units to the right of the price text, which is centred.
         _moneySprite.transform.localPosition = new UnityEngine.Vector3(10 + _priceText.preferredWidth / 2, -102, -1);
 
         // Red price text means the player cannot afford the item right now.
-        if (UserInfo.I.CheckMoney(int.Parse(_price), (MONEY_TYPE)_moneyType))
+        if (UserInfo.I.CheckMoney(int.Parse(_price), _moneyType))
             _priceText.color = UnityEngine.Color.white;
         else
             _priceText.color = UnityEngine.Color.red;

@@ -31,11 +31,11 @@ public class TicketBuyPopup : TicketBox, POPUP
     protected override void SetPrice()
     {
         TextManager.I.SetText(_priceText, _price);
-        _moneySprite.SetSprite("icon_" + ((MONEY_TYPE)_moneyType).ToString().ToLower());
+        _moneySprite.SetSprite("icon_" + _moneyType.ToString().ToLower());
         // The same placement as TicketBox, but at the popup's button height.
         _moneySprite.transform.localPosition = new UnityEngine.Vector3(10 + _priceText.preferredWidth / 2, -11, -1);
 
-        if (UserInfo.I.CheckMoney(int.Parse(_price), (MONEY_TYPE)_moneyType))
+        if (UserInfo.I.CheckMoney(int.Parse(_price), _moneyType))
             _priceText.color = UnityEngine.Color.white;
         else
             _priceText.color = UnityEngine.Color.red;

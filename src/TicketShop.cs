@@ -26,7 +26,7 @@ public class TicketShop : MonoBehaviour
                 box = _boxList[i];
             else
             {
-                GameObject boxObj = GameObject.Instantiate(_ticketBoxPrefab) as GameObject;
+                GameObject boxObj = GameObject.Instantiate(_ticketBoxPrefab);
                 // Clones sit next to the prefab so they share its parent and local coordinates.
                 boxObj.transform.parent = _ticketBoxPrefab.transform.parent;
                 boxObj.SetActive(true);

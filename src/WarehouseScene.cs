@@ -123,7 +123,7 @@ public class WarehouseScene : BaseScene
             }
             else
             {
-                GameObject obj = Instantiate(_weaponBoxPrefab) as GameObject;
+                GameObject obj = Instantiate(_weaponBoxPrefab);
                 obj.transform.parent = _weaponBoxPrefab.transform.parent;
                 obj.SetActive(true);
                 box = obj.GetComponent<WeaponBox>();
@@ -261,7 +261,7 @@ public class WarehouseScene : BaseScene
     {
         _homeDelegate.ScrollEnable();
         _refundPopup.ClosePopup();
-        _homeDelegate.OnViewScene(SCENE_TYPE.SHOP, (int)SHOP_CATEGORY.PRODUCTS);
+        _homeDelegate.OnViewScene(SCENE_TYPE.SHOP, SHOP_CATEGORY.PRODUCTS);
     }
 
     //------------------------------------------------------------------------------------------------
