@@ -19,7 +19,7 @@ public class GoldShop : MonoBehaviour
 
         for (int i = 0; i < GameInfo.I._goldInfo.Count; i++)
         {
-            GoldBox box = null;
+            GoldBox box;
             // Boxes are pooled by position; reused boxes are refreshed through SetInfo like new
             // ones.
             if (_boxList.Count > i)

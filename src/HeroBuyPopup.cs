@@ -80,7 +80,7 @@ public class HeroBuyPopup : ProductBox, POPUP
 			_buttonSprite.SetSprite("btn_2_green");
 			_buttonText[1].color = Color.white;
 
-			ProductInfo productInfo = null;
+			ProductInfo productInfo;
 			if (_index == 0) 
 			{
 				// The gold price rises with each purchase, indexed by the purchase count.

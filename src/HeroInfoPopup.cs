@@ -168,7 +168,7 @@ public class HeroInfoPopup : BasePopup
 
         Text valueText = _ability[(int)type].transform.FindChild("ValueText").GetComponent<Text>();
 
-        float baseValue = 0;
+        float baseValue;
 
         if (info == null) {
             // Unowned heroes show level-0 base values.

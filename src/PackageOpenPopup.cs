@@ -173,7 +173,7 @@ public class PackageOpenPopup : BasePopup
         UserInfo.I.SetMoney(-int.Parse(info.price.Get()), info.moneyType, false);
         UserInfo.Save();
 
-        string type_ = null;
+        string type_;
 
         if(index == 0)
         {

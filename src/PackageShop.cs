@@ -23,7 +23,7 @@ public class PackageShop : MonoBehaviour
 
         for(int i=0;i<GameInfo.I._packageInfo.Count;i++)
         {
-            PackageBox box = null;
+            PackageBox box;
 
             // Existing boxes are reused, and only missing ones are cloned from the prefab.
             if(_boxList.Count > i)

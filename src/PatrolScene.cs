@@ -179,7 +179,7 @@ public class PatrolScene : BaseScene
 
         for (int i = 0; i < list.Count; i++)
         {
-            PatrolBox box = null;
+            PatrolBox box;
             if (_patrolBoxList.Count > i)
             {
                 box = _patrolBoxList[i];
@@ -210,7 +210,6 @@ public class PatrolScene : BaseScene
         // its scroll.
         _patrolBoxPrefab.transform.parent.localPosition = pos;
         list.Clear();
-        list = null;
     }
 
     //출병 개수 설정

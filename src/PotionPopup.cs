@@ -22,7 +22,7 @@ public class PotionPopup : BasePopup
 
         for (int i = 0; i < GameInfo.I._potionInfo.Count; i++)
         {
-            PotionBox box = null;
+            PotionBox box;
             // Existing boxes are reused by position and only missing ones are created, so
             // reopening keeps the count steady.
             if (_potionBoxList.Count > i)

@@ -26,7 +26,7 @@ public class RubyShop : MonoBehaviour
 
         for(int i=0;i<GameInfo.I._rubyInfo.Count;i++)
         {
-            RubyBox box = null;
+            RubyBox box;
 
             if(_boxList.Count > i)
             {

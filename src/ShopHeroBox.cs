@@ -93,7 +93,7 @@ public class ShopHeroBox : ProductBox
 		} 
 		else 
 		{
-			ProductInfo productInfo = null;
+			ProductInfo productInfo;
 			if (_index == 0) 
 			{
 				productInfo = GameInfo.I._heroShopGoldInfo[count];

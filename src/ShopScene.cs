@@ -355,7 +355,7 @@ public class ShopScene : BaseScene
             info = GameInfo.I._heroShopRubyInfo[heroInfo.level.Get()];
 
         int price = int.Parse(info.price.Get());        
-        string msg = null;
+        string msg;
 
         if (!UserInfo.I.CheckMoney(price, info.moneyType))
         {
@@ -454,7 +454,7 @@ public class ShopScene : BaseScene
     {
         ProductInfo info = GameInfo.I._goldInfo[index];
         int price = int.Parse(info.price.Get());
-        string msg = null;
+        string msg;
 
         if (!UserInfo.I.CheckMoney(price, info.moneyType))
         {
@@ -488,7 +488,7 @@ public class ShopScene : BaseScene
         int price = int.Parse(info.price.Get());
         int num = int.Parse(info.num.Get()) + info.bonus.Get();
 		MONEY_TYPE moneyType = (MONEY_TYPE)int.Parse(info.type.Get());
-        string msg = null;
+        string msg;
 
         if (!UserInfo.I.CheckMoney(price, info.moneyType))
         {

@@ -19,7 +19,7 @@ public class TicketShop : MonoBehaviour
 
         for (int i = 0; i < GameInfo.I._ticketInfo.Count; i++)
         {
-            TicketBox box = null;
+            TicketBox box;
             // Existing boxes are reused so that calling SetInfo again does not create duplicates;
             // boxes beyond the current count are left as they are.
             if (_boxList.Count > i)

@@ -113,7 +113,7 @@ public class WarehouseScene : BaseScene
 
         for (int i = 0; i < boxCount; i++)
         {
-            WeaponBox box = null;
+            WeaponBox box;
             // Boxes are reused and only added when needed; surplus boxes from a longer list are
             // hidden below.
             if(_boxList.Count > i)

@@ -78,7 +78,7 @@ public class WeaponBox : MonoBehaviour
                     GameInfo.I.GetWeaponExplain(info.index.Get(), i, info.level.Get()));
             }
 
-            int price = 0;
+            int price;
 
             // Fully upgraded: the upgrade cost shows a text, a grey button and no currency icon.
             if (info.level.Get() >= GameInfo.I._wpUpPriceInfo.Count)
