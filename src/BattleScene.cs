@@ -256,7 +256,7 @@ public class BattleScene : BaseScene
         if(stage == 9 && UserInfo.I._tutorialState == TUTORIAL_STATE.RECOVERY)
         {
             GameObject obj = PopupManager.I.LoadPopup();
-            obj.GetComponent<Popup>().Init(TextInfo.I.GetText(53), TextInfo.I.GetText(55), 127, -1, null, null, 100);
+            obj.GetComponent<Popup>().Init(TextInfo.I.GetText(53), TextInfo.I.GetText(55), TEXT.OK, -1, null, null, 100);
             UserInfo.I._tutorialState = TUTORIAL_STATE.EXCHANGE;
             UserInfo.Save();
         }
@@ -271,7 +271,7 @@ public class BattleScene : BaseScene
         if (stage >= GameInfo.I._cityInfo.Count - 1 && stage != _shownStage)
         {
             GameObject obj = PopupManager.I.LoadPopup();
-            obj.GetComponent<Popup>().Init(TextInfo.I.GetText(59), TextInfo.I.GetText(58), 127, -1, null, null, 100);
+            obj.GetComponent<Popup>().Init(TextInfo.I.GetText(59), TextInfo.I.GetText(58), TEXT.OK, -1, null, null, 100);
         }
         _shownStage = stage;
     }
@@ -689,7 +689,7 @@ public class BattleScene : BaseScene
             string title = string.Format(TextInfo.I.GetText(324), TextInfo.I.GetText(905));
             string tall = string.Format(TextInfo.I.GetText(325), TextInfo.I.GetText(905));
 
-            obj.GetComponent<Popup>().Init(title, tall, 320, 326, OnRubyShop, null, 50);
+            obj.GetComponent<Popup>().Init(title, tall, TEXT.CANCEL, 326, OnRubyShop, null, 50);
             return;
         }
 
@@ -817,7 +817,7 @@ public class BattleScene : BaseScene
             string title = string.Format(TextInfo.I.GetText(324), TextInfo.I.GetText(903));
             string tall = string.Format(TextInfo.I.GetText(325), TextInfo.I.GetText(903));
 
-            obj.GetComponent<Popup>().Init(title, tall, 320, 326, OnGoldShop, null, 50);
+            obj.GetComponent<Popup>().Init(title, tall, TEXT.CANCEL, 326, OnGoldShop, null, 50);
             return;
         }
 
@@ -935,7 +935,7 @@ public class BattleScene : BaseScene
         {
             SfxAudio.I.Play(SFX_TYPE.BASIC_TOUCH);
             GameObject obj = PopupManager.I.LoadPopup();
-            obj.GetComponent<Popup>().Init(TextInfo.I.GetText(229), TextInfo.I.GetText(230), 320, 127, CheckBuff, null, 30);
+            obj.GetComponent<Popup>().Init(TextInfo.I.GetText(229), TextInfo.I.GetText(230), TEXT.CANCEL, TEXT.OK, CheckBuff, null, 30);
         }
         else
         {
@@ -989,7 +989,7 @@ public class BattleScene : BaseScene
             string title = string.Format(TextInfo.I.GetText(324), TextInfo.I.GetText(905));
             string tall = string.Format(TextInfo.I.GetText(325), TextInfo.I.GetText(905));
 
-            obj.GetComponent<Popup>().Init(title, tall, 320, 326, OnShop, null, 50);
+            obj.GetComponent<Popup>().Init(title, tall, TEXT.CANCEL, 326, OnShop, null, 50);
             return;
         }
 
@@ -1077,7 +1077,7 @@ public class BattleScene : BaseScene
             GameObject obj = PopupManager.I.LoadPopup();
             string title = string.Format(TextInfo.I.GetText(324), TextInfo.I.GetText(26));
 
-            obj.GetComponent<Popup>().Init(title, TextInfo.I.GetText(5), 320, 127, OnOpenExchange, null, 60);
+            obj.GetComponent<Popup>().Init(title, TextInfo.I.GetText(5), TEXT.CANCEL, TEXT.OK, OnOpenExchange, null, 60);
             return;
         }
         else

@@ -74,7 +74,7 @@ public class ExchangeResultPopup : BasePopup
 
         //교환한 현재 치즈
         TextManager.I.SetText(_msgText, 256);
-        TextManager.I.SetText(_buttonText, 127);
+        TextManager.I.SetText(_buttonText, TEXT.OK);
 
         TextManager.I.SetText(_chipNumText, string.Format(TextInfo.I.GetText(906), 0));
         TextManager.I.SetText(_goldNumText, string.Format(TextInfo.I.GetText(906), 0));

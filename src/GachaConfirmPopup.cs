@@ -21,7 +21,7 @@ public class GachaConfirmPopup : BasePopup
         PriceInfo gachaPrice = GameInfo.I._wpPriceInfo[UserInfo.I._itemList.Count];
         int money = gachaPrice.needMoney.Get();
 
-        TextManager.I.SetText(_buttonText[0], 320);
+        TextManager.I.SetText(_buttonText[0], TEXT.CANCEL);
         TextManager.I.SetText(_buttonText[1], 41);
 
         TextManager.I.SetText(_priceText, money.ToString());

@@ -32,7 +32,7 @@ public class GachaPopup : BasePopup
             // Ability lines are filled in now but kept hidden until the animation reaches step 7.
             _abilityText[i].gameObject.SetActive(false);
         }
-        TextManager.I.SetText(_buttonText, 127);
+        TextManager.I.SetText(_buttonText, TEXT.OK);
 
         _titleAnimation.gameObject.SetActive(false);
         _weaponAnimation.gameObject.SetActive(false);

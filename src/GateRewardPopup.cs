@@ -35,7 +35,7 @@ public class GateRewardPopup : BasePopup
         _buttonObj.SetActive(false);
 
         TextManager.I.SetText(_titleText, 423);
-		TextManager.I.SetText(_buttonText,127);
+		TextManager.I.SetText(_buttonText,TEXT.OK);
 
         // Each card rolls its own gold card reward from the best stage's city, and every reward is
         // granted before the animation.

@@ -48,7 +48,7 @@ public class HeroBuyPopup : ProductBox, POPUP
 
 	protected override void SetPrice()
 	{
-		TextManager.I.SetText(_buttonText[0], 320);
+		TextManager.I.SetText(_buttonText[0], TEXT.CANCEL);
 		TextManager.I.SetText(_buttonText[1], 322);
 
 		int count = UserInfo.I._shopInfo[_index].buyCount.Get();

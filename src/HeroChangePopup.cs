@@ -38,7 +38,7 @@ public class HeroChangePopup : BasePopup
 		TextManager.I.SetText(_titleText, 407);
 		TextManager.I.SetText(_nextHeroText, 403);
 		TextManager.I.SetText(_msgText, 408);
-		TextManager.I.SetText(_buttonText[0], 320);
+		TextManager.I.SetText(_buttonText[0], TEXT.CANCEL);
 		TextManager.I.SetText(_buttonText[1], 410);
 		TextManager.I.SetText(_buttonText[2], 411);
 

@@ -260,7 +260,7 @@ public class HeroScene : BaseScene, HeroSceneDelegate
 			GameObject popupObj = PopupManager.I.LoadPopup();
 			string title = string.Format(TextInfo.I.GetText(324), TextInfo.I.GetText(903));
 			string content = string.Format(TextInfo.I.GetText(325), TextInfo.I.GetText(903));
-			popupObj.GetComponent<Popup>().Init(title, content, 320, 326, OnShop, null, 50f);
+			popupObj.GetComponent<Popup>().Init(title, content, TEXT.CANCEL, 326, OnShop, null, 50f);
 			return;
 		}
 		
@@ -289,7 +289,7 @@ public class HeroScene : BaseScene, HeroSceneDelegate
 			GameObject popupObj = PopupManager.I.LoadPopup();
 			string title = string.Format(TextInfo.I.GetText(324), TextInfo.I.GetText(903));
 			string content = string.Format(TextInfo.I.GetText(325), TextInfo.I.GetText(903));
-			popupObj.GetComponent<Popup>().Init(title, content, 320, 326, OnShop, null, 50f);
+			popupObj.GetComponent<Popup>().Init(title, content, TEXT.CANCEL, 326, OnShop, null, 50f);
 			return;
 		}
 		
@@ -491,7 +491,7 @@ public class HeroScene : BaseScene, HeroSceneDelegate
 			GameObject popupObj = PopupManager.I.LoadPopup();
 			string title = string.Format(TextInfo.I.GetText(324), TextInfo.I.GetText(903));
 			string content = string.Format(TextInfo.I.GetText(325), TextInfo.I.GetText(903));
-			popupObj.GetComponent<Popup>().Init(title, content, 320, 326, OnShop, null, 60f);
+			popupObj.GetComponent<Popup>().Init(title, content, TEXT.CANCEL, 326, OnShop, null, 60f);
 			return;
 		}
 		

@@ -85,7 +85,7 @@ public class HeroSetPopup : BasePopup
         TextManager.I.SetText(_setLevelText, TextInfo.I.GetText(106) + "." + _level + " " + TextInfo.I.GetText(130));
         _setLevelText.color = Color.white;
         TextManager.I.SetText(_abilityText, 1401 + teamInfo.index.Get());
-        TextManager.I.SetText(_buttonText, 127);
+        TextManager.I.SetText(_buttonText, TEXT.OK);
 
         // Previous and new bonuses use the same formula as HeroSet with levels _level and _level +
         // 1, matching the row display before and after.

@@ -20,7 +20,7 @@ public class InfinitePopup : BasePopup
         TextManager.I.SetText(_titleText, 60);
         TextManager.I.SetText(_msgText, 61);
 
-        TextManager.I.SetText(_buttonText[0], 320);
+        TextManager.I.SetText(_buttonText[0], TEXT.CANCEL);
         TextManager.I.SetText(_buttonText[1], 62);
 
         // Price depends on the city type of the best stage, which is used as an index into

@@ -107,7 +107,7 @@ public class LandMarkLevelUpPopup : BasePopup
 
         UserInfo.Save();
 
-        TextManager.I.SetText(_buttonText, 127);
+        TextManager.I.SetText(_buttonText, TEXT.OK);
 
         StartCoroutine(PlayAnimation());
     }

@@ -44,7 +44,7 @@ public class LandMarkUpgradePopup : BasePopup
         TextManager.I.SetText(_msgText, 216);
         TextManager.I.SetText(_buttonText[0], 215);
         TextManager.I.SetText(_buttonText[1], 215);
-        TextManager.I.SetText(_buttonText[2], 320);
+        TextManager.I.SetText(_buttonText[2], TEXT.CANCEL);
 
         Refresh();
     }

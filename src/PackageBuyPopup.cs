@@ -50,7 +50,7 @@ public class PackageBuyPopup : PackageBox, POPUP
 		string productName = TextInfo.I.GetText(427+index) + " " + TextInfo.I.GetText(430);
 		TextManager.I.SetText(_msgText, string.Format(TextInfo.I.GetText(436), productName));
 
-		TextManager.I.SetText(_buttonText[0], 320);
+		TextManager.I.SetText(_buttonText[0], TEXT.CANCEL);
 		TextManager.I.SetText(_buttonText[1], 322);
 	}
 

@@ -166,7 +166,7 @@ public class PackageOpenPopup : BasePopup
             }
         }
 
-        TextManager.I.SetText(_buttonText, 127);
+        TextManager.I.SetText(_buttonText, TEXT.OK);
 
         // Price is charged after rewards are granted, and both are saved together by the following
         // Save.

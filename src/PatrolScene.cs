@@ -426,7 +426,7 @@ public class PatrolScene : BaseScene
                 GameObject popup = PopupManager.I.LoadPopup();
                 string title = string.Format(TextInfo.I.GetText(324), TextInfo.I.GetText(904));
                 string msg = string.Format(TextInfo.I.GetText(325), TextInfo.I.GetText(904));
-                popup.GetComponent<Popup>().Init(title, msg, 320, 326, OnPotionShop, OnCancel, 40);
+                popup.GetComponent<Popup>().Init(title, msg, TEXT.CANCEL, 326, OnPotionShop, OnCancel, 40);
                 return;
             }
             else
@@ -467,7 +467,7 @@ public class PatrolScene : BaseScene
             GameObject popup = PopupManager.I.LoadPopup();
             string title = string.Format(TextInfo.I.GetText(324), TextInfo.I.GetText(904));
             string msg = string.Format(TextInfo.I.GetText(325), TextInfo.I.GetText(904));
-            popup.GetComponent<Popup>().Init(title, msg, 320, 326, OnPotionShop, OnCancel, 40);
+            popup.GetComponent<Popup>().Init(title, msg, TEXT.CANCEL, 326, OnPotionShop, OnCancel, 40);
         }
         else
         {
@@ -545,7 +545,7 @@ public class PatrolScene : BaseScene
             GameObject popup = PopupManager.I.LoadPopup();
             string title = string.Format(TextInfo.I.GetText(324), TextInfo.I.GetText(905));
             buyMsg = string.Format(TextInfo.I.GetText(325), TextInfo.I.GetText(905));
-            popup.GetComponent<Popup>().Init(title, buyMsg, 320, 326, OnShop, null, 70);
+            popup.GetComponent<Popup>().Init(title, buyMsg, TEXT.CANCEL, 326, OnShop, null, 70);
 
             return;
         }

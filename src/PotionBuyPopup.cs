@@ -36,7 +36,7 @@ public class PotionBuyPopup : PotionBox, POPUP
     protected override void SetPrice()
     {
         TextManager.I.SetText(_priceText, _price);
-        TextManager.I.SetText(_buttonText[0], 320);
+        TextManager.I.SetText(_buttonText[0], TEXT.CANCEL);
         TextManager.I.SetText(_buttonText[1], 322);
         // Same icon placement as the tile but at the dialog's price row height.
         _rubyObj.transform.localPosition = new Vector3(10 + _priceText.preferredWidth / 2, -11, -1);

@@ -41,7 +41,7 @@ public class PotionPopup : BasePopup
             box.SetInfo(i);
         }
 
-        TextManager.I.SetText(_buttonText, 320);
+        TextManager.I.SetText(_buttonText, TEXT.CANCEL);
     }
 
     void OnBuy(int index)

@@ -61,7 +61,7 @@ public class RefundPopup : BasePopup
 
         TextManager.I.SetText(_msgText, 27);
 
-        TextManager.I.SetText(_buttonText[0], 320);
+        TextManager.I.SetText(_buttonText[0], TEXT.CANCEL);
         TextManager.I.SetText(_buttonText[1], 15);
 
         // Ruby fee grows with purchase order and level; this formula must stay identical to the

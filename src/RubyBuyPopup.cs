@@ -31,7 +31,7 @@ public class RubyBuyPopup : RubyBox, POPUP
         // Shows the total gems, base plus bonus.
         TextManager.I.SetText(_msgText, string.Format(TextInfo.I.GetText(323), TextInfo.I.GetText(905), _num + _bonus));
 
-        TextManager.I.SetText(_buttonText[0], 320);
+        TextManager.I.SetText(_buttonText[0], TEXT.CANCEL);
         TextManager.I.SetText(_buttonText[1], 322);
     }
 

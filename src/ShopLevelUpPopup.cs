@@ -49,7 +49,7 @@ public class ShopLevelUpPopup : BasePopup
 		_rostrumAnimation.transform.localScale = new Vector3(0, 0, 1);
 		_heroRostrum.SetInfo(_heroIndex);
 
-		TextManager.I.SetText(_buttonText, 127);
+		TextManager.I.SetText(_buttonText, TEXT.OK);
 
 		TextManager.I.SetText(_titleText, 1001+_heroIndex);
 

@@ -288,7 +288,7 @@ public class ShopScene : BaseScene
                 // Text ids 427 onward hold one package name per index.
                 string txt = TextInfo.I.GetText(427 + index) + " " + TextInfo.I.GetText(430);
                 string msg = string.Format(TextInfo.I.GetText(438), txt);
-                obj.GetComponent<Popup>().Init(txt, msg, 320, 322, BuyPackage, null, 50, info.moneyType, price);
+                obj.GetComponent<Popup>().Init(txt, msg, TEXT.CANCEL, 322, BuyPackage, null, 50, info.moneyType, price);
             }
             else
             {
@@ -298,7 +298,7 @@ public class ShopScene : BaseScene
                     GameObject obj = PopupManager.I.LoadPopup();
                     string txt = TextInfo.I.GetText(427 + index) + " " + TextInfo.I.GetText(430);
                     string msg = string.Format(TextInfo.I.GetText(437), txt);
-                    obj.GetComponent<Popup>().Init(txt, msg, 320, 322, BuyPackage, null, 50, info.moneyType, price);
+                    obj.GetComponent<Popup>().Init(txt, msg, TEXT.CANCEL, 322, BuyPackage, null, 50, info.moneyType, price);
                 }
                 else
                 {

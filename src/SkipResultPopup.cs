@@ -49,7 +49,7 @@ public class SkipResultPopup : BasePopup
 		_buttonObj.SetActive( false );
 
 		TextManager.I.SetText(_titleText, 901);
-		TextManager.I.SetText(_buttonText, 127);
+		TextManager.I.SetText(_buttonText, TEXT.OK);
 		TextManager.I.SetText(_teamPointText, 902);
 		TextManager.I.SetText(_teamPointValueText, string.Format(TextInfo.I.GetText(906), 0));
 		TextManager.I.SetText(_prevStageText, string.Format(TextInfo.I.GetText(205), UserInfo.I._stage.Get()+1));

@@ -31,7 +31,7 @@ public class StageSkipPopup : BasePopup
 		TextManager.I.SetText(_cardText, 419);
 		TextManager.I.SetText(_teamPointText, 902);
 
-		TextManager.I.SetText(_buttonText[0], 320);
+		TextManager.I.SetText(_buttonText[0], TEXT.CANCEL);
 		TextManager.I.SetText(_buttonText[1], 213);
 		TextManager.I.SetText(_priceText, GameInfo.I._baseValueInfo.stageSkipCost.Get().ToString() );
 

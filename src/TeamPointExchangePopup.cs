@@ -74,7 +74,7 @@ public class TeamPointExchangePopup : BasePopup {
 
 		TextManager.I.SetText(_msgText, 234);
 
-		TextManager.I.SetText(_buttonText[0], 320);
+		TextManager.I.SetText(_buttonText[0], TEXT.CANCEL);
 		TextManager.I.SetText(_buttonText[1], 236);
 	}   
 }

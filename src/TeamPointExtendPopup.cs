@@ -33,7 +33,7 @@ public class TeamPointExtendPopup : BasePopup {
 		TextManager.I.SetText(_stateText[1], 224);
 		TextManager.I.SetText(_tipText, 227);
 
-		TextManager.I.SetText(_buttonText[0], 320);
+		TextManager.I.SetText(_buttonText[0], TEXT.CANCEL);
 		TextManager.I.SetText(_buttonText[1], 228);
 
 		// Remaining time is the level's duration minus the play time elapsed since the timer was

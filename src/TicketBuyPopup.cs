@@ -24,7 +24,7 @@ public class TicketBuyPopup : TicketBox, POPUP
         base.SetProduct(index);
         // The message shows the total with bonus included, matching what OnBuyTicket grants.
         TextManager.I.SetText(_msgText, string.Format(TextInfo.I.GetText(323), TextInfo.I.GetText(219), _num + _bonus));
-        TextManager.I.SetText(_buttonText[0], 320);
+        TextManager.I.SetText(_buttonText[0], TEXT.CANCEL);
         TextManager.I.SetText(_buttonText[1], 322);
     }
 

@@ -17,7 +17,7 @@ public class TicketChargePopup : BasePopup {
 		TextManager.I.SetText(_ticketText, 219);
 		TextManager.I.SetText(_msgText, 220);
 
-		TextManager.I.SetText(_buttonText[0], 320);
+		TextManager.I.SetText(_buttonText[0], TEXT.CANCEL);
 		TextManager.I.SetText(_buttonText[1], 326);
 	}    
 }

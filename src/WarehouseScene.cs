@@ -225,7 +225,7 @@ public class WarehouseScene : BaseScene
             string title = string.Format(TextInfo.I.GetText(324), TextInfo.I.GetText(905));
             string msg = string.Format(TextInfo.I.GetText(325), TextInfo.I.GetText(905));
             popup.GetComponent<Popup>().Init(
-                title, msg, 320, 326, OnShop, null, 50f, MONEY_TYPE.NONE, 0);
+                title, msg, TEXT.CANCEL, 326, OnShop, null, 50f, MONEY_TYPE.NONE, 0);
             return;
         }
 
@@ -279,7 +279,7 @@ public class WarehouseScene : BaseScene
             GameObject popup = PopupManager.I.LoadPopup();
             string title = string.Format(TextInfo.I.GetText(324), TextInfo.I.GetText(26));
             popup.GetComponent<Popup>().Init(
-                title, TextInfo.I.GetText(5), 320, 127, OnBattle, null, 60f, MONEY_TYPE.NONE, 0);
+                title, TextInfo.I.GetText(5), TEXT.CANCEL, TEXT.OK, OnBattle, null, 60f, MONEY_TYPE.NONE, 0);
             return;
         }
 
@@ -335,7 +335,7 @@ public class WarehouseScene : BaseScene
             GameObject popup = PopupManager.I.LoadPopup();
             string title = string.Format(TextInfo.I.GetText(324), TextInfo.I.GetText(26));
             popup.GetComponent<Popup>().Init(
-                title, TextInfo.I.GetText(5), 320, 127, OnBattle, null, 60f, MONEY_TYPE.NONE, 0);
+                title, TextInfo.I.GetText(5), TEXT.CANCEL, TEXT.OK, OnBattle, null, 60f, MONEY_TYPE.NONE, 0);
             return;
         }
 

@@ -81,7 +81,7 @@ public class WeaponUpPopup : BasePopup
         TextManager.I.SetText(_abilityText[1], GameInfo.I.GetWeaponExplain(weaponIndex, 1, _level));
         TextManager.I.SetText(_upAbilityText[0], GameInfo.I.GetWeaponExplain(weaponIndex, 0, _level + 1));
         TextManager.I.SetText(_upAbilityText[1], GameInfo.I.GetWeaponExplain(weaponIndex, 1, _level + 1));
-        TextManager.I.SetText(_buttonText, 127);
+        TextManager.I.SetText(_buttonText, TEXT.OK);
 
 
         //rubyUpdate

@@ -60,7 +60,7 @@ public class WeaponUpgradePopup : BasePopup
         TextManager.I.SetText(_abilityText[2], GameInfo.I.GetWeaponExplain(info.index.Get(), 1, info.level.Get()));
         TextManager.I.SetText(_abilityText[3], GameInfo.I.GetWeaponExplain(info.index.Get(), 1, info.level.Get() + 1));
 
-        TextManager.I.SetText(_buttonText[0], 320);
+        TextManager.I.SetText(_buttonText[0], TEXT.CANCEL);
         TextManager.I.SetText(_buttonText[1], 12);
 
 
