@@ -45,7 +45,7 @@ public class HeroBox : MonoBehaviour {
         else
         {
             GetComponent<tk2dButton>().messageName = "OnSelect";
-            TextManager.I.SetText(_nameText, 1001 + info.index.Get());
+            TextManager.I.SetText(_nameText, TEXT.HERO_NAME_1001 + info.index.Get());
             SetInfoButton(info);
             SetEquipButton(info);
             // Highlight height follows the button count: 367 for one button, 457 for two, matching

@@ -28,7 +28,7 @@ public class HeroBuyPopup : ProductBox, POPUP
 	{
 		_index = index;
 		int heroIndex = UserInfo.I._shopInfo[_index].heroIndex.Get();
-		TextManager.I.SetText(_nameText, 1001+heroIndex);
+		TextManager.I.SetText(_nameText, TEXT.HERO_NAME_1001+heroIndex);
 		// Remaining stock is the slot's limit minus this cycle's purchases.
 		int num = GameInfo.I._heroShopInfo[index].value.Get() - UserInfo.I._shopInfo[_index].buyCount.Get();
 		TextManager.I.SetText(_numText, string.Format(TextInfo.I.GetText(_index == 0 ? 404 : 405), num));
@@ -36,7 +36,7 @@ public class HeroBuyPopup : ProductBox, POPUP
 
 		if(index == 0) 
 		{
-			TextManager.I.SetText(_msgText, string.Format(TextInfo.I.GetText(413), TextInfo.I.GetText(1001+heroIndex), 1));
+			TextManager.I.SetText(_msgText, string.Format(TextInfo.I.GetText(413), TextInfo.I.GetText(TEXT.HERO_NAME_1001+heroIndex), 1));
 		} 
 		else
 		{

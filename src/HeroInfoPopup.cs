@@ -46,7 +46,7 @@ public class HeroInfoPopup : BasePopup
 		SetInfo(OnPopupClose);
 		_heroIndex = heroIndex;
         // Text ids are per-hero offsets: hero 3 uses title 1004 and story 1304.
-        TextManager.I.SetText(_titleText, 1001 + _heroIndex);
+        TextManager.I.SetText(_titleText, TEXT.HERO_NAME_1001 + _heroIndex);
         TextManager.I.SetText(_storyText, 1301 + _heroIndex);
 		Refresh();
 	}
@@ -67,7 +67,7 @@ public class HeroInfoPopup : BasePopup
 
 	private void SetSkill(HeroInfo info, int heroIndex)
 	{
-        TextManager.I.SetText(_skillNameText, TextInfo.I.GetText(1101 + heroIndex));
+        TextManager.I.SetText(_skillNameText, TextInfo.I.GetText(TEXT.SKILL_NAME_1101 + heroIndex));
 		// The mana cost is indexed by hero only, so it shows even when the hero is not owned.
 		TextManager.I.SetText(_mpText, GameInfo.I._skillInfo[_heroIndex].needMana.Get().ToString());
 
@@ -90,7 +90,7 @@ public class HeroInfoPopup : BasePopup
 	private void SetMedal(HeroInfo info, int heroIndex)
 	{
 		_medalSprite.SetSprite("icon_medal_" + heroIndex);
-		TextManager.I.SetText(_medalNameText, string.Format(TextInfo.I.GetText(146), TextInfo.I.GetText(1001 + heroIndex)));
+		TextManager.I.SetText(_medalNameText, string.Format(TextInfo.I.GetText(146), TextInfo.I.GetText(TEXT.HERO_NAME_1001 + heroIndex)));
 
 		int medal;
 		int needMedal;

@@ -239,7 +239,7 @@ public class HeroScene : BaseScene, HeroSceneDelegate
 		// must come before the lookup.
 		if(heroInfo.level.Get() >= GameInfo.I._cardPriceInfo.Count)
 		{
-			ToastManager.I.ViewToast(string.Format(TextInfo.I.GetText(141), TextInfo.I.GetText(1001 + heroIndex)), new Vector3(0f, 0f, -50f), 1f);
+			ToastManager.I.ViewToast(string.Format(TextInfo.I.GetText(141), TextInfo.I.GetText(TEXT.HERO_NAME_1001 + heroIndex)), new Vector3(0f, 0f, -50f), 1f);
 			return;
 		}
 
@@ -249,7 +249,7 @@ public class HeroScene : BaseScene, HeroSceneDelegate
 
 		if(heroInfo.cardNum.Get() < requireCard)
 		{
-			ToastManager.I.ViewToast(string.Format(TextInfo.I.GetText(144), TextInfo.I.GetText(1001 + heroIndex)), new Vector3(0f, 0f, -50f), 1f);
+			ToastManager.I.ViewToast(string.Format(TextInfo.I.GetText(144), TextInfo.I.GetText(TEXT.HERO_NAME_1001 + heroIndex)), new Vector3(0f, 0f, -50f), 1f);
 			return;
 		}
 		
@@ -310,7 +310,7 @@ public class HeroScene : BaseScene, HeroSceneDelegate
 		{
 			SfxAudio.I.Play(0);
 
-			ToastManager.I.ViewToast(string.Format(TextInfo.I.GetText(143), TextInfo.I.GetText(1001 + heroIndex)), new Vector3(0f, 0f, -50f), 1f);
+			ToastManager.I.ViewToast(string.Format(TextInfo.I.GetText(143), TextInfo.I.GetText(TEXT.HERO_NAME_1001 + heroIndex)), new Vector3(0f, 0f, -50f), 1f);
 			return;
 		}
 		
@@ -322,7 +322,7 @@ public class HeroScene : BaseScene, HeroSceneDelegate
 		{
 			SfxAudio.I.Play(0);
 
-			ToastManager.I.ViewToast(string.Format(TextInfo.I.GetText(147), TextInfo.I.GetText(1001 + heroIndex)), new Vector3(0f, 0f, -50f), 1f);
+			ToastManager.I.ViewToast(string.Format(TextInfo.I.GetText(147), TextInfo.I.GetText(TEXT.HERO_NAME_1001 + heroIndex)), new Vector3(0f, 0f, -50f), 1f);
 			return;
 		}
 		

@@ -69,7 +69,7 @@ public class HeroSetPopup : BasePopup
         for (int i = 0; i < _heroRostrum.Length; i++)
         {
             _heroRostrum[i].SetInfo(teamInfo.heroIndex[i].Get());
-            TextManager.I.SetText(_heroNameText[i], (1001) + teamInfo.heroIndex[i].Get());
+            TextManager.I.SetText(_heroNameText[i], TEXT.HERO_NAME_1001 + teamInfo.heroIndex[i].Get());
         }
 
         for (int i = 0; i < _gageSprite.Length; i++)

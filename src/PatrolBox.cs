@@ -26,7 +26,7 @@ public class PatrolBox : MonoBehaviour
 		_heroInfo = UserInfo.I.GetHeroInfo(heroIndex);
 		_buttonSprite.GetComponent<tk2dButton>().messageIndex = index;
 
-		TextManager.I.SetText(_heroNameText, 1001 + heroIndex);
+		TextManager.I.SetText(_heroNameText, TEXT.HERO_NAME_1001 + heroIndex);
 		_heroNameText.gameObject.SetActive(false);
 
 		Refresh();

@@ -23,7 +23,7 @@ public class ShopHeroBox : ProductBox
 		_needleAni.Stop();
 		_needleAni.transform.localEulerAngles = new Vector3(0, 0, 0);
 		int heroIndex = UserInfo.I._shopInfo[_index].heroIndex.Get();
-		TextManager.I.SetText(_nameText, 1001+heroIndex);
+		TextManager.I.SetText(_nameText, TEXT.HERO_NAME_1001+heroIndex);
 		int num = GameInfo.I._heroShopInfo[index].value.Get() - UserInfo.I._shopInfo[_index].buyCount.Get();
 		TextManager.I.SetText(_numText, string.Format(TextInfo.I.GetText(_index == 0 ? 404 : 405), num));
 

@@ -51,7 +51,7 @@ public class ShopLevelUpPopup : BasePopup
 
 		TextManager.I.SetText(_buttonText, TEXT.OK);
 
-		TextManager.I.SetText(_titleText, 1001+_heroIndex);
+		TextManager.I.SetText(_titleText, TEXT.HERO_NAME_1001+_heroIndex);
 
 		TextManager.I.SetText(_damageText, 123);
 		TextManager.I.SetText(_hpText, 121);

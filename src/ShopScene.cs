@@ -333,7 +333,7 @@ public class ShopScene : BaseScene
         // level can index price tables safely.
         if (index == 1 && heroInfo.level.Get() >= GameInfo.I._cardPriceInfo.Count)
         {
-            ToastManager.I.ViewToast(string.Format(TextInfo.I.GetText(141), TextInfo.I.GetText(1001 + heroInfo.index.Get())), new Vector3(0, 0, -50));
+            ToastManager.I.ViewToast(string.Format(TextInfo.I.GetText(141), TextInfo.I.GetText(TEXT.HERO_NAME_1001 + heroInfo.index.Get())), new Vector3(0, 0, -50));
             return;
         }
 
@@ -381,7 +381,7 @@ public class ShopScene : BaseScene
                 // count up
                 heroInfo.cardNum++;
             }
-            msg = string.Format(TextInfo.I.GetText(422), TextInfo.I.GetText(1001 + heroInfo.index.Get()), 1);
+            msg = string.Format(TextInfo.I.GetText(422), TextInfo.I.GetText(TEXT.HERO_NAME_1001 + heroInfo.index.Get()), 1);
             ToastManager.I.ViewToast(msg, new Vector3(0, 150, -50));
             SfxAudio.I.Play(33);
 

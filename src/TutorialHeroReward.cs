@@ -40,7 +40,7 @@ public class TutorialHeroReward : BasePopup
 
 		TextManager.I.SetText(_buttonText, TEXT.TOUCH);
 		TextManager.I.SetText(_titleText, 522);
-		TextManager.I.SetText(_heroNameText, 1001 + index);
+		TextManager.I.SetText(_heroNameText, TEXT.HERO_NAME_1001 + index);
 
 		UserInfo.Save();
 
