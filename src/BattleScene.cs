@@ -814,8 +814,8 @@ public class BattleScene : BaseScene
         if (!UserInfo.I.CheckMoney(info.needMoney.Get(), info.moneyType))
         {
             GameObject obj = PopupManager.I.LoadPopup();
-            string title = string.Format(TextInfo.I.GetText(324), TextInfo.I.GetText(903));
-            string tall = string.Format(TextInfo.I.GetText(325), TextInfo.I.GetText(903));
+            string title = string.Format(TextInfo.I.GetText(324), TextInfo.I.GetText(TEXT.GOLD));
+            string tall = string.Format(TextInfo.I.GetText(325), TextInfo.I.GetText(TEXT.GOLD));
 
             obj.GetComponent<Popup>().Init(title, tall, TEXT.CANCEL, 326, OnGoldShop, null, 50);
             return;

@@ -29,7 +29,7 @@ protected override void SetProduct(int index)
 
     // Shows the base amount only; the bonus appears on the badge.
     TextManager.I.SetText(_numText, string.Format(TextInfo.I.GetText(308), _num));
-    TextManager.I.SetText(_nameText, 903);
+    TextManager.I.SetText(_nameText, TEXT.GOLD);
     _iconSprite.SetSprite("shop_" + _type.ToString().ToLower() + "_" + _index);
 }
 

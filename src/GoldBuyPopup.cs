@@ -27,7 +27,7 @@ public class GoldBuyPopup : GoldBox, POPUP
     {
         base.SetProduct(index);
         // The dialog message totals base amount and bonus.
-        TextManager.I.SetText(_msgText, string.Format(TextInfo.I.GetText(323), TextInfo.I.GetText(903), _num + _bonus));
+        TextManager.I.SetText(_msgText, string.Format(TextInfo.I.GetText(323), TextInfo.I.GetText(TEXT.GOLD), _num + _bonus));
         TextManager.I.SetText(_buttonText[0], TEXT.CANCEL);
         TextManager.I.SetText(_buttonText[1], 322);
     }

@@ -12,7 +12,7 @@ public class GoldShop : MonoBehaviour
 
     public void SetInfo()
     {
-        TextManager.I.SetText(_titleText, 903);
+        TextManager.I.SetText(_titleText, TEXT.GOLD);
         // Number of rows rounded up, e.g. 7 products give 6/3 + 1 = 3; with no products it gives
         // 1.
         _height = (GameInfo.I._goldInfo.Count - 1) / 3 + 1;

@@ -258,8 +258,8 @@ public class HeroScene : BaseScene, HeroSceneDelegate
 		if(!UserInfo.I.CheckMoney(needMoney, cardPriceInfo.moneyType))
 		{
 			GameObject popupObj = PopupManager.I.LoadPopup();
-			string title = string.Format(TextInfo.I.GetText(324), TextInfo.I.GetText(903));
-			string content = string.Format(TextInfo.I.GetText(325), TextInfo.I.GetText(903));
+			string title = string.Format(TextInfo.I.GetText(324), TextInfo.I.GetText(TEXT.GOLD));
+			string content = string.Format(TextInfo.I.GetText(325), TextInfo.I.GetText(TEXT.GOLD));
 			popupObj.GetComponent<Popup>().Init(title, content, TEXT.CANCEL, 326, OnShop, null, 50f);
 			return;
 		}
@@ -287,8 +287,8 @@ public class HeroScene : BaseScene, HeroSceneDelegate
 		if(!UserInfo.I.CheckMoney(needMoney, skillPriceInfo.moneyType))
 		{
 			GameObject popupObj = PopupManager.I.LoadPopup();
-			string title = string.Format(TextInfo.I.GetText(324), TextInfo.I.GetText(903));
-			string content = string.Format(TextInfo.I.GetText(325), TextInfo.I.GetText(903));
+			string title = string.Format(TextInfo.I.GetText(324), TextInfo.I.GetText(TEXT.GOLD));
+			string content = string.Format(TextInfo.I.GetText(325), TextInfo.I.GetText(TEXT.GOLD));
 			popupObj.GetComponent<Popup>().Init(title, content, TEXT.CANCEL, 326, OnShop, null, 50f);
 			return;
 		}
@@ -489,8 +489,8 @@ public class HeroScene : BaseScene, HeroSceneDelegate
 		if(!UserInfo.I.CheckMoney(needMoney, timePriceInfo.moneyType))
 		{
 			GameObject popupObj = PopupManager.I.LoadPopup();
-			string title = string.Format(TextInfo.I.GetText(324), TextInfo.I.GetText(903));
-			string content = string.Format(TextInfo.I.GetText(325), TextInfo.I.GetText(903));
+			string title = string.Format(TextInfo.I.GetText(324), TextInfo.I.GetText(TEXT.GOLD));
+			string content = string.Format(TextInfo.I.GetText(325), TextInfo.I.GetText(TEXT.GOLD));
 			popupObj.GetComponent<Popup>().Init(title, content, TEXT.CANCEL, 326, OnShop, null, 60f);
 			return;
 		}

@@ -27,7 +27,7 @@ public class PackageBuyPopup : PackageBox, POPUP
 
 		TextManager.I.SetText(_contentsText[0], string.Format(TextInfo.I.GetText(432), GetProductTypeNum(info, PRODUCT_TYPE.HERO_LEVEL)));
 		TextManager.I.SetText(_contentsText[1], string.Format(TextInfo.I.GetText(433), GetProductTypeNum(info, PRODUCT_TYPE.HERO_NEW)));
-		TextManager.I.SetText(_contentsText[2], 903);
+		TextManager.I.SetText(_contentsText[2], TEXT.GOLD);
 		TextManager.I.SetText(_contentsText[3], 905);
 
 		TextManager.I.SetText(_contentsNumText[0], string.Format(TextInfo.I.GetText(434), GetProductNum(info, PRODUCT_TYPE.HERO_LEVEL)));

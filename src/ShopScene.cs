@@ -145,7 +145,7 @@ public class ShopScene : BaseScene
 
         if (!UserInfo.I.CheckMoney(price, MONEY_TYPE.RUBY))
         {
-			string msg = string.Format(TextInfo.I.GetText(329), TextInfo.I.GetText(905));
+			string msg = string.Format(TextInfo.I.GetText(TEXT.CHECK_CURRENCY), TextInfo.I.GetText(905));
             ToastManager.I.ViewToast(msg, new Vector3(0, 0, -50));	
             return;
         }
@@ -268,7 +268,7 @@ public class ShopScene : BaseScene
         if (!UserInfo.I.CheckMoney(price, info.moneyType))
         {
             SfxAudio.I.Play(0);
-            string msg = string.Format(TextInfo.I.GetText(329), TextInfo.I.GetText(905));
+            string msg = string.Format(TextInfo.I.GetText(TEXT.CHECK_CURRENCY), TextInfo.I.GetText(905));
             ToastManager.I.ViewToast(msg, new Vector3(0, 0, -50));          
             return;
         }
@@ -360,7 +360,7 @@ public class ShopScene : BaseScene
         if (!UserInfo.I.CheckMoney(price, info.moneyType))
         {
             SfxAudio.I.Play(0);
-            msg = string.Format(TextInfo.I.GetText(329), TextInfo.I.GetText(index == 0 ? 903 : 905));
+            msg = string.Format(TextInfo.I.GetText(TEXT.CHECK_CURRENCY), TextInfo.I.GetText(index == 0 ? TEXT.GOLD : 905));
             ToastManager.I.ViewToast(msg, new Vector3(0, 150, -50));
             return;
         }
@@ -459,7 +459,7 @@ public class ShopScene : BaseScene
         if (!UserInfo.I.CheckMoney(price, info.moneyType))
         {
             SfxAudio.I.Play(0);
-            msg = string.Format(TextInfo.I.GetText(329), TextInfo.I.GetText(905));
+            msg = string.Format(TextInfo.I.GetText(TEXT.CHECK_CURRENCY), TextInfo.I.GetText(905));
             ToastManager.I.ViewToast(msg, new Vector3(0, 0, -50));          
             return;
         }
@@ -476,7 +476,7 @@ public class ShopScene : BaseScene
         _homeDelegate.OnChangeTop();
         SetInfo();
 
-        msg = string.Format(TextInfo.I.GetText(417), TextInfo.I.GetText(903), num);
+        msg = string.Format(TextInfo.I.GetText(417), TextInfo.I.GetText(TEXT.GOLD), num);
         ToastManager.I.ViewToast(msg, new Vector3(0, 0, -50));
         SfxAudio.I.Play(33);
         NAnalyticsManager.Instance.Event("Cash",  "Gold" + num);
@@ -493,7 +493,7 @@ public class ShopScene : BaseScene
         if (!UserInfo.I.CheckMoney(price, info.moneyType))
         {
             SfxAudio.I.Play(0);
-            msg = string.Format(TextInfo.I.GetText(329), TextInfo.I.GetText(905));
+            msg = string.Format(TextInfo.I.GetText(TEXT.CHECK_CURRENCY), TextInfo.I.GetText(905));
             ToastManager.I.ViewToast(msg, new Vector3(0, 0, -50));          
             return;
         }
