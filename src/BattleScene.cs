@@ -356,21 +356,21 @@ public class BattleScene : BaseScene
 
         if (GameInfo.I._landMarkPriceInfo.Count == UserInfo.I._landMarkHpLevel.Get())
         {
-            TextManager.I.SetText(_hpLevelText, string.Format(TextInfo.I.GetText(28), TextInfo.I.GetText(116)));  
+            TextManager.I.SetText(_hpLevelText, string.Format(TextInfo.I.GetText(TEXT.LEVEL_RANK), TextInfo.I.GetText(116)));  
         }
         else
         {
-            TextManager.I.SetText(_hpLevelText, string.Format(TextInfo.I.GetText(28), UserInfo.I._landMarkHpLevel.Get() + 1));  
+            TextManager.I.SetText(_hpLevelText, string.Format(TextInfo.I.GetText(TEXT.LEVEL_RANK), UserInfo.I._landMarkHpLevel.Get() + 1));  
         }
 
 
         if (GameInfo.I._landMarkPriceInfo.Count == UserInfo.I._landMarkDmgLevel.Get())
         {
-            TextManager.I.SetText(_dmgLevelText, string.Format(TextInfo.I.GetText(28), TextInfo.I.GetText(116)));
+            TextManager.I.SetText(_dmgLevelText, string.Format(TextInfo.I.GetText(TEXT.LEVEL_RANK), TextInfo.I.GetText(116)));
         }
         else
         {
-            TextManager.I.SetText(_dmgLevelText, string.Format(TextInfo.I.GetText(28), UserInfo.I._landMarkDmgLevel.Get() + 1));
+            TextManager.I.SetText(_dmgLevelText, string.Format(TextInfo.I.GetText(TEXT.LEVEL_RANK), UserInfo.I._landMarkDmgLevel.Get() + 1));
         }
 
                 

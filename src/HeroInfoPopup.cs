@@ -74,13 +74,13 @@ public class HeroInfoPopup : BasePopup
 		if(info == null)
 		{
 			// Unowned heroes are shown at skill level 1 with the level-0 explanation.
-			TextManager.I.SetText(_skillLevelText, TextInfo.I.GetText(106) + ".1 ");
+			TextManager.I.SetText(_skillLevelText, TextInfo.I.GetText(TEXT.LEVEL) + ".1 ");
 			TextManager.I.SetText(_skillExplainText, GameInfo.I.GetSkillExplain(_heroIndex, 0));
 		}
 		else
 		{
 			// Stored skill level is zero-based; stored 0 displays as ".1".
-			TextManager.I.SetText(_skillLevelText, TextInfo.I.GetText(106) + "." + (info.skillLevel.Get() + 1));
+			TextManager.I.SetText(_skillLevelText, TextInfo.I.GetText(TEXT.LEVEL) + "." + (info.skillLevel.Get() + 1));
 			TextManager.I.SetText(_skillExplainText, GameInfo.I.GetSkillExplain(_heroIndex, info.skillLevel.Get()));
 		}
 	}
@@ -90,7 +90,7 @@ public class HeroInfoPopup : BasePopup
 	private void SetMedal(HeroInfo info, int heroIndex)
 	{
 		_medalSprite.SetSprite("icon_medal_" + heroIndex);
-		TextManager.I.SetText(_medalNameText, string.Format(TextInfo.I.GetText(146), TextInfo.I.GetText(TEXT.HERO_NAME_1001 + heroIndex)));
+		TextManager.I.SetText(_medalNameText, string.Format(TextInfo.I.GetText(TEXT.NEED_HERO_MEDAL), TextInfo.I.GetText(TEXT.HERO_NAME_1001 + heroIndex)));
 
 		int medal;
 		int needMedal;

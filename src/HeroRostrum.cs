@@ -110,7 +110,7 @@ public class HeroRostrum : MonoBehaviour
 			}
 
 
-			SetLevelText(TextInfo.I.GetText(106) + "." + (heroInfo.level.Get() + 1), Color.white);
+			SetLevelText(TextInfo.I.GetText(TEXT.LEVEL) + "." + (heroInfo.level.Get() + 1), Color.white);
 			SetGauge(heroInfo);
 
 			CheckMedal(heroInfo);

@@ -45,7 +45,7 @@ public class HeroSet : MonoBehaviour {
             _setAbilityObj.SetActive(true);
             _setCloseText.gameObject.SetActive(false);
             GetComponent<tk2dSlicedSprite>().SetSprite("hero_list_teamset_on");
-            TextManager.I.SetText(_setLevelText, TextInfo.I.GetText(106) + ". " + (setLevel + 1));
+            TextManager.I.SetText(_setLevelText, TextInfo.I.GetText(TEXT.LEVEL) + ". " + (setLevel + 1));
             // Bonus shown is base value times (level + 1) plus the weapon bonus: value 5 at level
             // 1 with weapon 2 gives 12.
             string abilityStr = TextInfo.I.GetText((1401) + setIndex) + " " + string.Format(TextInfo.I.GetText(131), (teamInfo.value.Get() * (1 + setLevel) + GameInfo.I.GetWeaponAbility(ABILITY_TARGET_TYPE.HERO_SET_ABILITY)));

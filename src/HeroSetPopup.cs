@@ -82,7 +82,7 @@ public class HeroSetPopup : BasePopup
         TextManager.I.SetText(_tipText, 129);
         // This shows the level just reached, which is the display number one below the final text
         // set in GageReduce, since the display adds one.
-        TextManager.I.SetText(_setLevelText, TextInfo.I.GetText(106) + "." + _level + " " + TextInfo.I.GetText(130));
+        TextManager.I.SetText(_setLevelText, TextInfo.I.GetText(TEXT.LEVEL) + "." + _level + " " + TextInfo.I.GetText(130));
         _setLevelText.color = Color.white;
         TextManager.I.SetText(_abilityText, 1401 + teamInfo.index.Get());
         TextManager.I.SetText(_buttonText, TEXT.OK);
@@ -162,7 +162,7 @@ public class HeroSetPopup : BasePopup
                 progress = 1;
                 _startTime = 0;
 
-                TextManager.I.SetText(_setLevelText, TextInfo.I.GetText(106) + "." + (_level + 1) + " " + TextInfo.I.GetText(130));
+                TextManager.I.SetText(_setLevelText, TextInfo.I.GetText(TEXT.LEVEL) + "." + (_level + 1) + " " + TextInfo.I.GetText(130));
 
                 _setLevelAnimation.Play();
 

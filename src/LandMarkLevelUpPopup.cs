@@ -62,7 +62,7 @@ public class LandMarkLevelUpPopup : BasePopup
             // Analytics and the label use the level before the increment; PlayAnimation later
             // shows the new level.
             NAnalyticsManager.Instance.Event("Gold", "LandMark_Hp_Level" + (UserInfo.I._landMarkHpLevel.Get() + 1));
-            TextManager.I.SetText(_levelText, string.Format(TextInfo.I.GetText(28), (UserInfo.I._landMarkHpLevel.Get() + 1) + " " + TextInfo.I.GetText(121)));
+            TextManager.I.SetText(_levelText, string.Format(TextInfo.I.GetText(TEXT.LEVEL_RANK), (UserInfo.I._landMarkHpLevel.Get() + 1) + " " + TextInfo.I.GetText(121)));
             TextManager.I.SetText(_abilityText, 121);
 
             float baseAbility = GameInfo.I.GetBaseAbility(OBJECT_TYPE.LANDMARK, -1, UserInfo.I._landMarkHpLevel.Get(), ABILITY_TYPE.HEALTH);
@@ -82,7 +82,7 @@ public class LandMarkLevelUpPopup : BasePopup
         else
         {
             NAnalyticsManager.Instance.Event("Gold", "LandMark_Dmg_Level" + (UserInfo.I._landMarkDmgLevel.Get() + 1));
-            TextManager.I.SetText(_levelText, string.Format(TextInfo.I.GetText(28), (UserInfo.I._landMarkDmgLevel.Get() + 1) + " " + TextInfo.I.GetText(123)));
+            TextManager.I.SetText(_levelText, string.Format(TextInfo.I.GetText(TEXT.LEVEL_RANK), (UserInfo.I._landMarkDmgLevel.Get() + 1) + " " + TextInfo.I.GetText(123)));
             TextManager.I.SetText(_abilityText, 123);
 
             float baseAbility = GameInfo.I.GetBaseAbility(OBJECT_TYPE.LANDMARK, -1, UserInfo.I._landMarkDmgLevel.Get(), ABILITY_TYPE.DAMAGE);
@@ -134,11 +134,11 @@ public class LandMarkLevelUpPopup : BasePopup
         // Read again after the increment, so the label now shows the raised level.
         if(_abilityType == ABILITY_TYPE.HEALTH)
         {
-            TextManager.I.SetText(_levelText, string.Format(TextInfo.I.GetText(28), (UserInfo.I._landMarkHpLevel.Get() + 1) + " " + TextInfo.I.GetText(121)));
+            TextManager.I.SetText(_levelText, string.Format(TextInfo.I.GetText(TEXT.LEVEL_RANK), (UserInfo.I._landMarkHpLevel.Get() + 1) + " " + TextInfo.I.GetText(121)));
         }
         else
         {
-            TextManager.I.SetText(_levelText, string.Format(TextInfo.I.GetText(28), (UserInfo.I._landMarkDmgLevel.Get() + 1) + " " + TextInfo.I.GetText(123)));
+            TextManager.I.SetText(_levelText, string.Format(TextInfo.I.GetText(TEXT.LEVEL_RANK), (UserInfo.I._landMarkDmgLevel.Get() + 1) + " " + TextInfo.I.GetText(123)));
         }
 
         _levelText.color = new Color(148f / 255f, 255f / 255f, 29f / 255f, 1f);

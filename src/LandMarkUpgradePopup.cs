@@ -62,7 +62,7 @@ public class LandMarkUpgradePopup : BasePopup
         if(UserInfo.I._landMarkHpLevel.Get() >= GameInfo.I._landMarkPriceInfo.Count)
         {
             //최대 레벨
-            TextManager.I.SetText(_levelText[0], string.Format(TextInfo.I.GetText(28), TextInfo.I.GetText(116) + " " + TextInfo.I.GetText(121)));
+            TextManager.I.SetText(_levelText[0], string.Format(TextInfo.I.GetText(TEXT.LEVEL_RANK), TextInfo.I.GetText(116) + " " + TextInfo.I.GetText(121)));
             _upValueText[0].gameObject.SetActive(false);
             TextManager.I.SetText(_priceText[0], 116);
             // A maxed row centers the max label in larger grey text and uses the off button sprite
@@ -81,7 +81,7 @@ public class LandMarkUpgradePopup : BasePopup
             _priceText[0].fontSize = 26;
             _priceText[0].color = Color.white;
             _buttonText[0].gameObject.SetActive(true);
-            TextManager.I.SetText(_levelText[0], string.Format(TextInfo.I.GetText(28), (UserInfo.I._landMarkHpLevel.Get() + 1) + " " + TextInfo.I.GetText(121)));
+            TextManager.I.SetText(_levelText[0], string.Format(TextInfo.I.GetText(TEXT.LEVEL_RANK), (UserInfo.I._landMarkHpLevel.Get() + 1) + " " + TextInfo.I.GetText(121)));
             _upValueText[0].gameObject.SetActive(true);
             float baseAbility = GameInfo.I.GetBaseAbility(OBJECT_TYPE.LANDMARK, -1, UserInfo.I._landMarkHpLevel.Get(), ABILITY_TYPE.HEALTH);
             float bonus = GameInfo.I.GetAddAbility(OBJECT_TYPE.LANDMARK, -1, ABILITY_TYPE.HEALTH);
@@ -117,7 +117,7 @@ public class LandMarkUpgradePopup : BasePopup
         if(GameInfo.I._landMarkPriceInfo.Count == UserInfo.I._landMarkDmgLevel.Get())
         {
             //최대 레벨
-            TextManager.I.SetText(_levelText[1], string.Format(TextInfo.I.GetText(28), TextInfo.I.GetText(116) + " " + TextInfo.I.GetText(123)));
+            TextManager.I.SetText(_levelText[1], string.Format(TextInfo.I.GetText(TEXT.LEVEL_RANK), TextInfo.I.GetText(116) + " " + TextInfo.I.GetText(123)));
             _upValueText[1].gameObject.SetActive(false);
             TextManager.I.SetText(_priceText[1], 116);
             _priceText[1].transform.localPosition = new Vector3(0, 4.5f, -1f);
@@ -132,7 +132,7 @@ public class LandMarkUpgradePopup : BasePopup
             _priceText[1].fontSize = 26;
             _priceText[1].color = Color.white;
             _buttonText[1].gameObject.SetActive(true);
-            TextManager.I.SetText(_levelText[1], string.Format(TextInfo.I.GetText(28), (UserInfo.I._landMarkDmgLevel.Get() + 1) + " " + TextInfo.I.GetText(123)));
+            TextManager.I.SetText(_levelText[1], string.Format(TextInfo.I.GetText(TEXT.LEVEL_RANK), (UserInfo.I._landMarkDmgLevel.Get() + 1) + " " + TextInfo.I.GetText(123)));
             _upValueText[1].gameObject.SetActive(true);
             float baseAbility = GameInfo.I.GetBaseAbility(OBJECT_TYPE.LANDMARK, -1, UserInfo.I._landMarkDmgLevel.Get(), ABILITY_TYPE.DAMAGE);
             float bonus = GameInfo.I.GetAddAbility(OBJECT_TYPE.LANDMARK, -1, ABILITY_TYPE.DAMAGE);

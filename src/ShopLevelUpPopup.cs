@@ -53,8 +53,8 @@ public class ShopLevelUpPopup : BasePopup
 
 		TextManager.I.SetText(_titleText, TEXT.HERO_NAME_1001+_heroIndex);
 
-		TextManager.I.SetText(_damageText, 123);
-		TextManager.I.SetText(_hpText, 121);
+		TextManager.I.SetText(_damageText, TEXT.HERO_DAMAGE);
+		TextManager.I.SetText(_hpText, TEXT.HERO_HP);
 
 		_hpValueText.color = new Color(1, 1, 1, 1);
 		_damageValueText.color = new Color(1, 1, 1, 1);
@@ -63,7 +63,7 @@ public class ShopLevelUpPopup : BasePopup
 		_level = info.level.Get();
 
 		// The label shows level+1 because stored levels start at zero.
-		_heroRostrum.SetLevelText(TextInfo.I.GetText(106)+"."+(_level+1), Color.white);
+		_heroRostrum.SetLevelText(TextInfo.I.GetText(TEXT.LEVEL)+"."+(_level+1), Color.white);
 
 		// Stats are read before the level is raised so they can count up from old values to new
 		// ones.
@@ -106,7 +106,7 @@ public class ShopLevelUpPopup : BasePopup
 		SfxAudio.I.Play(34);
 		_upgradeEffect.gameObject.SetActive(true);
 		// The label is shown again at the new level, in green.
-		_heroRostrum.SetLevelText(TextInfo.I.GetText(106)+"."+(_level+1).ToString(), new Color(148.0f/255.0f, 255.0f/255.0f, 29.0f/255.0f, 1.0f));
+		_heroRostrum.SetLevelText(TextInfo.I.GetText(TEXT.LEVEL)+"."+(_level+1).ToString(), new Color(148.0f/255.0f, 255.0f/255.0f, 29.0f/255.0f, 1.0f));
 		StartCoroutine(ViewHealth());
 	}
 

@@ -70,7 +70,7 @@ public class WeaponBox : MonoBehaviour
             _rankSprite.SetSprite("item_rank_" + grade.ToString().ToLower());
 
             TextManager.I.SetText(_nameText, 
-                TextInfo.I.GetText(106) + "." + (info.level.Get() + 1) + " " + 
+                TextInfo.I.GetText(TEXT.LEVEL) + "." + (info.level.Get() + 1) + " " + 
                 TextInfo.I.GetText(1501 + info.index.Get()));
             for (int i = 0; i < _abilityText.Length; i++)
             {

@@ -53,8 +53,8 @@ public class WeaponUpgradePopup : BasePopup
         TextManager.I.SetText(_nameText, 1501 + info.index.Get());
 
         // Displayed levels are stored level plus one; the second line previews the next level.
-        TextManager.I.SetText(_levelText[0], string.Format(TextInfo.I.GetText(28), (info.level.Get() + 1).ToString()));
-        TextManager.I.SetText(_levelText[1], string.Format(TextInfo.I.GetText(28), (info.level.Get() + 2).ToString()));
+        TextManager.I.SetText(_levelText[0], string.Format(TextInfo.I.GetText(TEXT.LEVEL_RANK), (info.level.Get() + 1).ToString()));
+        TextManager.I.SetText(_levelText[1], string.Format(TextInfo.I.GetText(TEXT.LEVEL_RANK), (info.level.Get() + 2).ToString()));
         TextManager.I.SetText(_abilityText[0], GameInfo.I.GetWeaponExplain(info.index.Get(), 0, info.level.Get()));
         TextManager.I.SetText(_abilityText[1], GameInfo.I.GetWeaponExplain(info.index.Get(), 0, info.level.Get() + 1));
         TextManager.I.SetText(_abilityText[2], GameInfo.I.GetWeaponExplain(info.index.Get(), 1, info.level.Get()));
