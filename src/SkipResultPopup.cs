@@ -66,7 +66,7 @@ public class SkipResultPopup : BasePopup
 		_teamPoint += (int)(_teamPoint*percent/100f);
 
 		int maxTP = GameInfo.I.GetMaxTP( UserInfo.I._teamPointLevel.Get() );
-		int addTP = maxTP - UserInfo.I._money[5].Get();
+		int addTP = maxTP - UserInfo.I._money[(int)MONEY_TYPE.TEAM_POINT].Get();
 		// Clamped so the total never passes the cap for the current team-point level; if already
 		// over the cap this goes negative.
 		_teamPoint = _teamPoint>addTP ? addTP:_teamPoint;
@@ -111,7 +111,7 @@ public class SkipResultPopup : BasePopup
 		UserInfo.I.SetRecord(gate, RECORD_TYPE.GATE_COUNT);
 
 		int addHeart = gate;
-		int curHeart = UserInfo.I._money[6].Get() + addHeart;
+		int curHeart = UserInfo.I._money[(int)MONEY_TYPE.GATE].Get() + addHeart;
 
 		// Hearts are capped at 20; e.g. 18 held plus 4 gates adds only 2.
 		if(curHeart > 20) 

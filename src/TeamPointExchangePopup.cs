@@ -25,7 +25,7 @@ public class TeamPointExchangePopup : BasePopup {
 		TextManager.I.SetText(_tpText, 232);
 
 		int max = GameInfo.I.GetMaxTP( UserInfo.I._teamPointLevel.Get() );
-		int cur = UserInfo.I._money[5].Get();
+		int cur = UserInfo.I._money[(int)MONEY_TYPE.TEAM_POINT].Get();
 
 		// Gauge fill is the fraction of the cap; no guard for a zero cap.
 		float percent = (float)cur/max;
@@ -38,7 +38,7 @@ public class TeamPointExchangePopup : BasePopup {
 
 		// Chips scale with team points, stage and city index; e.g. 1000 points at stage 10 in city
 		// 1 gives 1000*0.001*10*2 = 20.
-		float num = UserInfo.I._money[5].Get() * 0.001f * UserInfo.I._stage.Get() * (cityNum+1);
+		float num = UserInfo.I._money[(int)MONEY_TYPE.TEAM_POINT].Get() * 0.001f * UserInfo.I._stage.Get() * (cityNum+1);
 		float addPercent = GameInfo.I.GetWeaponAbility( ABILITY_TARGET_TYPE.CHIP_EXCHANGE );
 		int chip = (int)(num + num*addPercent/100f);
 
