@@ -53,7 +53,7 @@ public class RubyShop : MonoBehaviour
     {
         // An empty stamp in slot 3 means free gems are available now; otherwise it holds the time
         // of the last claim.
-        if(string.IsNullOrEmpty(UserInfo.I._adTime[3]))
+        if(string.IsNullOrEmpty(UserInfo.I._adTime[(int)AD_TIME_TYPE.FREE_RUBY]))
         {
             _adButtonSprite.SetSprite("btn_freecash");
 
@@ -75,19 +75,19 @@ public class RubyShop : MonoBehaviour
 
     void ViewAdTime()
     {
-        if(string.IsNullOrEmpty(UserInfo.I._adTime[3]))
+        if(string.IsNullOrEmpty(UserInfo.I._adTime[(int)AD_TIME_TYPE.FREE_RUBY]))
         {
             return;
         }
 
         // Remaining seconds are the cooldown minus the seconds since the stored claim time.
-        float delay = GameInfo.I.GetAdDelay(AD_TIME_TYPE.FREE_RUBY) - UserInfo.I.GetDateSecond(UserInfo.I._adTime[3]);
+        float delay = GameInfo.I.GetAdDelay(AD_TIME_TYPE.FREE_RUBY) - UserInfo.I.GetDateSecond(UserInfo.I._adTime[(int)AD_TIME_TYPE.FREE_RUBY]);
 
         // Once the cooldown passes, the stamp is cleared and saved, and the button switches back
         // to its available state.
         if(delay < 0f)
         {
-            UserInfo.I._adTime[3] = string.Empty;
+            UserInfo.I._adTime[(int)AD_TIME_TYPE.FREE_RUBY] = string.Empty;
             delay = 0f;
 
             UserInfo.Save();

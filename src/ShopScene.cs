@@ -518,7 +518,7 @@ public class ShopScene : BaseScene
 
         SfxAudio.I.Play(0);
         // _adTime slot 3 belongs to the free-ruby ad; a non-empty entry means it was already used.
-        if (!string.IsNullOrEmpty(UserInfo.I._adTime[3]))
+        if (!string.IsNullOrEmpty(UserInfo.I._adTime[(int)AD_TIME_TYPE.FREE_RUBY]))
         {
             ToastManager.I.ViewToast(TextInfo.I.GetText(421), new Vector3(0, 0, -60), 1);
             return;
@@ -533,7 +533,7 @@ public class ShopScene : BaseScene
                     case NVungleManager.VUNGLE_ACTION.ONEND:					
                         // Only ONEND grants rubies; any other Vungle action is ignored except
                         // unavailable, which shows a toast.
-                        UserInfo.I._adTime[3] = UserInfo.I.GetDateString();
+                        UserInfo.I._adTime[(int)AD_TIME_TYPE.FREE_RUBY] = UserInfo.I.GetDateString();
                         UserInfo.I.SetMoney(GameInfo.I._baseValueInfo.freeRuby.Get(), MONEY_TYPE.RUBY, false);
                         UserInfo.Save();
                         _rubyShop.Refresh();                
