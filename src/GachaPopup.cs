@@ -42,7 +42,7 @@ public class GachaPopup : BasePopup
 
         GRADE_TYPE gradeType = itemInfo.gradeType;
         // Grade 0 uses the "_s" icon variant and shows the extra effect.
-        if (gradeType == 0)
+        if (gradeType == GRADE_TYPE.S)
         {
             _iconSprite.SetSprite("item_" + itemInfo.index.Get() + "_s");
             _effectObj.SetActive(true);
