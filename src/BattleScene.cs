@@ -910,7 +910,7 @@ public class BattleScene : BaseScene
     {
         _homeDelegate.ScrollEnable();
         _tpExtendPopup.ClosePopup();
-        _homeDelegate.OnViewScene(SCENE_TYPE.SHOP, 1);
+        _homeDelegate.OnViewScene(SCENE_TYPE.SHOP, SHOP_CATEGORY.PRODUCTS);
     }
 
     void OnSally()
@@ -1010,7 +1010,7 @@ public class BattleScene : BaseScene
         _homeDelegate.ScrollEnable();
         if(_buffPopup.gameObject.activeInHierarchy)
             _buffPopup.ClosePopup();
-        _homeDelegate.OnViewScene(SCENE_TYPE.SHOP, 1);
+        _homeDelegate.OnViewScene(SCENE_TYPE.SHOP, SHOP_CATEGORY.PRODUCTS);
     }
 
     void OnAchivement()

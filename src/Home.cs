@@ -133,7 +133,7 @@ public class Home : MonoBehaviour, PREFAB, HomeDelegate
 		else if (index == 1)
 			OnViewScene(SCENE_TYPE.SHOP, 2);
 		else if (index == 2)
-			OnViewScene(SCENE_TYPE.SHOP, 1);
+			OnViewScene(SCENE_TYPE.SHOP, SHOP_CATEGORY.PRODUCTS);
 
 	}
 

@@ -580,7 +580,7 @@ public class PatrolScene : BaseScene
         {
             _potionPopup.ClosePopup();
         }
-        _homeDelegate.OnViewScene(SCENE_TYPE.SHOP, (int)REWARD_TYPE.POTION);
+        _homeDelegate.OnViewScene(SCENE_TYPE.SHOP, SHOP_CATEGORY.PRODUCTS);
     }
 
     void OnFreePotion()
