@@ -90,10 +90,10 @@ public class ExchangeResultPopup : BasePopup
         int bossCity = (int)GameInfo.I._cityInfo[UserInfo.I._stage.Get()].cityType;
         // Example: 5000 team points at stage 4 with city type 1 give 5000 * 0.001 * 4 * 2 = 40; at
         // stage 0 the result is always 0.
-        float a = UserInfo.I._money[(int)MONEY_TYPE.TEAM_POINT].Get() * 0.001f * UserInfo.I._stage.Get() * (bossCity + 1);
+        float baseChip = UserInfo.I._money[(int)MONEY_TYPE.TEAM_POINT].Get() * 0.001f * UserInfo.I._stage.Get() * (bossCity + 1);
         float bonus = GameInfo.I.GetWeaponAbility(ABILITY_TARGET_TYPE.CHIP_EXCHANGE);
         // The weapon bonus is a percent; with a bonus of 25, 40 becomes 50, then truncated to int.
-        _chip = (int)(a + a * bonus / 100);
+        _chip = (int)(baseChip + baseChip * bonus / 100);
         //골드
         _gold = GameInfo.I.GetStageTotalGold(stage);
 

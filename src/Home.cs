@@ -265,8 +265,8 @@ public class Home : MonoBehaviour, PREFAB, HomeDelegate
 	{
 		// Swiping is locked while the quit prompt is shown; cancelling unlocks it.
 		ScrollDisable();
-		GameObject temp = PopupManager.I.LoadPopup();
-		temp.GetComponent<Popup>().Init(TextInfo.I.GetText(TEXT.QUIT_MSG_1), TextInfo.I.GetText(TEXT.QUIT_MSG_2), TEXT.POPUP_CHARGE_CONFIRM, TEXT.RESULT_OK, OnQuit, OnQuitCancel, 100);
+		GameObject popup = PopupManager.I.LoadPopup();
+		popup.GetComponent<Popup>().Init(TextInfo.I.GetText(TEXT.QUIT_MSG_1), TextInfo.I.GetText(TEXT.QUIT_MSG_2), TEXT.POPUP_CHARGE_CONFIRM, TEXT.RESULT_OK, OnQuit, OnQuitCancel, 100);
 	}
 
 	void OnQuitCancel()

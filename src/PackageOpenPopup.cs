@@ -173,22 +173,22 @@ public class PackageOpenPopup : BasePopup
         UserInfo.I.SetMoney(-int.Parse(info.price.Get()), info.moneyType, false);
         UserInfo.Save();
 
-        string type_;
+        string eventName;
 
         if(index == 0)
         {
-            type_ = "Package_S";
+            eventName = "Package_S";
         }
         else if (index == 1)
         {
-            type_ = "Package_L";
+            eventName = "Package_L";
         }
         else
         {
-            type_ = "Package_XL";
+            eventName = "Package_XL";
         }
 
-        NAnalyticsManager.Instance.Event("Cash", type_);
+        NAnalyticsManager.Instance.Event("Cash", eventName);
 
         // The close button stays hidden until this sequence ends, which blocks closing mid-reveal.
         StartCoroutine(PlayAnimation());

@@ -43,11 +43,11 @@ public class StageSkipPopup : BasePopup
 		int curStage = UserInfo.I._stage.Get();
 
 		// Gate and card counts are the same number, since each gate yields one card.
-		int num = GameInfo.I.GetStageGateCount( curStage+1 );
-		TextManager.I.SetText(_gateNumText, string.Format(TextInfo.I.GetText(249), num));
-		TextManager.I.SetText(_cardNumText, string.Format(TextInfo.I.GetText(249), num));
+		int gateCount = GameInfo.I.GetStageGateCount( curStage+1 );
+		TextManager.I.SetText(_gateNumText, string.Format(TextInfo.I.GetText(249), gateCount));
+		TextManager.I.SetText(_cardNumText, string.Format(TextInfo.I.GetText(249), gateCount));
 
-		int teamPoint = GameInfo.I.GetTeamPoint( num );
+		int teamPoint = GameInfo.I.GetTeamPoint( gateCount );
 		float percent = GameInfo.I.GetWeaponAbility( ABILITY_TARGET_TYPE.TEAMPOINT_GAIN );
 		// Same bonus formula as SkipResultPopup, but without the cap, so the preview can show more
 		// than is actually granted.
