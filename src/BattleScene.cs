@@ -174,7 +174,7 @@ public class BattleScene : BaseScene
 
             if(different > 1)
             {
-                SfxAudio.I.Play(18);
+                SfxAudio.I.Play(SFX_TYPE.SFX_COUNT_EFFECT);
                 _stageGageDelay = 0.5f;
             }
             else

@@ -192,7 +192,7 @@ public class ExchangeResultPopup : BasePopup
         _boxAnimation.Play();
         yield return new WaitForSeconds(_boxAnimation.clip.length);
 
-        SfxAudio.I.Play(18);
+        SfxAudio.I.Play(SFX_TYPE.SFX_COUNT_EFFECT);
         TextManager.I.AddTextCallback(_goldNumText, 0, _gold, 0.5f, this.OnGoldEnd, TextInfo.I.GetText(906));
     }
 

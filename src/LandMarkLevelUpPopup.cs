@@ -157,7 +157,7 @@ public class LandMarkLevelUpPopup : BasePopup
             // Health counts up over 0.5 seconds and damage over 0.1 seconds, each with its own
             // sound.
             TextManager.I.AddTextCallback(_abilityValueText, _prevAbilityValue, _abilityValue, 0.5f, OnAbilityEnd, "+{0}");
-            SfxAudio.I.Play(18);
+            SfxAudio.I.Play(SFX_TYPE.SFX_COUNT_EFFECT);
         }
         else
         {

@@ -92,7 +92,7 @@ public class ShopLevelUpPopup : BasePopup
 
 		_lightAnimation.gameObject.SetActive(true);
 		_lightAnimation.Play();
-		SfxAudio.I.Play(35);
+		SfxAudio.I.Play(SFX_TYPE.EFFECT_LEVEL_UP_LIGHT);
 
 		yield return new WaitForSeconds(_rostrumAnimation.clip.length*0.2f);
 		_titleAnimation.gameObject.SetActive(true);
@@ -102,8 +102,8 @@ public class ShopLevelUpPopup : BasePopup
 
 	void OnLevelAniEnd() 
 	{
-		SfxAudio.I.Play(36);
-		SfxAudio.I.Play(34);
+		SfxAudio.I.Play(SFX_TYPE.EFFECT_POWER_UP);
+		SfxAudio.I.Play(SFX_TYPE.EFFECT_HERO_SKILL_UP);
 		_upgradeEffect.gameObject.SetActive(true);
 		// The label is shown again at the new level, in green.
 		_heroRostrum.SetLevelText(TextInfo.I.GetText(TEXT.LEVEL)+"."+(_level+1).ToString(), new Color(148.0f/255.0f, 255.0f/255.0f, 29.0f/255.0f, 1.0f));
@@ -119,7 +119,7 @@ public class ShopLevelUpPopup : BasePopup
 		// The HP count-up's end callback starts the damage reveal, which chains the stats one
 		// after another.
 		TextManager.I.AddTextCallback(_hpValueText, _hp, nextHp, 0.5f, OnHealthEnd);
-		SfxAudio.I.Play(18);
+		SfxAudio.I.Play(SFX_TYPE.SFX_COUNT_EFFECT);
 	}
 
 	void OnHealthEnd() 
@@ -134,7 +134,7 @@ public class ShopLevelUpPopup : BasePopup
 		_damageValueText.color = new Color(148.0f/255.0f, 255.0f/255.0f, 29.0f/255.0f, 1.0f);
 		int nextDamage = (int)GameInfo.I.GetBaseAbility(OBJECT_TYPE.HERO, _heroIndex, _level, ABILITY_TYPE.DAMAGE);
 		TextManager.I.AddTextCallback(_damageValueText, _damage, nextDamage, 0.5f, OnDamageEnd);
-		SfxAudio.I.Play(18);
+		SfxAudio.I.Play(SFX_TYPE.SFX_COUNT_EFFECT);
 	}
 
 	void OnDamageEnd() 

@@ -320,7 +320,7 @@ public class ShopScene : BaseScene
 
     private void BuyPackage()
     {
-        SfxAudio.I.Play(33);
+        SfxAudio.I.Play(SFX_TYPE.COMMON_ADD_ITEM);
 
         _packageOpenPopup.SetInfo(_packageIndex, PackageOpenClose);
     }
@@ -383,7 +383,7 @@ public class ShopScene : BaseScene
             }
             msg = string.Format(TextInfo.I.GetText(422), TextInfo.I.GetText(TEXT.HERO_NAME_1001 + heroInfo.index.Get()), 1);
             ToastManager.I.ViewToast(msg, new Vector3(0, 150, -50));
-            SfxAudio.I.Play(33);
+            SfxAudio.I.Play(SFX_TYPE.COMMON_ADD_ITEM);
 
             NAnalyticsManager.Instance.Event("Shop_Hero_Card", ((HERO_TYPE)heroInfo.index.Get()).ToString());
             _homeDelegate.OnRefreshScene(SCENE_TYPE.HERO);
@@ -439,7 +439,7 @@ public class ShopScene : BaseScene
 
 	            string msg = string.Format(TextInfo.I.GetText(417), TextInfo.I.GetText(905), num);
 	            ToastManager.I.ViewToast(msg, new Vector3(0, 0, -50));
-	            SfxAudio.I.Play(33);				
+	            SfxAudio.I.Play(SFX_TYPE.COMMON_ADD_ITEM);				
 				NGameCenterManager.Instance.CloudSaveGameData();
 
 				// The first character of the price string is dropped before parsing, so the string
@@ -478,7 +478,7 @@ public class ShopScene : BaseScene
 
         msg = string.Format(TextInfo.I.GetText(417), TextInfo.I.GetText(TEXT.GOLD), num);
         ToastManager.I.ViewToast(msg, new Vector3(0, 0, -50));
-        SfxAudio.I.Play(33);
+        SfxAudio.I.Play(SFX_TYPE.COMMON_ADD_ITEM);
         NAnalyticsManager.Instance.Event("Cash",  "Gold" + num);
     }
 
@@ -507,7 +507,7 @@ public class ShopScene : BaseScene
 
         msg = string.Format(TextInfo.I.GetText(417), TextInfo.I.GetText(219), num);
         ToastManager.I.ViewToast(msg, new Vector3(0, 0, -50));
-        SfxAudio.I.Play(33);
+        SfxAudio.I.Play(SFX_TYPE.COMMON_ADD_ITEM);
         NAnalyticsManager.Instance.Event("Cash", "Ticket" + num);
     }
 

@@ -149,7 +149,7 @@ public class SkipResultPopup : BasePopup
 		}
 		else
 		{
-			SfxAudio.I.Play(18);
+			SfxAudio.I.Play(SFX_TYPE.SFX_COUNT_EFFECT);
 			TextManager.I.AddTextCallback( _teamPointValueText, 0, _teamPoint, 0.5f, new DelegateHandler( ValueSetEnd ), TextInfo.I.GetText(906) );            
 		}
 	}
