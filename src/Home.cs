@@ -39,7 +39,7 @@ public class Home : MonoBehaviour, PREFAB, HomeDelegate
 		NAnalyticsManager.Instance.SetScreen(SCREEN_TYPE.HOME.ToString());
 
 		// Opens on the middle panel of five.
-		_curSceneIndex = 2;
+		_curSceneIndex = (int)SCENE_TYPE.BATTLE;
 
 		for (int i = 0; i < _scene.Length; i++)
 			_scene[i].Init(this);
@@ -120,7 +120,7 @@ public class Home : MonoBehaviour, PREFAB, HomeDelegate
 		}
 
 		// Reaching panel 1 or 3 advances the home tutorial.
-		if (index == 1 || index == 3)
+		if (index == (int)SCENE_TYPE.HERO || index == (int)SCENE_TYPE.PATROL)
 			HomeTutorial.I.Action();
 	}
 
