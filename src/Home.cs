@@ -216,8 +216,8 @@ public class Home : MonoBehaviour, PREFAB, HomeDelegate
 				// 0.2 seconds; otherwise snaps back.
 				if (Mathf.Abs(moveWidth) >= 360f || (Mathf.Abs(moveWidth) >= 100f && Time.time - _touchTime <= 0.2f))
 				{
-					int markIndex = (moveWidth < 0f) ? 1 : -(1) ;
-					ViewScene(_curSceneIndex + markIndex);
+					int direction = (moveWidth < 0f) ? 1 : -(1) ;
+					ViewScene(_curSceneIndex + direction);
 				}
 				else
 				{
