@@ -38,9 +38,9 @@ public class TeamPointExchangePopup : BasePopup {
 
 		// Chips scale with team points, stage and city index; e.g. 1000 points at stage 10 in city
 		// 1 gives 1000*0.001*10*2 = 20.
-		float num = UserInfo.I._money[(int)MONEY_TYPE.TEAM_POINT].Get() * 0.001f * UserInfo.I._stage.Get() * (cityNum+1);
+		float baseChip = UserInfo.I._money[(int)MONEY_TYPE.TEAM_POINT].Get() * 0.001f * UserInfo.I._stage.Get() * (cityNum+1);
 		float addPercent = GameInfo.I.GetWeaponAbility( ABILITY_TARGET_TYPE.CHIP_EXCHANGE );
-		int chip = (int)(num + num*addPercent/100f);
+		int chip = (int)(baseChip + baseChip*addPercent/100f);
 
 		int gold = GameInfo.I.GetStageTotalGold( UserInfo.I._stage.Get()/2 );
 
